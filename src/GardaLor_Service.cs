@@ -12,7 +12,6 @@ using System.Xml.Linq;
 using AltaTix;
 using System.IO.Compression;
 using System.Data.SqlClient;
-using Microsoft.SqlServer.Management.Smo;
 using System.Data.Odbc;
 
 namespace GardaLor

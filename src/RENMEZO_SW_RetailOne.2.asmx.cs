@@ -7,8 +7,6 @@ using System.Timers;
 using System.Web;
 using System.Web.Services;
 using Ionic.Zip;
-using Microsoft.SqlServer.Management.Common;
-using Microsoft.SqlServer.Management.Smo;
 using AltaTix;
 using SBODI_Server;
 using GardaLor;

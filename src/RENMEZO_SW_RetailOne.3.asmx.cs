@@ -13,8 +13,6 @@ using System.Web.Services;
 using System.Globalization;
 using System.Data.OleDb;
 using Ionic.Zip;
-using Microsoft.SqlServer.Management.Common;
-using Microsoft.SqlServer.Management.Smo;
 using AltaTix;
 
 namespace GardaLor
@@ -1044,14 +1042,5 @@ namespace GardaLor
 
         #endregion
 
-        /// <summary>
-        /// Duplica las comillas simples de un valor que se inserta en una consulta
-        /// </summary>
-        /// <param name="sValor">Valor</param>
-        /// <returns></returns>
-        private static string EscaparValorConsulta(string sValor)
-        {
-            return sValor == null ? null : sValor.Replace("'", "''");
-        }
     }
 }

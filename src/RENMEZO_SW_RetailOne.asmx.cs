@@ -1,4 +1,3 @@
-using Microsoft.SqlServer.Management.Common;
 using AltaTix;
 using System;
 using System.Data;

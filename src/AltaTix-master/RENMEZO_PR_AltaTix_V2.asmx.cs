@@ -8,7 +8,6 @@ using AltaTix.RENMEZO_Cl_Generales;
 using System.Data.SqlClient;
 using AltaTix;
 using Ionic.Zip;
-using Encripcion;
 using System.Data.Odbc;
 using System.Web.UI;
 using System.Collections.Generic;

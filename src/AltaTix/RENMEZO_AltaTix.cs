@@ -4,12 +4,8 @@ using System.Data.Odbc;
 using System.Data.SqlClient;
 using System.Web.Services;
 using AltaTix;
-using Encripcion.RENMEZO_Cl_Aes256;
 using Ionic.Zip;
-using Microsoft.SqlServer.Management.Smo;
-using Microsoft.SqlServer.Management.Common;
 using Microsoft.VisualBasic;
-using SAPbobsCOM;
 
 namespace GardaLor
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web;
 using System.Web.Services;
-using Encripcion;
 using AltaTix;
 
 namespace GardaLor
@@ -529,8 +528,8 @@ namespace GardaLor
 
                 switch (oTipoBusqueda)
                 {
-                    case eTipoBusquedaCentralizada.Cotizacion:
-                    case eTipoBusquedaCentralizada.Pedido:
+                    case eTipoBusquedaCentralizada.Cotizaciones:
+                    case eTipoBusquedaCentralizada.Pedidos:
                         sQuery = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700008(sTraduccion, oTipoBusqueda, sSucursal, bPedidosSBO, bPedidosOtraSucursal, bCotizacionSBO, bCotizacionesOtraSucursal, bConfiguracionFilialProveedora), string.IsNullOrEmpty(branch) ? " " : "AND A.\"BPLId\" = " + branch, sCondiciones);
                         break;
 

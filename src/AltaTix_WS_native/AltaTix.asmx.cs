@@ -5,7 +5,6 @@ using System.Data.SqlClient;
 using System.Linq;
 using System.Web;
 using System.Web.Services;
-using SAPbobsCOM;
 using System.IO.Compression;
 using System.IO;
 using GardaLor.Clases;

@@ -243,6 +243,21 @@ namespace GardaLor
             }
         }
 
+        private bool ValidarBaseDatosLicenciamientoSQL(string sServidor, string sUsuario, string sContraseña, out bool bExisteBaseDatos)
+        {
+            bExisteBaseDatos = false;
+            using (SqlConnection ConexionSQL = new SqlConnection("Data Source = " + sServidor + ";Initial Catalog = master; user id = " + sUsuario + ";password = " + sContraseña))
+            {
+                using (SqlCommand comando = new SqlCommand("select COUNT(A.name) Cuenta from sys.databases A where A.name = 'RENMEZO_BD_LicenciamientoR1'", ConexionSQL))
+                {
+                    ConexionSQL.Open();
+                    if (Convert.ToInt16(comando.ExecuteScalar()).Equals(1))
+                        bExisteBaseDatos = true;
+                }
+            }
+            return true;
+        }
+
         [WebMethod]
         public string ObtenerCadenaLicencia(string sSucursal, out string sError)
         {
@@ -556,7 +571,7 @@ namespace GardaLor
             {
                 sError = "";
                 DataSet ds = new DataSet();
-                Encripcion.RENMEZO_CL_Encripcion Encriptar = new Encripcion.RENMEZO_CL_Encripcion();
+                RENMEZO_CL_Encripcion_Local Encriptar = new RENMEZO_CL_Encripcion_Local();
                 string sCadena, sDatosE, sConsulta, sEstaciones;
                 string[] sDatosA;
                 string sEstacionesPermitidas;
@@ -653,7 +668,7 @@ namespace GardaLor
                 sError = "";
 
                 DataSet ds = new DataSet();
-                Encripcion.RENMEZO_CL_Encripcion Encriptar = new Encripcion.RENMEZO_CL_Encripcion();
+                RENMEZO_CL_Encripcion_Local Encriptar = new RENMEZO_CL_Encripcion_Local();
                 string sCadena, sDatosE, sConsulta, sEstaciones;
                 string[] sDatosA;
                 bool bSeguir = true;
@@ -728,7 +743,7 @@ namespace GardaLor
             {
                 sError = "";
                 string[] sDatosSucursal = sSucursal.Split('-');                
-                Encripcion.RENMEZO_CL_Encripcion Encriptar = new Encripcion.RENMEZO_CL_Encripcion();
+                RENMEZO_CL_Encripcion_Local Encriptar = new RENMEZO_CL_Encripcion_Local();
                 string sEstaciones, sLicencia, sConsulta;
                 string[] sLicenciaArray;
                 sConsulta = RENMEZO_Cl_ConsultasBD.RegresarConsulta151();

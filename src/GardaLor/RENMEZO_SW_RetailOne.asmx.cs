@@ -8,19 +8,13 @@ using System.IO;
 using System.IO.Compression;
 using System.Net.NetworkInformation;
 using System.Data.Odbc;
-using SAPbobsCOM;
-using OSPA_V20;
-using SAPbouiCOM.Framework;
 using System.Globalization;
 using Ionic.Zip;
-using System.EnterpriseServices;
 using System.Linq;
 
-using System.Windows;
 using System.Security.Cryptography;
 using System.Xml.Serialization;
 using System.Drawing;
-using System.IO.Packaging;
 using AltaTix;
 
 

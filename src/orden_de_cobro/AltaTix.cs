@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Dynamic;
 using Microsoft.VisualBasic;
-using Microsoft.SqlServer.Management.Smo;
 using AltaTix;
 using System.Net.Mail;
 using System.Net.Mime;

@@ -9,13 +9,11 @@ using System.Web;
 using System.Web.Services;
 using System.Xml;
 using System.Xml.Schema;
-using Encripcion;
 using Ionic.Zip;
 using System.Diagnostics;
 using GardaLor.Clases;
 using System.Security.AccessControl;
 using System.Security.Principal;
-using GardaLor.Clases._2007;
 using RENMEZO_Cl_ConsultasBD = AltaTix.RENMEZO_Cl_ConsultasBD;
 
 namespace GardaLor
@@ -313,7 +311,7 @@ namespace GardaLor
         private DataSet RegresarResultado(string sConsulta, string sTabla, string sSucursal, int iSegundosConexion, out string sError)
         {
             bool bObtuvoDatos2007;
-            RENMEZO_CL_Encripcion oEncripcion;
+            RENMEZO_CL_Encripcion_Local oEncripcion;
             string sCadenaConexion = "";
             string[] arrValores = new string[6];
             string sConexionHANA;
@@ -321,7 +319,7 @@ namespace GardaLor
             try
             {
                 sError = "";
-                oEncripcion = new RENMEZO_CL_Encripcion();
+                oEncripcion = new RENMEZO_CL_Encripcion_Local();
                 if (!RegresarCadenaConexion(sError, eTipoCadenaConexion.ConServidorLicencias, ref arrValores))
                 {
                     return null;

@@ -1,14 +1,4 @@
 using System;
-using SAPinterface.Data.AR;
-using SAPinterface.Data.INFO.Objetos;
-using SAPinterface.Data.MD;
-using SAPinterface.Data.OV;
-using SAPinterface.Data.PM;
-using SAPinterface.Data.VT;
-using SAPinterface.ObjetosUtilerias;
-using SAPinterface.ValidacionesRetailOne;
-using RENMEZO_ControlesAddOnAccesoDatos;
-using SSO1_Libreria_RetailOne;
 
 namespace AltaTix
 {

@@ -505,15 +505,6 @@ namespace AltaTix
         }
         #endregion
 
-        /// <summary>
-        /// Duplica las comillas simples de un texto que se inserta en una sentencia
-        /// </summary>
-        /// <param name="sValor">Texto</param>
-        /// <returns>Texto escapado</returns>
-        private static string EscaparTexto(string sValor)
-        {
-            return sValor == null ? null : sValor.Replace("'", "''");
-        }
 
         #endregion
     }
