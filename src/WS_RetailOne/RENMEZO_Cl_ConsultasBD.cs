@@ -838,6 +838,587 @@ namespace AltaTix
                 return "";
             }
         }
+        public static string RegresarConsulta203()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOFACTURA\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta204()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVOLUCI\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta206()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVOLPAG\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta207()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODINERO\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta208()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOTRASPASO\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta209()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOTRASPDET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta210()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCOBRADET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta211()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOVENTAPER\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta212()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCOMPRA\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta213()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCOMPRDET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta214()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVOLCOM\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta215()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVCOMDE\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta216()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCORTECAJ\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta217()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCORTECIE\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta218()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCORTEDEN\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta219()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOENTRAMER\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta220()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOENTRADET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta221()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOSALIDMER\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta222()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOSALIDDET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta223()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEPOBANC\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta224()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEPOBDET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta225()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCONTINVE\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta226()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCONTINCR\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta227()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODINEROFP\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta228()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODINDEPTO\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta229()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODINEDENO\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta230()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGONOTACRED\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta231()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGONUMSERIE\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta232()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGONUMLOTE\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta233()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOVENTARET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta234()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVOLRET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta235()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOVENTAGAS\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta236()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVOLGAS\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta237()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCORTEPEN\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta238()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOFOLIOUNI\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta239()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOLOGACCES\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta240()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOCONSOPAR\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta241()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOMEMBPUNT\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta242()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGOBITAPUNT\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta243()
+        {
+            String sSQL = "";
+            try
+            {
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+                    sSQL = "SELECT ISNULL(MAX(CAST(A.\"Code\" AS INT)),0) \"CodigoControl\" FROM \"@RENMEZO_01CONTROLFOLIO\" A";
+                }
+                else
+                {
+                    sSQL = "SELECT IFNULL(MAX(CAST(A.\"Code\" AS INT)),0) \"CodigoControl\" FROM \"@RENMEZO_01CONTROLFOLIO\" A";
+                }
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        public static string RegresarConsulta40000013()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"{0}\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
 
         #endregion
         #endregion

@@ -503,6 +503,639 @@ namespace AltaTix
         }
 
         /// <summary>
+        /// Metodo que nos regresa la consulta de los documentos de SAP timbrados que fueron enviados en el Envío a Timbrar
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta293()
+        {
+            try
+            {
+                string sConsulta;
+
+                //{0} Sucursal, {1} Facturas de clientes, {2} Documentos de acreedor, {3} Facturas de anticipo, {4} Cobros a cliente
+                sConsulta = "SELECT '{0}' \"Sucursal\", A.\"NumAtCard\" \"FolioDoc\", A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", " +
+                        "A.\"DocDate\" \"Fecha\", A.U_RENMEZO_02FOLIOOPER \"FolioUUID\", 'OINV' \"TablaSAP\" " +
+                        "FROM \"OINV\" A " +
+                        "WHERE A.\"NumAtCard\" IN ({1}) AND A.\"CANCELED\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' " +
+                        "UNION ALL " +
+                        "SELECT '{0}' \"Sucursal\", A.\"NumAtCard\" \"FolioDoc\", A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", " +
+                        "A.\"DocDate\" \"Fecha\", A.U_RENMEZO_02FOLIOOPER \"FolioUUID\", 'ORIN' \"TablaSAP\" " +
+                        "FROM \"ORIN\" A " +
+                        "WHERE A.\"NumAtCard\" IN ({2}) AND A.\"CANCELED\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' " +
+                        "UNION ALL " +
+                        "SELECT '{0}' \"Sucursal\", A.\"NumAtCard\" \"FolioDoc\", A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", " +
+                        "A.\"DocDate\" \"Fecha\", A.U_RENMEZO_02FOLIOOPER \"FolioUUID\", 'ODPI' \"TablaSAP\" " +
+                        "FROM \"ODPI\" A " +
+                        "WHERE A.\"NumAtCard\" IN ({3}) AND A.\"CANCELED\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' " +
+                        "UNION ALL " +
+                        "SELECT '{0}' \"Sucursal\", A.\"NumAtCard\" \"FolioDoc\", A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", " +
+                        "A.\"DocDate\" \"Fecha\", A.U_RENMEZO_02FOLIOOPER \"FolioUUID\", 'OINV' \"TablaSAP\" " +
+                        "FROM \"OINV\" A " +
+                        "WHERE A.\"NumAtCard\" IN ({4}) AND A.\"CANCELED\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' ";
+
+                return sConsulta;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta del detalle de documentos del historico de venta del cliente
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta293(string sCliente, DateTime fechaDesde, DateTime fechaHasta, string sTraduccionFactura, string sTraduccionEfectivo, string sTraduccionCheque, string sTraduccionTransferencia, string sTraduccionFacturaAnticipo, string sTraduccionFacturaBase, string sTraduccionPagosACuenta, string sTraduccionNotaCredito)
+        {
+            try
+            {
+                string sConsulta;
+                string sClienteSeguro = (sCliente ?? "").Replace("'", "''");
+                string sDesde = fechaDesde.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                string sHasta = fechaHasta.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                string sFactura = (sTraduccionFactura ?? "").Replace("'", "''");
+                string sEfectivo = (sTraduccionEfectivo ?? "").Replace("'", "''");
+                string sCheque = (sTraduccionCheque ?? "").Replace("'", "''");
+                string sTransferencia = (sTraduccionTransferencia ?? "").Replace("'", "''");
+                string sFacturaAnticipo = (sTraduccionFacturaAnticipo ?? "").Replace("'", "''");
+                string sFacturaBase = (sTraduccionFacturaBase ?? "").Replace("'", "''");
+                string sPagosACuenta = (sTraduccionPagosACuenta ?? "").Replace("'", "''");
+                string sNotaCredito = (sTraduccionNotaCredito ?? "").Replace("'", "''");
+
+                sConsulta = "SELECT CASE WHEN " + FuncionEsNulo + "(A.\"DpmAmnt\",0) > 0 THEN '" + sFacturaBase + "' ELSE '" + sFactura + "' END \"TipoDocumento\", " +
+                        "A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"NumeroDocumento\", A.\"NumAtCard\" \"FolioR1\", A.\"DocDate\" \"Fecha\", A.\"DocDueDate\" \"FechaVencimiento\", " +
+                        "A.\"DocCur\" \"Moneda\", A.\"DocTotal\" \"Total\", (A.\"DocTotal\" - A.\"PaidToDate\") \"Saldo\" " +
+                        "FROM \"OINV\" A " +
+                        "WHERE A.\"CardCode\" = '" + sClienteSeguro + "' AND A.\"CANCELED\" = 'N' " +
+                        "AND A.\"DocDate\" >= '" + sDesde + "' AND A.\"DocDate\" <= '" + sHasta + "' " +
+                        "UNION ALL " +
+                        "SELECT '" + sFacturaAnticipo + "' \"TipoDocumento\", " +
+                        "A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"NumeroDocumento\", A.\"NumAtCard\" \"FolioR1\", A.\"DocDate\" \"Fecha\", A.\"DocDueDate\" \"FechaVencimiento\", " +
+                        "A.\"DocCur\" \"Moneda\", A.\"DocTotal\" \"Total\", (A.\"DocTotal\" - A.\"PaidToDate\") \"Saldo\" " +
+                        "FROM \"ODPI\" A " +
+                        "WHERE A.\"CardCode\" = '" + sClienteSeguro + "' AND A.\"CANCELED\" = 'N' " +
+                        "AND A.\"DocDate\" >= '" + sDesde + "' AND A.\"DocDate\" <= '" + sHasta + "' " +
+                        "UNION ALL " +
+                        "SELECT '" + sNotaCredito + "' \"TipoDocumento\", " +
+                        "A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"NumeroDocumento\", A.\"NumAtCard\" \"FolioR1\", A.\"DocDate\" \"Fecha\", A.\"DocDueDate\" \"FechaVencimiento\", " +
+                        "A.\"DocCur\" \"Moneda\", A.\"DocTotal\" * -1 \"Total\", (A.\"DocTotal\" - A.\"PaidToDate\") * -1 \"Saldo\" " +
+                        "FROM \"ORIN\" A " +
+                        "WHERE A.\"CardCode\" = '" + sClienteSeguro + "' AND A.\"CANCELED\" = 'N' " +
+                        "AND A.\"DocDate\" >= '" + sDesde + "' AND A.\"DocDate\" <= '" + sHasta + "' " +
+                        "UNION ALL " +
+                        "SELECT CASE WHEN A.\"PayNoDoc\" = 'Y' THEN '" + sPagosACuenta + "' " +
+                                "WHEN " + FuncionEsNulo + "(A.\"TrsfrSum\",0) > 0 THEN '" + sTransferencia + "' " +
+                                "WHEN " + FuncionEsNulo + "(A.\"CheckSum\",0) > 0 THEN '" + sCheque + "' " +
+                                "ELSE '" + sEfectivo + "' END \"TipoDocumento\", " +
+                        "A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"NumeroDocumento\", A.\"U_RENMEZO_01FOLIORETAIL1\" \"FolioR1\", A.\"DocDate\" \"Fecha\", A.\"DocDueDate\" \"FechaVencimiento\", " +
+                        "A.\"DocCurr\" \"Moneda\", A.\"DocTotal\" * -1 \"Total\", " + FuncionEsNulo + "(A.\"OpenBal\",0) * -1 \"Saldo\" " +
+                        "FROM \"ORCT\" A " +
+                        "WHERE A.\"CardCode\" = '" + sClienteSeguro + "' AND A.\"Canceled\" = 'N' " +
+                        "AND A.\"DocDate\" >= '" + sDesde + "' AND A.\"DocDate\" <= '" + sHasta + "' " +
+                        "ORDER BY \"Fecha\", \"DocEntry\"";
+
+                return sConsulta;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de los datos de timbrado ({0} campo, {1} tabla, {2} lista de folios)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta294()
+        {
+            try
+            {
+                return "SELECT A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", A.\"NumAtCard\" \"FolioDoc\", A.\"{0}\" \"DatoTimbrado\" " +
+                       "FROM \"{1}\" A " +
+                       "WHERE A.\"NumAtCard\" IN ({2})";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta del historico de venta del cliente detallado por articulo
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta294(string sCliente, DateTime fechaDesde, DateTime fechaHasta)
+        {
+            try
+            {
+                string sClienteSeguro = (sCliente ?? "").Replace("'", "''");
+                string sDesde = fechaDesde.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+                string sHasta = fechaHasta.ToString("yyyyMMdd", System.Globalization.CultureInfo.InvariantCulture);
+
+                return "SELECT X.\"ItemCode\" \"Articulo\", MAX(I.\"ItemName\") \"Descripcion\", SUM(X.\"Cantidad\") \"Cantidad\", " +
+                       "SUM(X.\"Importe\") \"Importe\", MAX(X.\"Fecha\") \"UltimaFecha\" " +
+                       "FROM (" +
+                            "SELECT B.\"ItemCode\" \"ItemCode\", B.\"Quantity\" \"Cantidad\", B.\"LineTotal\" \"Importe\", A.\"DocDate\" \"Fecha\" " +
+                            "FROM \"OINV\" A JOIN \"INV1\" B ON (A.\"DocEntry\" = B.\"DocEntry\") " +
+                            "WHERE A.\"CardCode\" = '" + sClienteSeguro + "' AND A.\"CANCELED\" = 'N' " +
+                            "AND A.\"DocDate\" >= '" + sDesde + "' AND A.\"DocDate\" <= '" + sHasta + "' " +
+                            "UNION ALL " +
+                            "SELECT B.\"ItemCode\" \"ItemCode\", B.\"Quantity\" * -1 \"Cantidad\", B.\"LineTotal\" * -1 \"Importe\", A.\"DocDate\" \"Fecha\" " +
+                            "FROM \"ORIN\" A JOIN \"RIN1\" B ON (A.\"DocEntry\" = B.\"DocEntry\") " +
+                            "WHERE A.\"CardCode\" = '" + sClienteSeguro + "' AND A.\"CANCELED\" = 'N' " +
+                            "AND A.\"DocDate\" >= '" + sDesde + "' AND A.\"DocDate\" <= '" + sHasta + "' " +
+                       ") X " +
+                       "LEFT JOIN \"OITM\" I ON (I.\"ItemCode\" = X.\"ItemCode\") " +
+                       "GROUP BY X.\"ItemCode\" " +
+                       "ORDER BY X.\"ItemCode\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de los detalles del articulo
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta296(string sCodigo, string sTraduccionNoAplica, string sTraduccionSi, string sTraduccionNo)
+        {
+            try
+            {
+                string sCodigoSeguro = (sCodigo ?? "").Replace("'", "''");
+                string sNoAplica = (sTraduccionNoAplica ?? "").Replace("'", "''");
+                string sSi = (sTraduccionSi ?? "").Replace("'", "''");
+                string sNo = (sTraduccionNo ?? "").Replace("'", "''");
+
+                return "SELECT A.\"ItemCode\" \"Codigo\", A.\"ItemName\" \"Nombre\", " + FuncionEsNulo + "(A.\"FrgnName\",'') \"NombreExtranjero\", " +
+                       FuncionEsNulo + "(A.\"CodeBars\",'') \"CodigoBarras\", " + FuncionEsNulo + "(B.\"ItmsGrpNam\",'" + sNoAplica + "') \"Grupo\", " +
+                       "CASE WHEN M.\"FirmName\" IS NULL OR A.\"FirmCode\" = -1 THEN '" + sNoAplica + "' ELSE M.\"FirmName\" END \"Fabricante\", " +
+                       "CASE WHEN P.\"CardName\" IS NULL THEN '" + sNoAplica + "' ELSE P.\"CardName\" END \"ProveedorPredeterminado\", " +
+                       FuncionEsNulo + "(A.\"InvntryUom\",'" + sNoAplica + "') \"UnidadInventario\", " +
+                       FuncionEsNulo + "(A.\"SalUnitMsr\",'" + sNoAplica + "') \"UnidadVenta\", " +
+                       "CASE A.\"InvntItem\" WHEN 'Y' THEN '" + sSi + "' ELSE '" + sNo + "' END \"Inventariable\", " +
+                       "CASE A.\"SellItem\" WHEN 'Y' THEN '" + sSi + "' ELSE '" + sNo + "' END \"Venta\", " +
+                       "CASE A.\"PrchseItem\" WHEN 'Y' THEN '" + sSi + "' ELSE '" + sNo + "' END \"Compra\", " +
+                       "CASE A.\"ManBtchNum\" WHEN 'Y' THEN '" + sSi + "' ELSE '" + sNo + "' END \"Lote\", " +
+                       "CASE A.\"ManSerNum\" WHEN 'Y' THEN '" + sSi + "' ELSE '" + sNo + "' END \"Serie\", " +
+                       "CASE A.\"frozenFor\" WHEN 'Y' THEN '" + sSi + "' ELSE '" + sNo + "' END \"Inactivo\", " +
+                       FuncionEsNulo + "(A.\"SWeight1\",0) \"Peso\", " +
+                       FuncionEsNulo + "(A.\"OnHand\",0) \"Existencia\", " + FuncionEsNulo + "(A.\"IsCommited\",0) \"Comprometido\", " +
+                       FuncionEsNulo + "(A.\"OnOrder\",0) \"Solicitado\" " +
+                       "FROM \"OITM\" A " +
+                       "LEFT JOIN \"OITB\" B ON (A.\"ItmsGrpCod\" = B.\"ItmsGrpCod\") " +
+                       "LEFT JOIN \"OMRC\" M ON (A.\"FirmCode\" = M.\"FirmCode\") " +
+                       "LEFT JOIN \"OCRD\" P ON (A.\"CardCode\" = P.\"CardCode\") " +
+                       "WHERE A.\"ItemCode\" = '" + sCodigoSeguro + "' OR A.\"CodeBars\" = '" + sCodigoSeguro + "'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta del formato de la bascula
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta298()
+        {
+            try
+            {
+                return "SELECT A.\"Code\" \"Codigo\", A.\"Name\" \"Nombre\", A.\"U_RENMEZO_PREFIJO\" \"Prefijo\", A.\"U_RENMEZO_FORMATO\" \"Formato\", " +
+                       "A.\"U_RENMEZO_ACTIVO\" \"Activo\" " +
+                       "FROM \"@RENMEZO_01FORMATOBASC\" A " +
+                       "ORDER BY A.\"Code\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de los valores variables del formato de la bascula
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta299()
+        {
+            try
+            {
+                return "SELECT A.\"Code\" \"Codigo\", A.\"Name\" \"Nombre\", A.\"U_RENMEZO_CODIGOFORMATO\" \"CodigoFormato\", A.\"U_RENMEZO_VARIABLE\" \"Variable\", " +
+                       "A.\"U_RENMEZO_POSICION\" \"Posicion\", A.\"U_RENMEZO_LONGITUD\" \"Longitud\", A.\"U_RENMEZO_DECIMALES\" \"Decimales\" " +
+                       "FROM \"@RENMEZO_01VALVARI\" A " +
+                       "ORDER BY A.\"U_RENMEZO_CODIGOFORMATO\", A.\"U_RENMEZO_POSICION\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de las sucursales para la aplicacion movil
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta300()
+        {
+            try
+            {
+                return "SELECT A.\"Code\" \"Codigo\", A.\"Name\" \"Nombre\", " + FuncionEsNulo + "(A.\"U_RENMEZO_FILIAL\",0) \"Filial\" " +
+                       "FROM \"@RENMEZO_01SUCURSAL\" A " +
+                       "ORDER BY A.\"Code\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta del ultimo numero de movimiento de las transacciones de inventario
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta301()
+        {
+            try
+            {
+                return "SELECT " + FuncionEsNulo + "(MAX(A.\"TransNum\"),0) \"UltimoMovimiento\" FROM \"OINM\" A";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para saber si la factura de anticipo ya fue aplicada (Y/N)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta302()
+        {
+            try
+            {
+                return "SELECT CASE WHEN A.\"DpmStatus\" = 'C' OR (A.\"DpmAmnt\" > 0 AND " + FuncionEsNulo + "(A.\"DpmAppl\",0) >= A.\"DpmAmnt\") THEN 'Y' ELSE 'N' END \"Aplicada\" " +
+                       "FROM \"ODPI\" A " +
+                       "WHERE A.\"NumAtCard\" = '{0}' AND A.\"CANCELED\" = 'N' " +
+                       "ORDER BY A.\"DocEntry\" DESC";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para saber si existe el documento de compra (D: borrador, otro: orden de compra)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta303(string sTipoDoc)
+        {
+            try
+            {
+                if (sTipoDoc == "D")
+                {
+                    return "SELECT COUNT(A.\"DocEntry\") \"CONTAR\" FROM \"ODRF\" A " +
+                           "WHERE A.\"ObjType\" = '22' AND (CAST(A.\"DocEntry\" AS NVARCHAR(20)) = '{0}' OR A.\"NumAtCard\" = '{0}')";
+                }
+                return "SELECT COUNT(A.\"DocEntry\") \"CONTAR\" FROM \"OPOR\" A " +
+                       "WHERE (CAST(A.\"DocEntry\" AS NVARCHAR(20)) = '{0}' OR A.\"NumAtCard\" = '{0}')";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para saber si el borrador del documento de compra ya fue completado
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta304()
+        {
+            try
+            {
+                return "SELECT COUNT(A.\"DocEntry\") \"CONTAR\" FROM \"ODRF\" A " +
+                       "WHERE A.\"ObjType\" = '22' AND A.\"DocStatus\" = 'C' AND (CAST(A.\"DocEntry\" AS NVARCHAR(20)) = '{0}' OR A.\"NumAtCard\" = '{0}')";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta del estado de la orden de compra
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta305()
+        {
+            try
+            {
+                return "SELECT TOP 1 A.\"DocStatus\" \"ESTADO\" FROM \"OPOR\" A " +
+                       "WHERE (CAST(A.\"DocEntry\" AS NVARCHAR(20)) = '{0}' OR A.\"NumAtCard\" = '{0}') " +
+                       "ORDER BY A.\"DocEntry\" DESC";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para validar si el codigo control ya existe en la tabla ({0} tabla, {1} codigo)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta306()
+        {
+            try
+            {
+                return "SELECT A.\"Code\" \"CodigoControl\" FROM \"{0}\" A WHERE A.\"Code\" = '{1}'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la sentencia para actualizar el estatus del traspaso cuando la solicitud de SAP ya esta cerrada
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta307()
+        {
+            try
+            {
+                return "UPDATE \"@RENMEZO_01TRASPASO\" SET \"U_RENMEZO_STATUS\" = 'C' " +
+                       "WHERE \"U_RENMEZO_FOLIO\" = '{0}' AND \"U_RENMEZO_STATUS\" = 'A' " +
+                       "AND EXISTS (SELECT C.\"DocEntry\" FROM \"OWTQ\" C WHERE C.\"U_RENMEZO_01FOLIORETAIL1\" = '{0}' AND C.\"DocStatus\" = 'C')";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para validar si la venta tiene anticipos aplicados
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta308()
+        {
+            try
+            {
+                return "SELECT A.\"Code\" FROM \"@RENMEZO_01VENTANTICIPO\" A WHERE A.\"U_RENMEZO_FOLIOVENTA\" = '{0}' " +
+                       "UNION " +
+                       "SELECT B.\"Code\" FROM \"@RENMEZO_01VENTA\" B WHERE B.\"U_RENMEZO_TIPO\" = 'FA' AND B.\"U_RENMEZO_FOLIODESTINO\" = '{0}'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para saber si el pedido ya fue procesado
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta309()
+        {
+            try
+            {
+                return "SELECT COUNT(A.\"Code\") \"CUENTA\" FROM \"@RENMEZO_01VENTA\" A " +
+                       "WHERE A.\"Name\" = '{0}' AND A.\"U_RENMEZO_TIPO\" = 'PE' " +
+                       "AND (A.\"U_RENMEZO_STATUS\" <> 'A' OR " + FuncionEsNulo + "(A.\"U_RENMEZO_FOLIODESTINO\",'') <> '')";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de las sucursales de una filial ({0} filial, {1} sucursal solicitante a excluir)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta310(bool bIncluirSolicitante)
+        {
+            try
+            {
+                return "SELECT A.\"Code\" \"Codigo\", A.\"Name\" \"Nombre\" FROM \"@RENMEZO_01SUCURSAL\" A " +
+                       "WHERE " + FuncionEsNulo + "(A.\"U_RENMEZO_FILIAL\",0) = {0} " +
+                       (bIncluirSolicitante ? "" : "AND A.\"Code\" <> '{1}' ") +
+                       "ORDER BY A.\"Code\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de los almacenes de las otras sucursales de la misma filial ({0} sucursal, {1} filial)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta311()
+        {
+            try
+            {
+                return "SELECT B.\"U_RENMEZO_CODIGOALMACEN\" \"Codigo\", W.\"WhsName\" \"Nombre\", A.\"Code\" \"Sucursal\", A.\"Name\" \"NombreSucursal\" " +
+                       "FROM \"@RENMEZO_01SUCURSAL\" A " +
+                       "JOIN \"@RENMEZO_01SUCURSALALMA\" B ON (A.\"Code\" = B.\"Code\") " +
+                       "JOIN \"OWHS\" W ON (W.\"WhsCode\" = B.\"U_RENMEZO_CODIGOALMACEN\") " +
+                       "WHERE A.\"Code\" <> '{0}' AND " + FuncionEsNulo + "(A.\"U_RENMEZO_FILIAL\",0) = {1} AND B.\"U_RENMEZO_ACTIVO\" = 'Y' " +
+                       "ORDER BY A.\"Code\", B.\"U_RENMEZO_CODIGOALMACEN\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta del detalle de la factura del historico de venta del cliente
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta312(string sFolioFactura)
+        {
+            try
+            {
+                string sFolioSeguro = (sFolioFactura ?? "").Replace("'", "''");
+
+                return "SELECT A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"NumeroDocumento\", A.\"NumAtCard\" \"FolioR1\", A.\"DocDate\" \"Fecha\", " +
+                       "B.\"LineNum\" \"Partida\", B.\"ItemCode\" \"Articulo\", B.\"Dscription\" \"Descripcion\", B.\"Quantity\" \"Cantidad\", " +
+                       "B.\"unitMsr\" \"UnidadMedida\", B.\"Price\" \"Precio\", " + FuncionEsNulo + "(B.\"DiscPrcnt\",0) \"Descuento\", " +
+                       "B.\"LineTotal\" \"Importe\", B.\"VatSum\" \"Impuesto\", B.\"GTotal\" \"Total\", B.\"WhsCode\" \"Almacen\" " +
+                       "FROM \"OINV\" A JOIN \"INV1\" B ON (A.\"DocEntry\" = B.\"DocEntry\") " +
+                       "WHERE A.\"NumAtCard\" = '" + sFolioSeguro + "' OR CAST(A.\"DocEntry\" AS NVARCHAR(20)) = '" + sFolioSeguro + "' " +
+                       "ORDER BY A.\"DocEntry\", B.\"LineNum\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de las compras generadas del articulo, todas excepto las registradas desde Retail One ({0} articulo, {1} fecha inicio, {2} fecha final)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta313()
+        {
+            try
+            {
+                return "SELECT YEAR(A.\"DocDate\") \"Anio\", MONTH(A.\"DocDate\") \"Mes\", SUM(B.\"Quantity\") \"Cantidad\", SUM(B.\"LineTotal\") \"Importe\", " +
+                       "COUNT(DISTINCT A.\"DocEntry\") \"Documentos\" " +
+                       "FROM \"OPOR\" A JOIN \"POR1\" B ON (A.\"DocEntry\" = B.\"DocEntry\") " +
+                       "WHERE B.\"ItemCode\" = '{0}' AND A.\"DocDate\" >= '{1}' AND A.\"DocDate\" <= '{2}' AND A.\"CANCELED\" = 'N' " +
+                       "AND " + FuncionEsNulo + "(A.\"U_RENMEZO_01RETAILONE\",'N') <> 'Y' " +
+                       "GROUP BY YEAR(A.\"DocDate\"), MONTH(A.\"DocDate\") " +
+                       "ORDER BY \"Anio\", \"Mes\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de las compras generadas del articulo registradas desde Retail One ({0} articulo, {1} fecha inicio, {2} fecha final)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta314()
+        {
+            try
+            {
+                return "SELECT YEAR(A.\"DocDate\") \"Anio\", MONTH(A.\"DocDate\") \"Mes\", SUM(B.\"Quantity\") \"Cantidad\", SUM(B.\"LineTotal\") \"Importe\", " +
+                       "COUNT(DISTINCT A.\"DocEntry\") \"Documentos\" " +
+                       "FROM \"OPOR\" A JOIN \"POR1\" B ON (A.\"DocEntry\" = B.\"DocEntry\") " +
+                       "WHERE B.\"ItemCode\" = '{0}' AND A.\"DocDate\" >= '{1}' AND A.\"DocDate\" <= '{2}' AND A.\"CANCELED\" = 'N' " +
+                       "AND " + FuncionEsNulo + "(A.\"U_RENMEZO_01RETAILONE\",'N') = 'Y' " +
+                       "GROUP BY YEAR(A.\"DocDate\"), MONTH(A.\"DocDate\") " +
+                       "ORDER BY \"Anio\", \"Mes\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de los campos de CRD1 mapeados como numero exterior e interior
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta315()
+        {
+            try
+            {
+                return "SELECT " +
+                       "COALESCE((SELECT MAX(CASE WHEN E.\"U_RENMEZO_ACTIVO\" = 'Y' THEN " + FuncionEsNulo + "(E.\"U_RENMEZO_CAMPOSBO\",'') ELSE '' END) " +
+                            "FROM \"@RENMEZO_01CAMPOEXTRA\" E WHERE E.\"Name\" = 'SOCIONEGOCIO001'), 'StreetNo') \"Exterior\", " +
+                       "COALESCE((SELECT MAX(CASE WHEN E.\"U_RENMEZO_ACTIVO\" = 'Y' THEN " + FuncionEsNulo + "(E.\"U_RENMEZO_CAMPOSBO\",'') ELSE '' END) " +
+                            "FROM \"@RENMEZO_01CAMPOEXTRA\" E WHERE E.\"Name\" = 'SOCIONEGOCIO002'), 'Building') \"Interior\" " +
+                       "FROM \"OADM\" A";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta de la busqueda de socios de negocio por tipo cuando la sucursal no tiene filial
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta316(bool bBuscar, bool bCampoNumeroExt, bool bCampoNumeroInt, string sTraduccionNo)
+        {
+            try
+            {
+                string sConsulta;
+                string sTraduccionNoSegura = (sTraduccionNo ?? "").Replace("'", "''");
+
+                sConsulta = "SELECT "
+                    + "  A.\"CardCode\" \"Codigo\", "
+                    + "  A.\"CardName\" \"Nombre\", "
+                    + "  A.\"Phone1\" \"Telefono\", "
+                    + "  A.\"LicTradNum\" \"RFC\", "
+                    + "  B.\"PymntGroup\" \"CondicionPago\", "
+                    + "  " + FuncionEsNulo + "(A.\"CreditLine\",0) \"LimiteCredito\", "
+                    + "  '' \"CodigoAlterno\", "
+                    + "  '" + sTraduccionNoSegura + "' \"EsClienteAlterno\", "
+                    + "  C.\"Street\" \"Calle\", "
+                    + "  " + (bCampoNumeroExt ? "C.\"{4}\"" : "''") + " \"NumeroExterior\", "
+                    + "  " + (bCampoNumeroInt ? "C.\"{5}\"" : "''") + " \"NumeroInterior\", "
+                    + "  C.\"Block\" \"Colonia\", "
+                    + "  C.\"City\" \"Ciudad\", "
+                    + "  C.\"County\" \"Delegacion\", "
+                    + "  C.\"ZipCode\" \"CodigoPostal\", "
+                    + "  E.\"Name\" \"Estado\",  "
+                    + "  D.\"Name\" \"Pais\", "
+                    + "  A.\"frozenFor\" \"Bloqueado\", "
+                    + "  '-' \"TipoClienteAlterno\" "
+                    + "FROM "
+                    + "  OCRD A "
+                    + "  JOIN OCTG B ON (A.\"GroupNum\" = B.\"GroupNum\") "
+                    + "  LEFT JOIN CRD1 C ON(A.\"BillToDef\" = C.\"Address\" AND A.\"CardCode\" = C.\"CardCode\" AND 'B' = C.\"AdresType\") "
+                    + "  LEFT JOIN OCRY D ON(D.\"Code\" = C.\"Country\") "
+                    + "  LEFT JOIN OCST E ON(E.\"Country\" = C.\"Country\" AND E.\"Code\" = C.\"State\") "
+                    + "WHERE "
+                    + "  A.\"CardType\" = '{0}' "
+                    + (bBuscar ? "AND A.\"{2}\" LIKE '%{3}%' " : "")
+                    + "ORDER BY "
+                    + "  A.\"{1}\"";
+
+                return sConsulta;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Metodo que nos regresa la consulta para saber si existe la membresia (Y/N)
+        /// </summary>
+        /// <returns>Consulta en formato string</returns>
+        public static string RegresarConsulta321()
+        {
+            try
+            {
+                return "SELECT CASE WHEN COUNT(A.\"Code\") > 0 THEN 'Y' ELSE 'N' END \"ExisteMembresia\" " +
+                       "FROM \"@RENMEZO_01MEMBRESIA\" A WHERE A.\"Name\" = '{0}'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
         /// Metodo que nos regresa la consulta del reporte 288 - Circular K
         /// </summary>
         /// <returns>Consulta en formato string</returns>

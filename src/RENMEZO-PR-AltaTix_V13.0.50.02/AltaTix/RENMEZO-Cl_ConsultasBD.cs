@@ -178,6 +178,54 @@ namespace AltaTix
 				return "";
 			}
 		}
+		/// <summary>
+		///     Consulta que verifica si existe la entrega de una venta de entrega (ED), sin importar su estatus
+		/// </summary>
+		/// <returns>Cadena de consulta en formato Sring</returns>
+		public static string RegresarConsulta4200020()
+		{
+			try
+			{
+				return @"SELECT COUNT(""DocEntry"") ""REGISTROS"" FROM ""ODLN"" WHERE ""NumAtCard"" = '{0}'";
+			} 
+			catch(Exception ex)
+			{
+				RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); 
+				return "";
+			}
+		}
+		/// <summary>
+		///     Consulta que verifica si existe la entrega de una venta de entrega (ED) y su estatus es abierto
+		/// </summary>
+		/// <returns>Cadena de consulta en formato Sring</returns>
+		public static string RegresarConsulta4200021()
+		{
+			try
+			{
+				return @"SELECT COUNT(""DocEntry"") ""REGISTROS"" FROM ""ODLN"" WHERE ""NumAtCard"" = '{0}' AND ""DocStatus"" = 'O'";
+			} 
+			catch(Exception ex)
+			{
+				RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); 
+				return "";
+			}
+		}
+		/// <summary>
+		///     Consulta que indica si la estación de trabajo es autónoma
+		/// </summary>
+		/// <returns>Cadena de consulta en formato Sring</returns>
+		public static string RegresarConsulta4200022()
+		{
+			try
+			{
+				return @"SELECT " + ((TipoBD == eTipoBD.SQLServer) ? "ISNULL" : "IFNULL") + @"(E.""U_RENMEZO_AUTONOMA"", 'N') ""AUTONOMA"" FROM ""@RENMEZO_01ESTTRABAJO"" E WHERE E.""Code"" = '{0}'";
+			} 
+			catch(Exception ex)
+			{
+				RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); 
+				return "";
+			}
+		}
 		#endregion
 
 		#region Consultas para clase RENMEZO_Cl_ConsultasSBO
@@ -419,6 +467,22 @@ namespace AltaTix
 			try
 			{
 				return @"SELECT I.* FROM ""@RENMEZO_01ESTTRABAJO2IM"" I WHERE I.""Code"" = '{0}'";
+			} 
+			catch(Exception ex)
+			{
+				RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); 
+				return "";
+			}
+		}
+		/// <summary>
+		///     Consulta que cuenta las partidas cerradas del documento base (pedido) indicado por folio y partida
+		/// </summary>
+		/// <returns>Cadena de consulta en formato Sring</returns>
+		public static string RegresarConsulta4100001()
+		{
+			try
+			{
+				return @"SELECT COUNT(B.""LineNum"") ""Contar"" FROM ""ORDR"" A JOIN ""RDR1"" B ON (A.""DocEntry"" = B.""DocEntry"") WHERE A.""{0}"" = '{1}' AND B.""{2}"" = '{3}' AND (A.""DocStatus"" = 'C' OR B.""LineStatus"" = 'C')";
 			} 
 			catch(Exception ex)
 			{

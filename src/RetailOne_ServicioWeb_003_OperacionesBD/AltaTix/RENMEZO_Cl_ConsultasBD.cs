@@ -393,6 +393,341 @@ namespace AltaTix
         }
 
         /// <summary>
+        /// Regresar Consulta 3900124
+        /// Cantidad base de la lista de materiales de un artículo
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900124()
+        {
+            string sConsulta = "";
+
+            try
+            {
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+                    sConsulta = "SELECT " +
+                                " ISNULL(A.\"HideComp\", 'N') \"SuprimirComponentes\", " +
+                                " ISNULL(A.\"Qauntity\", 1) \"CantidadListaMateriales\" " +
+                                " FROM \"OITT\" A " +
+                                " WHERE A.\"Code\" = '{0}' ";
+                }
+                else
+                {
+                    sConsulta = "SELECT " +
+                                " IFNULL(A.\"HideComp\", 'N') \"SuprimirComponentes\", " +
+                                " IFNULL(A.\"Qauntity\", 1) \"CantidadListaMateriales\" " +
+                                " FROM \"OITT\" A " +
+                                " WHERE A.\"Code\" = '{0}' ";
+                }
+
+                return sConsulta;
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900125
+        /// Componentes de las listas de materiales indicadas que a su vez son listas de materiales
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900125()
+        {
+            try
+            {
+                return "SELECT DISTINCT " +
+                            " A.\"Code\" \"Codigo\" " +
+                        " FROM \"ITT1\" A " +
+                            " JOIN \"OITT\" B ON (A.\"Father\" = B.\"Code\") " +
+                        " WHERE A.\"Father\" IN ({0}) " +
+                            " AND A.\"Code\" <> A.\"Father\" " +
+                            " AND A.\"Code\" IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                        " ORDER BY A.\"Code\" ";
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900126
+        /// Mapeo del artículo con el almacén de la sucursal o almacén colectivo
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900126()
+        {
+            try
+            {
+                return "SELECT " +
+                            " A.\"WhsCode\" \"Almacen\", " +
+                            " B.\"ItemCode\" \"Articulo\" " +
+                        " FROM \"OWHS\" A " +
+                            " JOIN \"OITM\" B ON (B.\"ItemCode\" = '{1}') " +
+                        " WHERE A.\"WhsCode\" = '{2}' " +
+                            " AND (A.\"U_RENMEZO_01ALMACENCOLEC\" = 'Y' " +
+                                " OR A.\"WhsCode\" IN (SELECT Z.\"U_RENMEZO_CODIGOALMACEN\" " +
+                                                    " FROM \"@RENMEZO_01SUCURSALALMA\" Z " +
+                                                    " WHERE Z.\"Code\" = '{0}' " +
+                                                    " AND Z.\"U_RENMEZO_ACTIVO\" = 'Y')) ";
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900127
+        /// Tipo de sucursal
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900127()
+        {
+            try
+            {
+                return "SELECT " +
+                            " A.\"U_RENMEZO_TIPOSUCURSAL\" \"TipoSucursal\" " +
+                        " FROM \"@RENMEZO_01SUCURSAL\" A " +
+                        " WHERE A.\"Code\" = '{0}' ";
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900128
+        /// Componentes inventariables de las listas de materiales con su existencia en el almacén
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900128()
+        {
+            string sConsulta = "";
+
+            try
+            {
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+                    sConsulta = "SELECT " +
+                                " A.\"Code\" \"Codigo\", " +
+                                " SUM((ISNULL(B.\"SalFactor1\",1) * ISNULL(B.\"SalFactor2\",1) * ISNULL(B.\"SalFactor3\",1) * ISNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\", " +
+                                " ISNULL(MAX(C.\"OnHand\"), 0) \"Existencia\" " +
+                                " FROM \"ITT1\" A " +
+                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
+                                    " LEFT JOIN \"OITW\" C ON (C.\"ItemCode\" = A.\"Code\" AND C.\"WhsCode\" = '{1}') " +
+                                " WHERE A.\"Father\" IN ({0}) " +
+                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                                    " AND B.\"InvntItem\" = 'Y' " +
+                                " GROUP BY A.\"Code\" " +
+                                " ORDER BY A.\"Code\" ";
+                }
+                else
+                {
+                    sConsulta = "SELECT " +
+                                " A.\"Code\" \"Codigo\", " +
+                                " SUM((IFNULL(B.\"SalFactor1\",1) * IFNULL(B.\"SalFactor2\",1) * IFNULL(B.\"SalFactor3\",1) * IFNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\", " +
+                                " IFNULL(MAX(C.\"OnHand\"), 0) \"Existencia\" " +
+                                " FROM \"ITT1\" A " +
+                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
+                                    " LEFT JOIN \"OITW\" C ON (C.\"ItemCode\" = A.\"Code\" AND C.\"WhsCode\" = '{1}') " +
+                                " WHERE A.\"Father\" IN ({0}) " +
+                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                                    " AND B.\"InvntItem\" = 'Y' " +
+                                " GROUP BY A.\"Code\" " +
+                                " ORDER BY A.\"Code\" ";
+                }
+
+                return sConsulta;
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900129
+        /// Componentes inventariables de las listas de materiales
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900129()
+        {
+            string sConsulta = "";
+
+            try
+            {
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+                    sConsulta = "SELECT " +
+                                " A.\"Code\" \"Codigo\", " +
+                                " SUM((ISNULL(B.\"SalFactor1\",1) * ISNULL(B.\"SalFactor2\",1) * ISNULL(B.\"SalFactor3\",1) * ISNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\" " +
+                                " FROM \"ITT1\" A " +
+                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
+                                " WHERE A.\"Father\" IN ({0}) " +
+                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                                    " AND B.\"InvntItem\" = 'Y' " +
+                                " GROUP BY A.\"Code\" " +
+                                " ORDER BY A.\"Code\" ";
+                }
+                else
+                {
+                    sConsulta = "SELECT " +
+                                " A.\"Code\" \"Codigo\", " +
+                                " SUM((IFNULL(B.\"SalFactor1\",1) * IFNULL(B.\"SalFactor2\",1) * IFNULL(B.\"SalFactor3\",1) * IFNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\" " +
+                                " FROM \"ITT1\" A " +
+                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
+                                " WHERE A.\"Father\" IN ({0}) " +
+                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                                    " AND B.\"InvntItem\" = 'Y' " +
+                                " GROUP BY A.\"Code\" " +
+                                " ORDER BY A.\"Code\" ";
+                }
+
+                return sConsulta;
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900130
+        /// Actualiza la fecha y el estado de cancelación del CFDI de un folio
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900130()
+        {
+            try
+            {
+                return "UPDATE \"@RENMEZO_01FACTURA\" " +
+                        " SET \"U_RENMEZO_FECHACANCELA\" = '{0}', " +
+                            " \"U_RENMEZO_ESTADOCANCELA\" = '{1}' " +
+                        " WHERE (\"U_RENMEZO_FOLIOVENTA\" = '{2}' " +
+                            " OR \"U_RENMEZO_FOLIOMOSTRADOR\" = '{2}' " +
+                            " OR \"U_RENMEZO_FOLIOCREDITO\" = '{2}') ";
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900131
+        /// Cuenta los CFDI registrados para un folio
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900131()
+        {
+            try
+            {
+                return "SELECT " +
+                            " COUNT(A.\"Code\") \"Contar\" " +
+                        " FROM \"@RENMEZO_01FACTURA\" A " +
+                        " WHERE (A.\"U_RENMEZO_FOLIOVENTA\" = '{0}' " +
+                            " OR A.\"U_RENMEZO_FOLIOMOSTRADOR\" = '{0}' " +
+                            " OR A.\"U_RENMEZO_FOLIOCREDITO\" = '{0}') ";
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900132
+        /// Pedimento de los lotes de una partida de venta
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900132()
+        {
+            string sConsulta = "";
+
+            try
+            {
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+                    sConsulta = "SELECT " +
+                                " ISNULL(B.\"MnfSerial\", '') \"PedimentoPartida\", " +
+                                " A.\"U_RENMEZO_NUMEROLOTE\" \"Lote\" " +
+                                " FROM \"@RENMEZO_01NUMEROLOTE\" A " +
+                                    " JOIN \"OBTN\" B ON (B.\"ItemCode\" = A.\"U_RENMEZO_NUMEROARTICULO\" AND B.\"DistNumber\" = A.\"U_RENMEZO_NUMEROLOTE\") " +
+                                " WHERE A.\"U_RENMEZO_FOLIO\" = '{0}' " +
+                                    " AND A.\"U_RENMEZO_NUMEROARTICULO\" = '{1}' " +
+                                    " AND A.\"U_RENMEZO_NUMEROPARTIDA\" = {2} " +
+                                " ORDER BY CASE WHEN ISNULL(B.\"MnfSerial\", '') = '' THEN 1 ELSE 0 END, A.\"U_RENMEZO_NUMEROLINEA\" ";
+                }
+                else
+                {
+                    sConsulta = "SELECT " +
+                                " IFNULL(B.\"MnfSerial\", '') \"PedimentoPartida\", " +
+                                " A.\"U_RENMEZO_NUMEROLOTE\" \"Lote\" " +
+                                " FROM \"@RENMEZO_01NUMEROLOTE\" A " +
+                                    " JOIN \"OBTN\" B ON (B.\"ItemCode\" = A.\"U_RENMEZO_NUMEROARTICULO\" AND B.\"DistNumber\" = A.\"U_RENMEZO_NUMEROLOTE\") " +
+                                " WHERE A.\"U_RENMEZO_FOLIO\" = '{0}' " +
+                                    " AND A.\"U_RENMEZO_NUMEROARTICULO\" = '{1}' " +
+                                    " AND A.\"U_RENMEZO_NUMEROPARTIDA\" = {2} " +
+                                " ORDER BY CASE WHEN IFNULL(B.\"MnfSerial\", '') = '' THEN 1 ELSE 0 END, A.\"U_RENMEZO_NUMEROLINEA\" ";
+                }
+
+                return sConsulta;
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresar Consulta 3900133
+        /// Indica si la venta es factura de reserva
+        /// </summary>
+        /// <returns></returns>
+        public static string RegresarConsulta3900133()
+        {
+            string sConsulta = "";
+
+            try
+            {
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+                    sConsulta = "SELECT " +
+                                " ISNULL(A.\"U_RENMEZO_FARESERVA\", 'N') \"FacturaReserva\" " +
+                                " FROM \"@RENMEZO_01VENTA\" A " +
+                                " WHERE A.\"Name\" = '{0}' ";
+                }
+                else
+                {
+                    sConsulta = "SELECT " +
+                                " IFNULL(A.\"U_RENMEZO_FARESERVA\", 'N') \"FacturaReserva\" " +
+                                " FROM \"@RENMEZO_01VENTA\" A " +
+                                " WHERE A.\"Name\" = '{0}' ";
+                }
+
+                return sConsulta;
+            }
+            catch (Exception loE)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(loE.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
         /// Regresar Consulta 3900148
         /// </summary>
         /// <returns></returns>

@@ -112,6 +112,437 @@ namespace AltaTix
         }
 
         /// <summary>
+        /// Regresa la consulta 3900073: estado de las partidas del pedido de la venta.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900073()
+        {
+            try
+            {
+                return @"SELECT     B.""LineNum"" ""Partida"",            B.""ItemCode"" ""Articulo"",            B.""Quantity"" ""Cantidad"",            B.""LineStatus"" ""StatusPartida"" FROM       ""ORDR"" A JOIN       ""RDR1"" B ON (A.""DocEntry"" = B.""DocEntry"") WHERE      A.""NumAtCard"" = '{0}' ORDER BY   B.""LineNum"" ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900103: traspasos pendientes por recibir en la sucursal.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900103()
+        {
+            try
+            {
+                return @"SELECT     T.U_RENMEZO_FOLIO ""Folio"",            T.U_RENMEZO_SUCURSAL ""SucursalOrigen"",            S.""Name"" ""NombreSucursalOrigen"",            T.U_RENMEZO_DESTINO ""Destino"",            T.U_RENMEZO_FECHA ""Fecha"",            T.U_RENMEZO_FECHASALIDA ""FechaSalida"",            T.U_RENMEZO_HORASALIDACADE ""HoraSalida"",            T.U_RENMEZO_COMENTARIO ""Comentarios"",            T.U_RENMEZO_STATUS ""Estado"" FROM       ""@RENMEZO_01TRASPASO"" T LEFT JOIN  ""@RENMEZO_01SUCURSAL"" S ON (T.U_RENMEZO_SUCURSAL = S.""Code"") WHERE      T.U_RENMEZO_DESTINO = '{0}'            AND T.U_RENMEZO_TIPO = 'S'            AND T.U_RENMEZO_STATUS = 'A'            AND T.U_RENMEZO_INSTANCIA = 1 ORDER BY   T.U_RENMEZO_FECHA, T.U_RENMEZO_FOLIO ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900104: datos del lote de un artículo a sincronizar.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900104()
+        {
+            try
+            {
+                return @"SELECT     A.""ItemCode"" ""ItemCode"",            A.""SysNumber"" ""SysNumber"",            A.""DistNumber"" ""DistNumber"",            A.""MnfSerial"" ""MnfSerial"",            A.""LotNumber"" ""LotNumber"",            A.""ExpDate"" ""ExpDate"",            A.""MnfDate"" ""MnfDate"",            A.""InDate"" ""InDate"",            A.""Location"" ""Location"",            A.""Notes"" ""Notes"" FROM       ""OBTN"" A WHERE      A.""ItemCode"" = '{0}'            AND A.""DistNumber"" = '{1}' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900105: factura de la filial proveedora y la orden de compra que referencia.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900105()
+        {
+            try
+            {
+                return @"SELECT     A.""DocStatus"" ""Estatus"",            A.""CardCode"" ""Cliente"",            " + FuncionEsNulo + @"(A.""U_RENMEZO_01REFERENCIAR1"", '') ""FolioOrdeCompra"",            " + FuncionEsNulo + @"((SELECT MAX(P.""DocEntry"") FROM ""OPOR"" P WHERE P.""DocStatus"" = 'O' AND (P.""NumAtCard"" = A.""U_RENMEZO_01REFERENCIAR1"" OR CAST(P.""DocNum"" AS NVARCHAR(20)) = A.""U_RENMEZO_01REFERENCIAR1"")), 0) ""NumeroDocumento"" FROM       ""OINV"" A WHERE      A.""NumAtCard"" = '{0}' ORDER BY   A.""DocEntry"" DESC ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900106: estructura de la orden de compra interfilial para generar la factura por compra.
+        /// </summary>
+        /// <param name="iVersionSAP">Versión del SAP Business One.</param>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900106(int iVersionSAP)
+        {
+            string sConsulta = "";
+            string sEsNulo = "";
+            try
+            {
+                sEsNulo = FuncionEsNulo;
+
+                sConsulta = "SELECT CASE WHEN O.\"U_RENMEZO_01RETAILONE\" = 'Y' THEN " + sEsNulo + "(C.\"Name\", O.\"NumAtCard\") ELSE CAST(O.\"DocNum\" AS NVARCHAR(20)) END \"Documento\", " +
+                            "O.\"DocEntry\" \"DocEntry\", " +
+                            "O.\"Confirmed\" \"Autorizado\", " +
+                            "CASE O.\"DocStatus\" WHEN 'O' THEN 'A' ELSE 'C' END \"Estatus\", " +
+                            "O.\"CardCode\" \"Proveedor\", " +
+                            "O.\"GroupNum\" \"CondicionCredito\", " +
+                            "(SELECT TOP 1 G.\"ExpnsCode\" FROM \"POR3\" G WHERE G.\"DocEntry\" = {1}) \"ConceptoGastos\", " +
+                            sEsNulo + "((SELECT TOP 1 CASE WHEN O.\"DocCur\" = '{0}' THEN G.\"LineTotal\" ELSE G.\"TotalFrgn\" END FROM \"POR3\" G WHERE G.\"DocEntry\" = {1}),0) \"GastosBruto\", " +
+                            sEsNulo + "((SELECT TOP 1 CASE WHEN O.\"DocCur\" = '{0}' THEN (G.\"LineTotal\" + G.\"LineVat\") ELSE (G.\"TotalFrgn\" + G.\"LineVatF\") END FROM \"POR3\" G WHERE G.\"DocEntry\" = {1}),0) \"GastosNeto\", " +
+                            "O.\"DocCur\" \"Moneda\", " +
+                            sEsNulo + "(O.\"DiscPrcnt\", 0) \"DescuentoPorcentaje\", " +
+                            sEsNulo + "((SELECT TOP 1 G.\"TaxCode\" FROM \"POR3\" G WHERE G.\"DocEntry\" = {1}),P.\"VatGroup\") \"IndicadorImpuesto\", " +
+                            sEsNulo + "((SELECT TOP 1 G.\"VatPrcnt\" FROM \"POR3\" G WHERE G.\"DocEntry\" = {1})," + sEsNulo + "(T.\"Rate\",0)) \"TasaImpuesto\", " +
+                            "D.\"ItemCode\" \"NumeroArticulo\", " +
+                            "D.\"Dscription\" \"Descripcion\", " +
+                            "D.\"OpenQty\" \"CantidadAbierta\", " +
+                            "D.\"PriceBefDi\" \"PBSD\", " +
+                            "CASE WHEN D.\"Price\" < .05 AND " + sEsNulo + "(D.\"DiscPrcnt\", 0) > 0 THEN D.\"PriceBefDi\" * (1 - (D.\"DiscPrcnt\" / 100)) " +
+                            "WHEN ABS(D.\"DiscPrcnt\") <= 0.02 THEN D.\"PriceBefDi\" * (1 - (D.\"DiscPrcnt\" / 100)) ELSE D.\"Price\" END \"PBCD\", " +
+                            "(D.\"PriceBefDi\" * (1 + (" + sEsNulo + "(D.\"VatPrcnt\",0)/100))) \"PNSD\", " +
+                            "CASE WHEN D.\"Price\" < .05 AND " + sEsNulo + "(D.\"DiscPrcnt\", 0) > 0 THEN D.\"LineTotal\" / D.\"Quantity\" ELSE D.\"PriceAfVAT\" END \"PNCD\", " +
+                            sEsNulo + "(D.\"DiscPrcnt\", 0) \"Descuento\", " +
+                            "CASE A.\"VATLiable\" WHEN 'N' THEN 0 ELSE CASE WHEN (CASE WHEN D.\"Currency\" IS NULL THEN O.\"DocCur\" WHEN D.\"Currency\" = '' THEN O.\"DocCur\" ELSE D.\"Currency\" END) <> '{0}' THEN (D.\"VatSumFrgn\" - " + sEsNulo + "(D.\"VatAppldFC\",0)) ELSE (D.\"VatSum\" - " + sEsNulo + "(D.\"VatAppld\",0)) END END \"Impuesto\", " +
+                            "(D.\"PriceAfVAT\" * D.\"OpenQty\") \"Importe\", " +
+                            "CASE WHEN D.\"Currency\" IS NULL THEN O.\"DocCur\" WHEN D.\"Currency\" = '' THEN O.\"DocCur\" ELSE D.\"Currency\" END \"MonedaPartida\", " +
+                            sEsNulo + "((A.\"PurFactor1\" * A.\"PurFactor2\" * A.\"PurFactor3\" * A.\"PurFactor4\"),1) \"CantidadOriginal\", " +
+                            "D.\"LineNum\" \"NumeroPartida\", " +
+                            sEsNulo + "(D.\"FreeTxt\",'') \"ComentariosPartida\", " +
+                            "D.\"WhsCode\" \"Almacen\", " +
+                            "D.\"TaxCode\" \"IndicadorImpuestoPartida\", " +
+                            "CASE " + sEsNulo + "(A.\"NumInBuy\",1) WHEN 0 THEN 1 ELSE " + sEsNulo + "(A.\"NumInBuy\",1) END \"UnidadCompra\", " +
+                            "D.\"UseBaseUn\" \"MedidaInventario\", " +
+                            sEsNulo + "(D.\"NumPerMsr\",1) \"CantidadEmpaque\", " +
+                            (iVersionSAP < 900000 ? "-1" : sEsNulo + "(D.\"UomEntry\",-1)") + " \"CodigoEmpaque\", " +
+                            (iVersionSAP < 900000 ? "''" : sEsNulo + "(D.\"UomCode\",'')") + " \"CodigoEmpaqueDescripcion\", " +
+                            sEsNulo + "(D.\"VatPrcnt\",0) \"TasaImpuestoPartida\", " +
+                            sEsNulo + "(D.\"U_RENMEZO_01LISTAPRECIOS\",0) \"ListaPrecios\", " +
+                            "O.\"DocRate\" \"TipoCambio\", " +
+                            "D.\"U_RENMEZO_01PRECIOMANUAL\" \"PrecioManual\" " +
+                            "FROM \"OPOR\" O " +
+                            "JOIN \"POR1\" D ON (O.\"DocEntry\" = D.\"DocEntry\") " +
+                            "JOIN \"OCRD\" P ON (O.\"CardCode\" = P.\"CardCode\") " +
+                            "JOIN \"OITM\" A ON (D.\"ItemCode\" = A.\"ItemCode\") " +
+                            "LEFT JOIN \"OSTC\" T ON (P.\"VatGroup\" = T.\"Code\") " +
+                            "LEFT JOIN \"@RENMEZO_01COMPRA\" C ON (O.\"NumAtCard\" = C.\"Name\") " +
+                            "WHERE O.\"DocEntry\" = {1} " +
+                            "AND O.\"CardCode\" = '{3}' " +
+                            "AND O.\"DocStatus\" = 'O' " +
+                            "AND D.\"OpenQty\" > 0 " +
+                            "AND (O.\"U_RENMEZO_01RETAILONE\" = 'Y' OR D.\"WhsCode\" IN (SELECT Z.\"U_RENMEZO_CODIGOALMACEN\" FROM \"@RENMEZO_01SUCURSALALMA\" Z WHERE Z.\"Code\" = '{2}' AND Z.\"U_RENMEZO_ACTIVO\" = 'Y')) " +
+                            "ORDER BY D.\"LineNum\"";
+
+                return sConsulta;
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900107: artículos de la orden de compra (SAP) no incluidos en los datos capturados.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900107()
+        {
+            try
+            {
+                return @"SELECT     A.""ItemCode"" ""Articulo"",            B.""ItemName"" ""Descripcion"",            SUM(A.""OpenQty"") ""CantidadOrden"",            0 ""CantidadRecibida"",            0 - SUM(A.""OpenQty"") ""Diferencia"" FROM       ""POR1"" A JOIN       ""OITM"" B ON (A.""ItemCode"" = B.""ItemCode"") WHERE      A.""DocEntry"" = '{0}'            AND A.""OpenQty"" > 0            AND A.""ItemCode"" NOT IN ({1}) GROUP BY   A.""ItemCode"", B.""ItemName"" ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900108: artículos de la orden de compra de otra sucursal (Retail One) no incluidos en los datos capturados.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900108()
+        {
+            try
+            {
+                return @"SELECT     A.U_RENMEZO_NUMEROARTICULO ""Articulo"",            MAX(A.U_RENMEZO_DESCRIPCION) ""Descripcion"",            SUM(A.U_RENMEZO_CANTIDADAB) ""CantidadOrden"",            0 ""CantidadRecibida"",            0 - SUM(A.U_RENMEZO_CANTIDADAB) ""Diferencia"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{0}'            AND " + FuncionEsNulo + @"(A.U_RENMEZO_CANTIDADAB, 0) > 0            AND A.U_RENMEZO_NUMEROARTICULO NOT IN ({1}) GROUP BY   A.U_RENMEZO_NUMEROARTICULO ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900109: diferencia de un artículo contra la orden de compra de otra sucursal (Retail One).
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900109()
+        {
+            try
+            {
+                return @"SELECT     '{2}' ""Articulo"",            (SELECT Z.""ItemName"" FROM ""OITM"" Z WHERE Z.""ItemCode"" = '{2}') ""Descripcion"",            " + FuncionEsNulo + @"(SUM(A.U_RENMEZO_CANTIDADAB), 0) ""CantidadOrden"",            {0} ""CantidadRecibida"",            {0} - " + FuncionEsNulo + @"(SUM(A.U_RENMEZO_CANTIDADAB), 0) ""Diferencia"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{1}'            AND A.U_RENMEZO_NUMEROARTICULO = '{2}' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900110: diferencia de un artículo contra la orden de compra (SAP).
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900110()
+        {
+            try
+            {
+                return @"SELECT     '{2}' ""Articulo"",            (SELECT Z.""ItemName"" FROM ""OITM"" Z WHERE Z.""ItemCode"" = '{2}') ""Descripcion"",            " + FuncionEsNulo + @"(SUM(A.""OpenQty""), 0) ""CantidadOrden"",            {0} ""CantidadRecibida"",            {0} - " + FuncionEsNulo + @"(SUM(A.""OpenQty""), 0) ""Diferencia"" FROM       ""POR1"" A WHERE      A.""DocEntry"" = '{1}'            AND A.""ItemCode"" = '{2}' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900111: artículos de la orden de compra (SAP) coincidentes con los datos capturados.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900111()
+        {
+            try
+            {
+                return @"SELECT DISTINCT A.""ItemCode"" ""Articulo"" FROM       ""POR1"" A WHERE      A.""DocEntry"" = '{0}'            AND A.""OpenQty"" > 0            AND A.""ItemCode"" IN ({1}) ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900112: artículos de la orden de compra de otra sucursal (Retail One) coincidentes con los datos capturados.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900112()
+        {
+            try
+            {
+                return @"SELECT DISTINCT A.U_RENMEZO_NUMEROARTICULO ""Articulo"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{0}'            AND " + FuncionEsNulo + @"(A.U_RENMEZO_CANTIDADAB, 0) > 0            AND A.U_RENMEZO_NUMEROARTICULO IN ({1}) ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900113: artículos restantes de la orden de compra (SAP) para guardar diferencias.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900113()
+        {
+            try
+            {
+                return @"SELECT     A.""ItemCode"" ""Articulo"",            B.""ItemName"" ""Descripcion"",            SUM(A.""OpenQty"") ""CantidadOrden"",            0 ""CantidadRecibida"",            0 - SUM(A.""OpenQty"") ""Diferencia"",            MAX(A.""Price"") ""Precio"",            (0 - SUM(A.""OpenQty"")) * MAX(A.""Price"") ""ImporteDiferencia"",            MAX(A.""WhsCode"") ""Almacen"" FROM       ""POR1"" A JOIN       ""OITM"" B ON (A.""ItemCode"" = B.""ItemCode"") WHERE      A.""DocEntry"" = '{0}'            AND A.""OpenQty"" > 0 {1} GROUP BY   A.""ItemCode"", B.""ItemName"" ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900114: artículos restantes de la orden de compra de otra sucursal (Retail One) para guardar diferencias.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900114()
+        {
+            try
+            {
+                return @"SELECT     A.U_RENMEZO_NUMEROARTICULO ""Articulo"",            MAX(A.U_RENMEZO_DESCRIPCION) ""Descripcion"",            SUM(A.U_RENMEZO_CANTIDADAB) ""CantidadOrden"",            0 ""CantidadRecibida"",            0 - SUM(A.U_RENMEZO_CANTIDADAB) ""Diferencia"",            MAX(A.U_RENMEZO_PBCD) ""Precio"",            (0 - SUM(A.U_RENMEZO_CANTIDADAB)) * MAX(A.U_RENMEZO_PBCD) ""ImporteDiferencia"",            MAX(A.U_RENMEZO_ALMACEN) ""Almacen"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{0}'            AND " + FuncionEsNulo + @"(A.U_RENMEZO_CANTIDADAB, 0) > 0 {1} GROUP BY   A.U_RENMEZO_NUMEROARTICULO ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900115: diferencia de un artículo contra la orden de compra de otra sucursal (Retail One) para guardar diferencias.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900115()
+        {
+            try
+            {
+                return @"SELECT     '{2}' ""Articulo"",            (SELECT Z.""ItemName"" FROM ""OITM"" Z WHERE Z.""ItemCode"" = '{2}') ""Descripcion"",            " + FuncionEsNulo + @"(SUM(A.U_RENMEZO_CANTIDADAB), 0) ""CantidadOrden"",            {0} ""CantidadRecibida"",            {0} - " + FuncionEsNulo + @"(SUM(A.U_RENMEZO_CANTIDADAB), 0) ""Diferencia"",            " + FuncionEsNulo + @"(MAX(A.U_RENMEZO_PBCD), 0) ""Precio"",            ({0} - " + FuncionEsNulo + @"(SUM(A.U_RENMEZO_CANTIDADAB), 0)) * " + FuncionEsNulo + @"(MAX(A.U_RENMEZO_PBCD), 0) ""ImporteDiferencia"",            MAX(A.U_RENMEZO_ALMACEN) ""Almacen"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{1}'            AND A.U_RENMEZO_NUMEROARTICULO = '{2}' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900116: diferencia de un artículo contra la orden de compra (SAP) para guardar diferencias.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900116()
+        {
+            try
+            {
+                return @"SELECT     '{2}' ""Articulo"",            (SELECT Z.""ItemName"" FROM ""OITM"" Z WHERE Z.""ItemCode"" = '{2}') ""Descripcion"",            " + FuncionEsNulo + @"(SUM(A.""OpenQty""), 0) ""CantidadOrden"",            {0} ""CantidadRecibida"",            {0} - " + FuncionEsNulo + @"(SUM(A.""OpenQty""), 0) ""Diferencia"",            " + FuncionEsNulo + @"(MAX(A.""Price""), 0) ""Precio"",            ({0} - " + FuncionEsNulo + @"(SUM(A.""OpenQty""), 0)) * " + FuncionEsNulo + @"(MAX(A.""Price""), 0) ""ImporteDiferencia"",            MAX(A.""WhsCode"") ""Almacen"" FROM       ""POR1"" A WHERE      A.""DocEntry"" = '{1}'            AND A.""ItemCode"" = '{2}' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900117: artículos restantes de la orden de compra (SAP) no enviados.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900117()
+        {
+            try
+            {
+                return @"SELECT     A.""ItemCode"" ""Articulo"",            B.""ItemName"" ""Descripcion"",            SUM(A.""OpenQty"") ""CantidadOrden"",            0 ""CantidadRecibida"",            0 - SUM(A.""OpenQty"") ""Diferencia"" FROM       ""POR1"" A JOIN       ""OITM"" B ON (A.""ItemCode"" = B.""ItemCode"") WHERE      A.""DocEntry"" = '{0}'            AND A.""OpenQty"" > 0 {1} GROUP BY   A.""ItemCode"", B.""ItemName"" ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900118: artículos restantes de la orden de compra de otra sucursal (Retail One) no enviados.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900118()
+        {
+            try
+            {
+                return @"SELECT     A.U_RENMEZO_NUMEROARTICULO ""Articulo"",            MAX(A.U_RENMEZO_DESCRIPCION) ""Descripcion"",            SUM(A.U_RENMEZO_CANTIDADAB) ""CantidadOrden"",            0 ""CantidadRecibida"",            0 - SUM(A.U_RENMEZO_CANTIDADAB) ""Diferencia"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{0}'            AND " + FuncionEsNulo + @"(A.U_RENMEZO_CANTIDADAB, 0) > 0 {1} GROUP BY   A.U_RENMEZO_NUMEROARTICULO ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900119: artículos de la orden de compra (SAP).
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900119()
+        {
+            try
+            {
+                return @"SELECT DISTINCT A.""ItemCode"" ""Articulo"" FROM       ""POR1"" A WHERE      A.""DocEntry"" = '{0}'            AND A.""OpenQty"" > 0 ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900120: artículos de la orden de compra de otra sucursal (Retail One).
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900120()
+        {
+            try
+            {
+                return @"SELECT DISTINCT A.U_RENMEZO_NUMEROARTICULO ""Articulo"" FROM       ""@RENMEZO_01COMPRADETALLE"" A JOIN       ""@RENMEZO_01COMPRA"" C ON (A.U_RENMEZO_FOLIO = C.""Name"") JOIN       ""OPOR"" O ON (O.""NumAtCard"" = C.""Name"") WHERE      O.""DocEntry"" = '{0}'            AND " + FuncionEsNulo + @"(A.U_RENMEZO_CANTIDADAB, 0) > 0 ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900121: cliente asociado a la filial de la sucursal.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900121()
+        {
+            try
+            {
+                return @"SELECT     " + FuncionEsNulo + @"(B.""DflCust"", '') ""ClienteFilial"" FROM       ""@RENMEZO_01SUCURSAL"" A LEFT JOIN  ""OBPL"" B ON (A.U_RENMEZO_FILIAL = B.""BPLId"") WHERE      A.""Code"" = '{0}' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900122: monto aplicado de la factura anticipo.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900122()
+        {
+            try
+            {
+                return @"SELECT     A.""DocEntry"" ""DocEntry"",            " + FuncionEsNulo + @"(A.""DpmAppl"", 0) ""MontoAplicado"" FROM       ""ODPI"" A WHERE      A.""NumAtCard"" = '{0}'            AND A.CANCELED = 'N' ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa la consulta 3900123: folio de la orden de compra a partir de su número SAP.
+        /// </summary>
+        /// <returns>Consulta</returns>
+        public static string RegresarConsulta3900123()
+        {
+            try
+            {
+                return @"SELECT     CASE WHEN A.""U_RENMEZO_01RETAILONE"" = 'Y' THEN " + FuncionEsNulo + @"(A.""NumAtCard"", CAST(A.""DocNum"" AS NVARCHAR(20))) ELSE CAST(A.""DocNum"" AS NVARCHAR(20)) END ""Folio"" FROM       ""OPOR"" A WHERE      A.""DocNum"" = {0} ";
+            }
+            catch (Exception x)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(x.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
         /// Regresa la consulta 3900134
         /// </summary>
         /// <returns>Consulta</returns>

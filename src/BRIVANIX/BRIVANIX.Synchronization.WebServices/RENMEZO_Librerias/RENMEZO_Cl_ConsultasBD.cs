@@ -493,6 +493,255 @@ namespace AltaTix
         }
 
         //***********************************************************************
+        /*             C O N S U L T A S   D E   V A L E S   D E   D E S C U E N T O             */
+        //***********************************************************************
+        /// <summary>
+        /// Actualiza el estatus del vale de descuento como aplicado: {0} = Folio de aplicación, {1} = Fecha de aplicación, {2} = Folio del vale.
+        /// </summary>
+        public static string RegresarConsulta295()
+        {
+            try
+            {
+                return ""
+                    + "UPDATE \"@RENMEZO_01VALEDESCUENTO\" "
+                    + "SET \"U_RENMEZO_FOLIOAPLICA\" = '{0}', "
+                    + "\"U_RENMEZO_FECHAAPLICA\" = '{1}', "
+                    + "\"U_RENMEZO_ESTATUS\" = 'C' "
+                    + "WHERE \"Name\" = '{2}'";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        //***********************************************************************
+        /*             C O N S U L T A S   D E   M E M B R E S I A S             */
+        //***********************************************************************
+        /// <summary>
+        /// Inserta una membresía. {0} Código de control, {1} Membresía, {3} Sucursal, {6} Cliente, {7} Es alterno, {9} Estatus,
+        /// {10} Tarjeta de puntos y {11} Membresía previa llegan entrecomillados o como NULL; {2}, {4} y {5} son fechas y {8} el saldo de puntos.
+        /// </summary>
+        public static string RegresarConsulta317()
+        {
+            try
+            {
+                return ""
+                    + "INSERT INTO \"@RENMEZO_01MEMBRESIA\" "
+                    + "(\"Code\", \"Name\", \"U_RENMEZO_FECHACREACION\", \"U_RENMEZO_SUCURSAL\", "
+                    + "\"U_RENMEZO_FECHADESDE\", \"U_RENMEZO_FECHAHASTA\", \"U_RENMEZO_CLIENTE\", \"U_RENMEZO_ESALTERNO\", "
+                    + "\"U_RENMEZO_SALDOPUNTOS\", \"U_RENMEZO_ESTATUS\", \"U_RENMEZO_TARJETAPUNTOS\", \"U_RENMEZO_MEMBRESIAPREV\") "
+                    + "VALUES ({0}, {1}, '{2}', {3}, '{4}', '{5}', {6}, {7}, {8}, {9}, {10}, {11})";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Inserta en la tabla sincronizadora el alta de la membresía: {0} Código de control, {4} Tabla de sincronización, {5} Secuencia (HANA).
+        /// </summary>
+        public static string RegresarConsulta318()
+        {
+            string sSentencia = "";
+            try
+            {
+                if (RENMEZO_Cl_ConsultasBD.TipoBD == RENMEZO_Cl_ConsultasBD.eTipoBD.SQLServer)
+                {
+                    sSentencia = ""
+                        + "INSERT INTO [RENMEZO_BD_LicenciamientoR1].DBO.[{4}] "
+                        + "(RENMEZO_TIPOOBJETO,RENMEZO_TIPOTRANSACCION,RENMEZO_NUMCOLUMNAS,"
+                        + "RENMEZO_LISTACOLUMNAS,RENMEZO_LISTAVALORES) "
+                        + "VALUES ('-3\t@RENMEZO_01MEMBRESIA', 'U', 1, "
+                        + "'Code', '{0}')";
+                }
+                else
+                {
+                    sSentencia = ""
+                        + "INSERT INTO \"RENMEZO_BD_LICENCIAMIENTOR1\".\"{4}\" "
+                        + "(RENMEZO_ID, RENMEZO_TIPOOBJETO, RENMEZO_TIPOTRANSACCION, "
+                        + "RENMEZO_NUMCOLUMNAS, RENMEZO_LISTACOLUMNAS, RENMEZO_LISTAVALORES) "
+                        + "VALUES (\"RENMEZO_BD_LICENCIAMIENTOR1\".\"{5}\".NEXTVAL, "
+                        + "'-3\t@RENMEZO_01MEMBRESIA', 'U', 1, "
+                        + "'Code', '{0}')";
+                }
+                return sSentencia;
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Actualiza los códigos de control de membresías {0} y de bitácora de puntos {1}.
+        /// </summary>
+        public static string RegresarConsulta319()
+        {
+            try
+            {
+                return ""
+                    + "UPDATE \"@RENMEZO_01CODIGOCONTROL\" "
+                    + "SET \"U_RENMEZO_CODIGOMEMBPUNT\" = '{0}', "
+                    + "\"U_RENMEZO_CODIGOBITAPUNT\" = '{1}' "
+                    + "WHERE \"Code\" = '1'";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Inserta un movimiento en la bitácora de puntos. {0} Código de control y {1} Membresía llegan entrecomillados o como NULL,
+        /// {2} Fecha, {3} Hora, {4} Tipo (entrecomillado), {5} Folio, {6} a {9} Puntos iniciales, obtenidos, utilizados y finales, {10} Usuario.
+        /// </summary>
+        public static string RegresarConsulta320()
+        {
+            try
+            {
+                return ""
+                    + "INSERT INTO \"@RENMEZO_01BITACOPUNTOS\" "
+                    + "(\"Code\", \"Name\", \"U_RENMEZO_MEMBRESIA\", \"U_RENMEZO_FECHA\", \"U_RENMEZO_HORA\", "
+                    + "\"U_RENMEZO_TIPO\", \"U_RENMEZO_FOLIO\", \"U_RENMEZO_PUNTOSINICIO\", \"U_RENMEZO_PUNTOSOBTENIDO\", "
+                    + "\"U_RENMEZO_PUNTOSUTILIZA\", \"U_RENMEZO_PUNTOSFINALES\", \"U_RENMEZO_USUARIO\") "
+                    + "VALUES ({0}, {0}, {1}, '{2}', {3}, {4}, {5}, {6}, {7}, {8}, {9}, {10})";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        //***********************************************************************
+        /*             C O N S U L T A S   D E   S O C I O S   D E   N E G O C I O             */
+        //***********************************************************************
+        /// <summary>
+        /// Regresa los datos generales del socio de negocio {0}.
+        /// </summary>
+        public static string RegresarConsulta322()
+        {
+            try
+            {
+                return ""
+                    + "SELECT A.\"CardCode\" \"Codigo\", A.\"CardName\" \"Nombre\", A.\"CardFName\" \"NombreExtranjero\", "
+                    + "A.\"CardType\" \"Tipo\", A.\"GroupCode\" \"Grupo\", A.\"LicTradNum\" \"RFC\", "
+                    + "A.\"Phone1\" \"Telefono1\", A.\"Phone2\" \"Telefono2\", A.\"Cellular\" \"Celular\", A.\"Fax\" \"Fax\", "
+                    + "A.\"E_Mail\" \"Correo\", A.\"CntctPrsn\" \"PersonaContacto\", "
+                    + "A.\"GroupNum\" \"CondicionPago\", B.\"PymntGroup\" \"NombreCondicionPago\", A.\"ListNum\" \"ListaPrecios\", "
+                    + "A.\"SlpCode\" \"Vendedor\", A.\"Currency\" \"Moneda\", A.\"CreditLine\" \"LimiteCredito\", A.\"Balance\" \"Saldo\", "
+                    + "A.\"Discount\" \"DescuentoPorcentaje\", A.\"BillToDef\" \"DireccionFacturacion\", A.\"ShipToDef\" \"DireccionEntrega\", "
+                    + "A.\"frozenFor\" \"Bloqueado\", A.\"validFor\" \"Activo\", A.\"Free_Text\" \"Comentarios\" "
+                    + "FROM \"OCRD\" A "
+                    + "LEFT JOIN \"OCTG\" B ON (A.\"GroupNum\" = B.\"GroupNum\") "
+                    + "WHERE A.\"CardCode\" = '{0}'";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa las direcciones (facturación y entrega) del socio de negocio {0}.
+        /// </summary>
+        public static string RegresarConsulta323()
+        {
+            try
+            {
+                return ""
+                    + "SELECT A.\"Address\" \"Direccion\", A.\"AdresType\" \"TipoDireccion\", A.\"Street\" \"Calle\", "
+                    + "A.\"StreetNo\" \"NumeroCalle\", A.\"Building\" \"Edificio\", A.\"Block\" \"Colonia\", A.\"City\" \"Ciudad\", "
+                    + "A.\"County\" \"Delegacion\", A.\"ZipCode\" \"CodigoPostal\", A.\"State\" \"CodigoEstado\", C.\"Name\" \"Estado\", "
+                    + "A.\"Country\" \"CodigoPais\", B.\"Name\" \"Pais\", "
+                    + "CASE WHEN (A.\"AdresType\" = 'B' AND A.\"Address\" = D.\"BillToDef\") OR (A.\"AdresType\" = 'S' AND A.\"Address\" = D.\"ShipToDef\") "
+                    + "THEN 'Y' ELSE 'N' END \"PorDefecto\" "
+                    + "FROM \"CRD1\" A "
+                    + "JOIN \"OCRD\" D ON (A.\"CardCode\" = D.\"CardCode\") "
+                    + "LEFT JOIN \"OCRY\" B ON (B.\"Code\" = A.\"Country\") "
+                    + "LEFT JOIN \"OCST\" C ON (C.\"Country\" = A.\"Country\" AND C.\"Code\" = A.\"State\") "
+                    + "WHERE A.\"CardCode\" = '{0}' "
+                    + "ORDER BY A.\"AdresType\", A.\"LineNum\"";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa las personas de contacto del socio de negocio {0}.
+        /// </summary>
+        public static string RegresarConsulta324()
+        {
+            try
+            {
+                return ""
+                    + "SELECT A.\"CntctCode\" \"Codigo\", A.\"Name\" \"Nombre\", A.\"FirstName\" \"PrimerNombre\", "
+                    + "A.\"MiddleName\" \"SegundoNombre\", A.\"LastName\" \"Apellido\", A.\"Title\" \"Titulo\", A.\"Position\" \"Puesto\", "
+                    + "A.\"Address\" \"Direccion\", A.\"Tel1\" \"Telefono1\", A.\"Tel2\" \"Telefono2\", A.\"Cellolar\" \"Celular\", "
+                    + "A.\"Fax\" \"Fax\", A.\"E_MailL\" \"Correo\", A.\"Active\" \"Activo\", "
+                    + "CASE WHEN A.\"Name\" = B.\"CntctPrsn\" THEN 'Y' ELSE 'N' END \"PorDefecto\" "
+                    + "FROM \"OCPR\" A "
+                    + "JOIN \"OCRD\" B ON (A.\"CardCode\" = B.\"CardCode\") "
+                    + "WHERE A.\"CardCode\" = '{0}' "
+                    + "ORDER BY A.\"CntctCode\"";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa los 17 campos extra del socio de negocio (Activo, CampoSBO), ordenados por número de campo.
+        /// </summary>
+        public static string RegresarConsulta325()
+        {
+            try
+            {
+                return ""
+                    + "SELECT A.\"U_RENMEZO_ACTIVO\" \"Activo\", A.\"U_RENMEZO_CAMPOSBO\" \"CampoSBO\" "
+                    + "FROM \"@RENMEZO_01CAMPOEXTRA\" A "
+                    + "WHERE A.\"Name\" LIKE 'SOCIONEGOCIO%' "
+                    + "ORDER BY A.\"Name\"";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Regresa los valores de los campos extra activos {0} (lista de columnas de OCRD con alias A) del socio de negocio {1}.
+        /// </summary>
+        public static string RegresarConsulta326()
+        {
+            try
+            {
+                return ""
+                    + "SELECT {0} "
+                    + "FROM \"OCRD\" A "
+                    + "WHERE A.\"CardCode\" = '{1}'";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        //***********************************************************************
         /*             C O N S U L T A S  D E   0 7   R E C I B O   P O R   F A C T U R A        */
         //***********************************************************************
         public static string RegresarConsulta327()
@@ -590,6 +839,72 @@ namespace AltaTix
                 }
 
                 return sSentencia;
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        //***********************************************************************
+        /*             C O N S U L T A S   D E   C O B R A N Z A S             */
+        //***********************************************************************
+        /// <summary>
+        /// Encabezado de la consulta de cobranzas del cliente {0}; {1} agrega el filtro por filial (alias E = sucursal).
+        /// Termina con el WHERE abierto para agregar RegresarConsulta331 o RegresarConsulta332.
+        /// </summary>
+        public static string RegresarConsulta330()
+        {
+            try
+            {
+                return ""
+                    + "SELECT A.\"Name\" \"Folio\", A.\"U_RENMEZO_FECHA\" \"Fecha\", A.\"U_RENMEZO_HORACADENA\" \"Hora\", "
+                    + "A.\"U_RENMEZO_SUCURSAL\" \"Sucursal\", E.\"Name\" \"NombreSucursal\", A.\"U_RENMEZO_ESTACION\" \"Estacion\", "
+                    + "A.\"U_RENMEZO_CLIENTE\" \"Cliente\", C.\"CardName\" \"NombreCliente\", A.\"U_RENMEZO_TIPO\" \"Tipo\", "
+                    + "A.\"U_RENMEZO_MONEDA\" \"Moneda\", A.\"U_RENMEZO_TIPOCAMBIO\" \"TipoCambio\", "
+                    + "A.\"U_RENMEZO_TOTALNETO\" \"Total\", A.\"U_RENMEZO_STATUS\" \"Estatus\" "
+                    + "FROM \"@RENMEZO_01VENTA\" A "
+                    + "JOIN \"@RENMEZO_01SUCURSAL\" E ON (A.\"U_RENMEZO_SUCURSAL\" = E.\"Code\") "
+                    + "LEFT JOIN \"OCRD\" C ON (A.\"U_RENMEZO_CLIENTE\" = C.\"CardCode\") "
+                    + "WHERE A.\"U_RENMEZO_CLIENTE\" = '{0}' "
+                    + "AND EXISTS (SELECT B.\"Code\" FROM \"@RENMEZO_01COBRANZADET\" B WHERE B.\"U_RENMEZO_FOLIO\" = A.\"Name\") "
+                    + "{1} ";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Filtro de la consulta de cobranzas por folio {0}.
+        /// </summary>
+        public static string RegresarConsulta331()
+        {
+            try
+            {
+                return " AND A.\"Name\" = '{0}'";
+            }
+            catch (Exception Err)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Filtro de la consulta de cobranzas por rango de fechas {0} a {1}.
+        /// </summary>
+        public static string RegresarConsulta332()
+        {
+            try
+            {
+                return ""
+                    + " AND A.\"U_RENMEZO_FECHA\" >= '{0}' "
+                    + "AND A.\"U_RENMEZO_FECHA\" <= '{1}' "
+                    + "ORDER BY A.\"U_RENMEZO_FECHA\", A.\"Name\"";
             }
             catch (Exception Err)
             {

@@ -1,0 +1,16 @@
+-- Stand-in for the SAP HANA company schema (SAP Business One and the Retail One add-on's user tables).
+-- Loaded by run.sh into each stand-in database (MariaDB, sql_mode ANSI_QUOTES,PIPES_AS_CONCAT): only the tables
+-- and columns that the service's queries name, with HANA's names, and no rows.
+-- HANA functions and objects that MariaDB lacks are given here as stored functions and views.
+
+CREATE OR REPLACE VIEW "DUMMY" AS SELECT 'X' AS "DUMMY";
+CREATE OR REPLACE FUNCTION "GETDATE"() RETURNS DATETIME NOT DETERMINISTIC RETURN NOW();
+CREATE OR REPLACE FUNCTION "TO_VARCHAR"(x LONGTEXT) RETURNS LONGTEXT DETERMINISTIC RETURN x;
+CREATE OR REPLACE FUNCTION "TO_NVARCHAR"(x LONGTEXT) RETURNS LONGTEXT DETERMINISTIC RETURN x;
+CREATE OR REPLACE FUNCTION "ADD_DAYS"(d DATETIME, n INT) RETURNS DATETIME DETERMINISTIC RETURN DATE_ADD(d, INTERVAL n DAY);
+
+-- SAP Business One
+CREATE TABLE "CINF" ("Version" INT);
+
+-- Retail One add-on
+CREATE TABLE "@RENMEZO_01CONFIGURACION" ("Code" NVARCHAR(50) NOT NULL PRIMARY KEY, "Name" NVARCHAR(100));
