@@ -12,7 +12,7 @@ DATOS=/var/lib/retailone
 PUERTO_WEB=8080
 PUERTO_MARIADB=3307
 URL="http://127.0.0.1:$PUERTO_WEB/RENMEZO_SW_RetailOne.asmx"
-BASES="NDB NDB2"
+BASES="NDB NDB2"  # the company database and the intercompany one (SO1_XM_ConsolaCentralConfiguracion.xml)
 MARIADB="mariadb --socket=$DATOS/mysql.sock -uroot"
 
 instalar() {
@@ -45,8 +45,11 @@ iniciar() {
         --bind-address=127.0.0.1 --port=$PUERTO_MARIADB --skip-log-bin --sql-mode=ANSI_QUOTES,PIPES_AS_CONCAT \
         --lower-case-table-names=1 --character-set-server=utf8mb4 >$DATOS/mysql.log 2>&1 &
     esperar MariaDB "$MARIADB -e 'SELECT 1'"
+    for BD in $($MARIADB -N -e "SHOW DATABASES" | grep -vxE 'mysql|information_schema|performance_schema|sys'); do
+        $MARIADB -e "DROP DATABASE \`$BD\`"
+    done
     for BD in $BASES; do
-        $MARIADB -e "DROP DATABASE IF EXISTS \`$BD\`; CREATE DATABASE \`$BD\`"
+        $MARIADB -e "CREATE DATABASE \`$BD\`"
         $MARIADB "$BD" < stubs/hana_schema.sql
     done
     $MARIADB -e "DROP USER IF EXISTS ''@'localhost', ''@'$(hostname)'; CREATE USER IF NOT EXISTS 'RETAILONE'@'%' IDENTIFIED BY 'ClaveSQL123'; GRANT ALL ON *.* TO 'RETAILONE'@'%'"

@@ -139,6 +139,192 @@ namespace AltaTix
             return "UPDATE \"@RENMEZO_01ESTTOKENRPM\" SET U_RENMEZO_TOKEN = '{0}' WHERE \"Code\" = '{1}' ";
         }
 
+        /// <summary>
+        /// Cantidad de folios de destino (notas) cuya última transferencia ya fue completada por una sucursal distinta a {1}; {0} es la lista de folios ya entrecomillados
+        /// </summary>
+        public static string RegresarConsulta4000005()
+        {
+            try
+            {
+                return "SELECT  COUNT(A.\"Name\") \"TotalFoliosDestino\" " +
+                         "FROM    \"@RENMEZO_01TRANSFDOCUDOM\" A " +
+                         "WHERE   A.U_RENMEZO_FOLIODOC IN ({0}) " +
+                         "        AND A.U_RENMEZO_ULTIMATRANSFER = 'Y' " +
+                         "        AND A.U_RENMEZO_TRANSFCOMPL = 'Y' " +
+                         "        AND " + FuncionEsNulo + "(A.U_RENMEZO_SUCDESTINO, '') <> '{1}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Actualiza la sucursal anterior y la sucursal destino de la nota de domicilio transferida
+        /// </summary>
+        public static string RegresarSentenciaUpdate4000006()
+        {
+            try
+            {
+                return "UPDATE  \"@RENMEZO_01VENTA\" " +
+                         "SET     U_RENMEZO_SUCURSALANTER = '{1}', " +
+                         "        U_RENMEZO_SUCURSALDESTIN = '{2}' " +
+                         "WHERE   \"Name\" = '{0}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Siguiente folio (Code) disponible de las notificaciones de documentos a domicilio
+        /// </summary>
+        public static string RegresarConsulta4000007()
+        {
+            try
+            {
+                return "SELECT  " + FuncionEsNulo + "(MAX(CAST(A.\"Code\" AS INT)), 0) + 1 \"Folio\" " +
+                         "FROM    \"@RENMEZO_01NOTIFIDOMICIL\" A ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Inserta la notificación de la nota de domicilio transferida para la sucursal del campo {2} con la acción {3}
+        /// </summary>
+        public static string RegresarConsulta4000008()
+        {
+            try
+            {
+                return "INSERT INTO \"@RENMEZO_01NOTIFIDOMICIL\" (\"Code\", \"Name\", U_RENMEZO_FOLIO, U_RENMEZO_SUCURSALNOTIFI, U_RENMEZO_SUCURSALDEST, U_RENMEZO_ACCION) " +
+                         "SELECT  '{0}', '{0}', A.\"Name\", A.{2}, A.U_RENMEZO_SUCURSALDESTIN, '{3}' " +
+                         "FROM    \"@RENMEZO_01VENTA\" A " +
+                         "WHERE   A.\"Name\" = '{1}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Sucursal que tiene actualmente la nota de domicilio (destino de la última transferencia o sucursal de creación)
+        /// </summary>
+        public static string RegresarConsulta4000009()
+        {
+            try
+            {
+                return "SELECT  CASE WHEN " + FuncionEsNulo + "(A.U_RENMEZO_SUCURSALDESTIN, '') = '' THEN A.U_RENMEZO_SUCURSAL ELSE A.U_RENMEZO_SUCURSALDESTIN END \"Sucursal\" " +
+                         "FROM    \"@RENMEZO_01VENTA\" A " +
+                         "WHERE   A.\"Name\" = '{0}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Saldo de un certificado de regalo
+        /// </summary>
+        public static string RegresarConsulta4000016()
+        {
+            try
+            {
+                return "SELECT  A.U_RENMEZO_CERTIFICADO \"Certificado\", " +
+                         "        " + FuncionEsNulo + "(A.U_RENMEZO_SALDO, 0) \"Saldo\" " +
+                         "FROM    \"@RENMEZO_01CERTIREGALO\" A " +
+                         "WHERE   A.U_RENMEZO_CERTIFICADO = '{0}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Inserta el registro de la transferencia de la nota de domicilio
+        /// </summary>
+        public static string RegresarConsulta40000010()
+        {
+            try
+            {
+                return "INSERT INTO \"@RENMEZO_01TRANSFDOCUDOM\" (\"Code\", \"Name\", U_RENMEZO_FOLIODOC, U_RENMEZO_FECHA, U_RENMEZO_HORA, U_RENMEZO_HORACADENA, " +
+                         "U_RENMEZO_SUCDESTINO, U_RENMEZO_SUCORIGEN, U_RENMEZO_USUARIO, U_RENMEZO_ESTACION, U_RENMEZO_TRANSFCOMPL, U_RENMEZO_ULTIMATRANSFER) " +
+                         "VALUES ('{0}', '{1}', '{2}', '{3}', '{4}', '{5}', '{6}', '{7}', '{8}', '{9}', '{10}', '{11}') ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Verifica si ya existe la transferencia con el folio dado
+        /// </summary>
+        public static string RegresarConsulta40000011()
+        {
+            try
+            {
+                return "SELECT  COUNT(A.\"Name\") \"Folio\" " +
+                         "FROM    \"@RENMEZO_01TRANSFDOCUDOM\" A " +
+                         "WHERE   A.\"Name\" = '{0}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Marca como no vigentes las transferencias anteriores de la nota de domicilio {0} (distintas a la transferencia {1})
+        /// </summary>
+        public static string RegresarSentenciaUpdate40000012()
+        {
+            try
+            {
+                return "UPDATE  \"@RENMEZO_01TRANSFDOCUDOM\" " +
+                         "SET     U_RENMEZO_ULTIMATRANSFER = 'N' " +
+                         "WHERE   U_RENMEZO_FOLIODOC = '{0}' " +
+                         "        AND \"Name\" <> '{1}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
+        /// <summary>
+        /// Actualiza el folio siguiente de transferencias de documentos a domicilio de la sucursal {1}
+        /// </summary>
+        public static string RegresarSentenciaUpdate40000014()
+        {
+            try
+            {
+                return "UPDATE  \"@RENMEZO_01SUCURSAL\" " +
+                         "SET     U_RENMEZO_FOLIOTRANSFDOM = CASE WHEN " + FuncionEsNulo + "(U_RENMEZO_FOLIOTRANSFDOM, 0) < ({0} + 1) THEN ({0} + 1) ELSE U_RENMEZO_FOLIOTRANSFDOM END " +
+                         "WHERE   \"Code\" = '{1}' ";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+
         public static string RegresarSentenciaUpdate40000016()
         {
             return "UPDATE      \"@RENMEZO_01ESTTRABAJO\" " +

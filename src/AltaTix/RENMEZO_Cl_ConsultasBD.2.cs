@@ -440,6 +440,31 @@ namespace AltaTix
 			}
 		}
 
+		/// <summary>
+		/// Regresa la consulta 4700001: UUID (folio fiscal) de la operacion del folio indicado.
+		/// </summary>
+		/// <returns>Consulta</returns>
+		public static string RegresarConsulta4700001()
+		{
+			try
+			{
+				return "SELECT 'FA' \"TipoDocumento\", A.\"DocEntry\" \"DocEntry\", A.\"NumAtCard\" \"Folio\", A.\"U_RENMEZO_02FOLIOOPER\" \"FolioUUID\" " +
+					"FROM \"OINV\" A WHERE A.\"NumAtCard\" = '{0}' AND A.\"U_RENMEZO_02FOLIOOPER\" IS NOT NULL AND A.\"U_RENMEZO_02FOLIOOPER\" <> '' " +
+					"UNION ALL " +
+					"SELECT 'AN' \"TipoDocumento\", A.\"DocEntry\" \"DocEntry\", A.\"NumAtCard\" \"Folio\", A.\"U_RENMEZO_02FOLIOOPER\" \"FolioUUID\" " +
+					"FROM \"ODPI\" A WHERE A.\"NumAtCard\" = '{0}' AND A.\"U_RENMEZO_02FOLIOOPER\" IS NOT NULL AND A.\"U_RENMEZO_02FOLIOOPER\" <> '' " +
+					"UNION ALL " +
+					"SELECT 'NC' \"TipoDocumento\", A.\"DocEntry\" \"DocEntry\", A.\"NumAtCard\" \"Folio\", A.\"U_RENMEZO_02FOLIOOPER\" \"FolioUUID\" " +
+					"FROM \"ORIN\" A WHERE A.\"NumAtCard\" = '{0}' AND A.\"U_RENMEZO_02FOLIOOPER\" IS NOT NULL AND A.\"U_RENMEZO_02FOLIOOPER\" <> '' ";
+			}
+			catch (Exception exc)
+			{
+				RENMEZO_SW_RetailOne.GuardarError(exc.ToString());
+
+				return "";
+			}
+		}
+
 		public static string RegresarConsulta4700002()
 		{
 			try

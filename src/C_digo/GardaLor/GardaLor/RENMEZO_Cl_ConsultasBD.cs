@@ -523,6 +523,95 @@ namespace AltaTix
             }
         }
         /// <summary>
+        /// Obtiene la cantidad de facturas de anticipo (FA) ligadas a una nota de domicilio
+        /// SELECT  COUNT(A."Name") "Folio"
+        /// FROM    "@RENMEZO_01VENTA" A
+        /// WHERE   A.U_RENMEZO_TIPO = 'FA' AND A.U_RENMEZO_FOLIODESTINO = '37460458'
+        /// </summary>
+        /// <returns>Cadena de texto</returns>
+        public static string RegresarConsulta3700002()
+        {
+            try
+            {
+                return "SELECT  COUNT(A.\"Name\") \"Folio\"\r\n" +
+                            "                            FROM    \"@RENMEZO_01VENTA\" A\r\n" +
+                            "                            WHERE   A.U_RENMEZO_TIPO = 'FA'\r\n" +
+                            "                                    AND A.U_RENMEZO_FOLIODESTINO = '{0}'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        /// <summary>
+        /// Obtiene la filial de la sucursal que emitió la factura de anticipo (FA) de una nota de domicilio
+        /// </summary>
+        /// <returns>Cadena de texto</returns>
+        public static string RegresarConsulta3700003()
+        {
+            try
+            {
+                return "SELECT  B.U_RENMEZO_FILIAL \"FILIAL\"\r\n" +
+                            "                            FROM    \"@RENMEZO_01VENTA\" A\r\n" +
+                            "                            LEFT JOIN \"@RENMEZO_01SUCURSAL\" B ON (B.\"Code\" = A.U_RENMEZO_SUCURSAL)\r\n" +
+                            "                            WHERE   A.U_RENMEZO_TIPO = 'FA'\r\n" +
+                            "                                    AND A.U_RENMEZO_FOLIODESTINO = '{0}'\r\n" +
+                            "                            ORDER BY A.\"Name\"";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        /// <summary>
+        /// Obtiene la filial de una sucursal (sucursal de destino)
+        /// SELECT  A.U_RENMEZO_FILIAL "FILIAL"
+        /// FROM    "@RENMEZO_01SUCURSAL" A
+        /// WHERE   A."Code" = 'SUC01'
+        /// </summary>
+        /// <returns>Cadena de texto</returns>
+        public static string RegresarConsulta3700004()
+        {
+            try
+            {
+                return "SELECT  A.U_RENMEZO_FILIAL \"FILIAL\"\r\n" +
+                            "                            FROM    \"@RENMEZO_01SUCURSAL\" A\r\n" +
+                            "                            WHERE   A.\"Code\" = '{0}'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        /// <summary>
+        /// Obtiene la sucursal origen (anterior) y la sucursal destino de una nota de domicilio
+        /// </summary>
+        /// <returns>Cadena de texto</returns>
+        public static string RegresarConsulta3700005()
+        {
+            try
+            {
+                return "SELECT  A.\"Name\" \"Folio\",\r\n" +
+                            "                                    A.U_RENMEZO_SUCURSAL \"Sucursal\",\r\n" +
+                            "                                    " + FuncionEsNulo + "(A.U_RENMEZO_SUCURSALANTER, '') \"SucursalOrigen\",\r\n" +
+                            "                                    " + FuncionEsNulo + "(Q.\"Name\", '') \"NombreSucursalOrigen\",\r\n" +
+                            "                                    " + FuncionEsNulo + "(A.U_RENMEZO_SUCURSALDESTIN, '') \"SucursalDestino\",\r\n" +
+                            "                                    " + FuncionEsNulo + "(R.\"Name\", '') \"NombreSucursalDestino\"\r\n" +
+                            "                            FROM    \"@RENMEZO_01VENTA\" A\r\n" +
+                            "                            LEFT JOIN \"@RENMEZO_01SUCURSAL\" Q ON (Q.\"Code\" = A.U_RENMEZO_SUCURSALANTER)\r\n" +
+                            "                            LEFT JOIN \"@RENMEZO_01SUCURSAL\" R ON (R.\"Code\" = A.U_RENMEZO_SUCURSALDESTIN)\r\n" +
+                            "                            WHERE   A.\"Name\" = '{0}'";
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
+        /// <summary>
         /// Obtiene los datos de la consulta 21 para obtener la venta por medio del folio
         /// </summary>
         /// <returns>Cadena de texto</returns>
