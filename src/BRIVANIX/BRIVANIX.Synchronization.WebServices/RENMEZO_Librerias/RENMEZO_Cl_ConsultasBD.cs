@@ -546,35 +546,7 @@ namespace AltaTix
         /// </summary>
         public static string RegresarConsulta318()
         {
-            string sSentencia = "";
-            try
-            {
-                if (RENMEZO_Cl_ConsultasBD.TipoBD == RENMEZO_Cl_ConsultasBD.eTipoBD.SQLServer)
-                {
-                    sSentencia = ""
-                        + "INSERT INTO [RENMEZO_BD_LicenciamientoR1].DBO.[{4}] "
-                        + "(RENMEZO_TIPOOBJETO,RENMEZO_TIPOTRANSACCION,RENMEZO_NUMCOLUMNAS,"
-                        + "RENMEZO_LISTACOLUMNAS,RENMEZO_LISTAVALORES) "
-                        + "VALUES ('-3\t@RENMEZO_01MEMBRESIA', 'U', 1, "
-                        + "'Code', '{0}')";
-                }
-                else
-                {
-                    sSentencia = ""
-                        + "INSERT INTO \"RENMEZO_BD_LICENCIAMIENTOR1\".\"{4}\" "
-                        + "(RENMEZO_ID, RENMEZO_TIPOOBJETO, RENMEZO_TIPOTRANSACCION, "
-                        + "RENMEZO_NUMCOLUMNAS, RENMEZO_LISTACOLUMNAS, RENMEZO_LISTAVALORES) "
-                        + "VALUES (\"RENMEZO_BD_LICENCIAMIENTOR1\".\"{5}\".NEXTVAL, "
-                        + "'-3\t@RENMEZO_01MEMBRESIA', 'U', 1, "
-                        + "'Code', '{0}')";
-                }
-                return sSentencia;
-            }
-            catch (Exception Err)
-            {
-                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
-                return "";
-            }
+            return RegresarConsulta276();
         }
 
         /// <summary>
@@ -582,19 +554,7 @@ namespace AltaTix
         /// </summary>
         public static string RegresarConsulta319()
         {
-            try
-            {
-                return ""
-                    + "UPDATE \"@RENMEZO_01CODIGOCONTROL\" "
-                    + "SET \"U_RENMEZO_CODIGOMEMBPUNT\" = '{0}', "
-                    + "\"U_RENMEZO_CODIGOBITAPUNT\" = '{1}' "
-                    + "WHERE \"Code\" = '1'";
-            }
-            catch (Exception Err)
-            {
-                RENMEZO_SW_RetailOne.GuardarError(Err.ToString());
-                return "";
-            }
+            return RegresarConsulta245();
         }
 
         /// <summary>
