@@ -2,7 +2,8 @@
 // registered as HDBODBC) and the MariaDB server that stands in for HANA here.
 // It listens on 127.0.0.1:<puerto>, passes the MySQL protocol through to MariaDB on 127.0.0.1:<puertoDestino>,
 // and rewrites the text of COM_QUERY (0x03) and COM_STMT_PREPARE (0x16) packets from HANA syntax that MariaDB
-// can't parse: SELECT TOP n, CAST(.. AS NVARCHAR(n)), "schema"."seq".NEXTVAL, CURRENT_SCHEMA, STRING_AGG.
+// can't parse: SELECT TOP n, CAST(.. AS NVARCHAR(n) / NUMERIC / TIMESTAMP), "schema"."seq".NEXTVAL, CURRENT_SCHEMA,
+// STRING_AGG, and the two-argument TO_VARCHAR(x, format) (MariaDB has no overloads: it goes to TO_VARCHAR_FORMATO).
 // HANA functions that MariaDB lacks are stored functions in stubs/hana_schema.sql, not here.
 // Usage: mono RelaySQL.exe <puerto> <puertoDestino>
 using System;
@@ -71,19 +72,22 @@ public static class RelaySQL
         var literales = new System.Collections.Generic.List<string>();
         string s = Regex.Replace(sConsulta, "'(?:[^']|'')*'", m => { literales.Add(m.Value); return "\u0001" + (literales.Count - 1) + "\u0001"; });
         s = Regex.Replace(s, @"\bAS\s+N?(VAR)?CHAR\b", "AS CHAR", RegexOptions.IgnoreCase);
-        s = Regex.Replace(s, @"\bAS\s+(INTEGER|INT|BIGINT|SMALLINT|TINYINT)\b", "AS SIGNED", RegexOptions.IgnoreCase);
+        s = Regex.Replace(s, @"\bAS\s+NUMERIC\b", "AS DECIMAL", RegexOptions.IgnoreCase);
+        s = Regex.Replace(s, @"\bAS\s+(TIMESTAMP|SECONDDATE)\b", "AS DATETIME", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"((?:""[^""]+""\.)?""[^""]+"")\.(NEXTVAL|CURRVAL)\b", "$2($1)", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"\bCURRENT_SCHEMA\b", "DATABASE()", RegexOptions.IgnoreCase);
         Match m2;
+        int iBusqueda = 0;
+        // MariaDB has no overloads: TO_VARCHAR(x, formato) goes to the stored function TO_VARCHAR_FORMATO
+        while ((m2 = new Regex(@"\bTO_N?VARCHAR\s*\(", RegexOptions.IgnoreCase).Match(s, iBusqueda)).Success)
+        {
+            iBusqueda = m2.Index + m2.Length;
+            if (Coma(s, iBusqueda) < Cierre(s, iBusqueda))
+                s = s.Substring(0, m2.Index) + "TO_VARCHAR_FORMATO(" + s.Substring(iBusqueda);
+        }
         while ((m2 = Regex.Match(s, @"\bSTRING_AGG\s*\(", RegexOptions.IgnoreCase)).Success)
         {
-            int iInicio = m2.Index + m2.Length, iFin = Cierre(s, iInicio), iComa = iInicio, iNivel = 0;
-            for (; iComa < iFin; iComa++)
-            {
-                if (s[iComa] == '(') iNivel++;
-                else if (s[iComa] == ')') iNivel--;
-                else if (s[iComa] == ',' && iNivel == 0) break;
-            }
+            int iInicio = m2.Index + m2.Length, iFin = Cierre(s, iInicio), iComa = Coma(s, iInicio);
             string sExpresion = s.Substring(iInicio, iComa - iInicio), sResto = iComa < iFin ? s.Substring(iComa + 1, iFin - iComa - 1) : "','";
             Match oOrden = Regex.Match(sResto, @"\bORDER\s+BY\b", RegexOptions.IgnoreCase);
             string sSeparador = oOrden.Success ? sResto.Substring(0, oOrden.Index) : sResto, sOrden = oOrden.Success ? " " + sResto.Substring(oOrden.Index) : "";
@@ -109,6 +113,19 @@ public static class RelaySQL
             else if (s[i] == ')' && iNivel-- == 0) return i;
         }
         return s.Length;
+    }
+
+    // Position of the first comma at the level open at iInicio, or of the parenthesis that closes it
+    private static int Coma(string s, int iInicio)
+    {
+        int iNivel = 0, iFin = Cierre(s, iInicio);
+        for (int i = iInicio; i < iFin; i++)
+        {
+            if (s[i] == '(') iNivel++;
+            else if (s[i] == ')') iNivel--;
+            else if (s[i] == ',' && iNivel == 0) return i;
+        }
+        return iFin;
     }
 
     private static bool Leer(Stream oOrigen, byte[] buffer, int n)
