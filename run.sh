@@ -26,7 +26,7 @@ compilar() {
 }
 
 esperar() { # esperar <descripción> <comando>
-    for _ in $(seq 1 120); do
+    for _ in $(seq 1 240); do
         if eval "$2" >/dev/null 2>&1; then return 0; fi
         sleep 0.5
     done
@@ -35,6 +35,7 @@ esperar() { # esperar <descripción> <comando>
 }
 
 iniciar() {
+    [ "$(command -v fastcgi-mono-server4 mariadbd nginx mcs odbcinst | wc -l)" = 5 ] || instalar
     detener 2>/dev/null || true
     mkdir -p $DATOS/mysql $DATOS/odbc $DATOS/nginx $DATOS/FTP $DATOS/ConsolaCentral/{Entrada,Salida,Bitacora,Historicos} \
         $DATOS/Sincronizador/{Salida,Entrada,Bitacora}
