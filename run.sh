@@ -110,7 +110,7 @@ probar() {
     iniciar
     trap detener EXIT
     set +e
-    RETAILONE_URL=$URL ODBCSYSINI=$DATOS/odbc mono "$HOME/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+    RETAILONE_URL=$URL ODBCSYSINI=$DATOS/odbc mono "${NUGET_PACKAGES:-$HOME/.nuget/packages}/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
         tests/bin/RENMEZO_SW_RetailOne.Tests.dll -noshadow | tee $DATOS/pruebas.log
     RESULTADO=${PIPESTATUS[0]}
     set -e

@@ -243,6 +243,9 @@ namespace GardaLor
             }
         }
 
+        /// <summary>
+        /// Valida en el servidor SQL si existe la base de datos de licenciamiento
+        /// </summary>
         private bool ValidarBaseDatosLicenciamientoSQL(string sServidor, string sUsuario, string sContraseña, out bool bExisteBaseDatos)
         {
             bExisteBaseDatos = false;
