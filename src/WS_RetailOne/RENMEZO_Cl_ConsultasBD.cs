@@ -1389,14 +1389,7 @@ namespace AltaTix
             String sSQL = "";
             try
             {
-                if (TipoBD == eTipoBD.SQLServer)
-                {
-                    sSQL = "SELECT ISNULL(MAX(CAST(A.\"Code\" AS INT)),0) \"CodigoControl\" FROM \"@RENMEZO_01CONTROLFOLIO\" A";
-                }
-                else
-                {
-                    sSQL = "SELECT IFNULL(MAX(CAST(A.\"Code\" AS INT)),0) \"CodigoControl\" FROM \"@RENMEZO_01CONTROLFOLIO\" A";
-                }
+                sSQL = "SELECT " + FuncionEsNulo + "(MAX(CAST(A.\"Code\" AS INT)),0) \"CodigoControl\" FROM \"@RENMEZO_01CONTROLFOLIO\" A";
                 return sSQL;
             }
             catch (Exception ex)

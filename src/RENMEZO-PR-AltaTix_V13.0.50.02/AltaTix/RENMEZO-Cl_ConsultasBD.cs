@@ -218,7 +218,7 @@ namespace AltaTix
 		{
 			try
 			{
-				return @"SELECT " + ((TipoBD == eTipoBD.SQLServer) ? "ISNULL" : "IFNULL") + @"(E.""U_RENMEZO_AUTONOMA"", 'N') ""AUTONOMA"" FROM ""@RENMEZO_01ESTTRABAJO"" E WHERE E.""Code"" = '{0}'";
+				return @"SELECT " + FuncionEsNulo + @"(E.""U_RENMEZO_AUTONOMA"", 'N') ""AUTONOMA"" FROM ""@RENMEZO_01ESTTRABAJO"" E WHERE E.""Code"" = '{0}'";
 			} 
 			catch(Exception ex)
 			{

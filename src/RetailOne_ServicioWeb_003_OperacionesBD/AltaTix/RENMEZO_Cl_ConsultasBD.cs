@@ -403,22 +403,11 @@ namespace AltaTix
 
             try
             {
-                if (TipoBD == eTipoBD.SQLServer)
-                {
-                    sConsulta = "SELECT " +
-                                " ISNULL(A.\"HideComp\", 'N') \"SuprimirComponentes\", " +
-                                " ISNULL(A.\"Qauntity\", 1) \"CantidadListaMateriales\" " +
-                                " FROM \"OITT\" A " +
-                                " WHERE A.\"Code\" = '{0}' ";
-                }
-                else
-                {
-                    sConsulta = "SELECT " +
-                                " IFNULL(A.\"HideComp\", 'N') \"SuprimirComponentes\", " +
-                                " IFNULL(A.\"Qauntity\", 1) \"CantidadListaMateriales\" " +
-                                " FROM \"OITT\" A " +
-                                " WHERE A.\"Code\" = '{0}' ";
-                }
+                sConsulta = "SELECT " +
+                            " " + FuncionEsNulo + "(A.\"HideComp\", 'N') \"SuprimirComponentes\", " +
+                            " " + FuncionEsNulo + "(A.\"Qauntity\", 1) \"CantidadListaMateriales\" " +
+                            " FROM \"OITT\" A " +
+                            " WHERE A.\"Code\" = '{0}' ";
 
                 return sConsulta;
             }
@@ -514,36 +503,18 @@ namespace AltaTix
 
             try
             {
-                if (TipoBD == eTipoBD.SQLServer)
-                {
-                    sConsulta = "SELECT " +
-                                " A.\"Code\" \"Codigo\", " +
-                                " SUM((ISNULL(B.\"SalFactor1\",1) * ISNULL(B.\"SalFactor2\",1) * ISNULL(B.\"SalFactor3\",1) * ISNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\", " +
-                                " ISNULL(MAX(C.\"OnHand\"), 0) \"Existencia\" " +
-                                " FROM \"ITT1\" A " +
-                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
-                                    " LEFT JOIN \"OITW\" C ON (C.\"ItemCode\" = A.\"Code\" AND C.\"WhsCode\" = '{1}') " +
-                                " WHERE A.\"Father\" IN ({0}) " +
-                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
-                                    " AND B.\"InvntItem\" = 'Y' " +
-                                " GROUP BY A.\"Code\" " +
-                                " ORDER BY A.\"Code\" ";
-                }
-                else
-                {
-                    sConsulta = "SELECT " +
-                                " A.\"Code\" \"Codigo\", " +
-                                " SUM((IFNULL(B.\"SalFactor1\",1) * IFNULL(B.\"SalFactor2\",1) * IFNULL(B.\"SalFactor3\",1) * IFNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\", " +
-                                " IFNULL(MAX(C.\"OnHand\"), 0) \"Existencia\" " +
-                                " FROM \"ITT1\" A " +
-                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
-                                    " LEFT JOIN \"OITW\" C ON (C.\"ItemCode\" = A.\"Code\" AND C.\"WhsCode\" = '{1}') " +
-                                " WHERE A.\"Father\" IN ({0}) " +
-                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
-                                    " AND B.\"InvntItem\" = 'Y' " +
-                                " GROUP BY A.\"Code\" " +
-                                " ORDER BY A.\"Code\" ";
-                }
+                sConsulta = "SELECT " +
+                            " A.\"Code\" \"Codigo\", " +
+                            " SUM((" + FuncionEsNulo + "(B.\"SalFactor1\",1) * " + FuncionEsNulo + "(B.\"SalFactor2\",1) * " + FuncionEsNulo + "(B.\"SalFactor3\",1) * " + FuncionEsNulo + "(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\", " +
+                            " " + FuncionEsNulo + "(MAX(C.\"OnHand\"), 0) \"Existencia\" " +
+                            " FROM \"ITT1\" A " +
+                                " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
+                                " LEFT JOIN \"OITW\" C ON (C.\"ItemCode\" = A.\"Code\" AND C.\"WhsCode\" = '{1}') " +
+                            " WHERE A.\"Father\" IN ({0}) " +
+                                " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                                " AND B.\"InvntItem\" = 'Y' " +
+                            " GROUP BY A.\"Code\" " +
+                            " ORDER BY A.\"Code\" ";
 
                 return sConsulta;
             }
@@ -565,32 +536,16 @@ namespace AltaTix
 
             try
             {
-                if (TipoBD == eTipoBD.SQLServer)
-                {
-                    sConsulta = "SELECT " +
-                                " A.\"Code\" \"Codigo\", " +
-                                " SUM((ISNULL(B.\"SalFactor1\",1) * ISNULL(B.\"SalFactor2\",1) * ISNULL(B.\"SalFactor3\",1) * ISNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\" " +
-                                " FROM \"ITT1\" A " +
-                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
-                                " WHERE A.\"Father\" IN ({0}) " +
-                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
-                                    " AND B.\"InvntItem\" = 'Y' " +
-                                " GROUP BY A.\"Code\" " +
-                                " ORDER BY A.\"Code\" ";
-                }
-                else
-                {
-                    sConsulta = "SELECT " +
-                                " A.\"Code\" \"Codigo\", " +
-                                " SUM((IFNULL(B.\"SalFactor1\",1) * IFNULL(B.\"SalFactor2\",1) * IFNULL(B.\"SalFactor3\",1) * IFNULL(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\" " +
-                                " FROM \"ITT1\" A " +
-                                    " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
-                                " WHERE A.\"Father\" IN ({0}) " +
-                                    " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
-                                    " AND B.\"InvntItem\" = 'Y' " +
-                                " GROUP BY A.\"Code\" " +
-                                " ORDER BY A.\"Code\" ";
-                }
+                sConsulta = "SELECT " +
+                            " A.\"Code\" \"Codigo\", " +
+                            " SUM((" + FuncionEsNulo + "(B.\"SalFactor1\",1) * " + FuncionEsNulo + "(B.\"SalFactor2\",1) * " + FuncionEsNulo + "(B.\"SalFactor3\",1) * " + FuncionEsNulo + "(B.\"SalFactor4\",1)) * A.\"Quantity\") \"Cantidad\" " +
+                            " FROM \"ITT1\" A " +
+                                " JOIN \"OITM\" B ON (A.\"Code\" = B.\"ItemCode\") " +
+                            " WHERE A.\"Father\" IN ({0}) " +
+                                " AND A.\"Code\" NOT IN (SELECT Z.\"Code\" FROM \"OITT\" Z) " +
+                                " AND B.\"InvntItem\" = 'Y' " +
+                            " GROUP BY A.\"Code\" " +
+                            " ORDER BY A.\"Code\" ";
 
                 return sConsulta;
             }
@@ -658,30 +613,15 @@ namespace AltaTix
 
             try
             {
-                if (TipoBD == eTipoBD.SQLServer)
-                {
-                    sConsulta = "SELECT " +
-                                " ISNULL(B.\"MnfSerial\", '') \"PedimentoPartida\", " +
-                                " A.\"U_RENMEZO_NUMEROLOTE\" \"Lote\" " +
-                                " FROM \"@RENMEZO_01NUMEROLOTE\" A " +
-                                    " JOIN \"OBTN\" B ON (B.\"ItemCode\" = A.\"U_RENMEZO_NUMEROARTICULO\" AND B.\"DistNumber\" = A.\"U_RENMEZO_NUMEROLOTE\") " +
-                                " WHERE A.\"U_RENMEZO_FOLIO\" = '{0}' " +
-                                    " AND A.\"U_RENMEZO_NUMEROARTICULO\" = '{1}' " +
-                                    " AND A.\"U_RENMEZO_NUMEROPARTIDA\" = {2} " +
-                                " ORDER BY CASE WHEN ISNULL(B.\"MnfSerial\", '') = '' THEN 1 ELSE 0 END, A.\"U_RENMEZO_NUMEROLINEA\" ";
-                }
-                else
-                {
-                    sConsulta = "SELECT " +
-                                " IFNULL(B.\"MnfSerial\", '') \"PedimentoPartida\", " +
-                                " A.\"U_RENMEZO_NUMEROLOTE\" \"Lote\" " +
-                                " FROM \"@RENMEZO_01NUMEROLOTE\" A " +
-                                    " JOIN \"OBTN\" B ON (B.\"ItemCode\" = A.\"U_RENMEZO_NUMEROARTICULO\" AND B.\"DistNumber\" = A.\"U_RENMEZO_NUMEROLOTE\") " +
-                                " WHERE A.\"U_RENMEZO_FOLIO\" = '{0}' " +
-                                    " AND A.\"U_RENMEZO_NUMEROARTICULO\" = '{1}' " +
-                                    " AND A.\"U_RENMEZO_NUMEROPARTIDA\" = {2} " +
-                                " ORDER BY CASE WHEN IFNULL(B.\"MnfSerial\", '') = '' THEN 1 ELSE 0 END, A.\"U_RENMEZO_NUMEROLINEA\" ";
-                }
+                sConsulta = "SELECT " +
+                            " " + FuncionEsNulo + "(B.\"MnfSerial\", '') \"PedimentoPartida\", " +
+                            " A.\"U_RENMEZO_NUMEROLOTE\" \"Lote\" " +
+                            " FROM \"@RENMEZO_01NUMEROLOTE\" A " +
+                                " JOIN \"OBTN\" B ON (B.\"ItemCode\" = A.\"U_RENMEZO_NUMEROARTICULO\" AND B.\"DistNumber\" = A.\"U_RENMEZO_NUMEROLOTE\") " +
+                            " WHERE A.\"U_RENMEZO_FOLIO\" = '{0}' " +
+                                " AND A.\"U_RENMEZO_NUMEROARTICULO\" = '{1}' " +
+                                " AND A.\"U_RENMEZO_NUMEROPARTIDA\" = {2} " +
+                            " ORDER BY CASE WHEN " + FuncionEsNulo + "(B.\"MnfSerial\", '') = '' THEN 1 ELSE 0 END, A.\"U_RENMEZO_NUMEROLINEA\" ";
 
                 return sConsulta;
             }
@@ -703,20 +643,10 @@ namespace AltaTix
 
             try
             {
-                if (TipoBD == eTipoBD.SQLServer)
-                {
-                    sConsulta = "SELECT " +
-                                " ISNULL(A.\"U_RENMEZO_FARESERVA\", 'N') \"FacturaReserva\" " +
-                                " FROM \"@RENMEZO_01VENTA\" A " +
-                                " WHERE A.\"Name\" = '{0}' ";
-                }
-                else
-                {
-                    sConsulta = "SELECT " +
-                                " IFNULL(A.\"U_RENMEZO_FARESERVA\", 'N') \"FacturaReserva\" " +
-                                " FROM \"@RENMEZO_01VENTA\" A " +
-                                " WHERE A.\"Name\" = '{0}' ";
-                }
+                sConsulta = "SELECT " +
+                            " " + FuncionEsNulo + "(A.\"U_RENMEZO_FARESERVA\", 'N') \"FacturaReserva\" " +
+                            " FROM \"@RENMEZO_01VENTA\" A " +
+                            " WHERE A.\"Name\" = '{0}' ";
 
                 return sConsulta;
             }
