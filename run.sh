@@ -12,7 +12,7 @@ DATOS=/var/lib/retailone
 PUERTO_WEB=8080
 PUERTO_MARIADB=3307
 URL="http://127.0.0.1:$PUERTO_WEB/RENMEZO_SW_RetailOne.asmx"
-BASES="NDB NDB2"  # the company database and the intercompany one (SO1_XM_ConsolaCentralConfiguracion.xml)
+BASES="NDB NDB2 RENMEZO_BD_LICENCIAMIENTOR1"  # the company database, the intercompany one (SO1_XM_ConsolaCentralConfiguracion.xml), the licensing one
 MARIADB="mariadb --socket=$DATOS/mysql.sock -uroot"
 
 instalar() {
