@@ -53,6 +53,13 @@ iniciar() {
         $MARIADB -e "CREATE DATABASE \`$BD\`"
         $MARIADB "$BD" < stubs/hana_schema.sql
     done
+    # HANA's PUBLIC.SCHEMAS (schema names as HANA keeps them, upper case). The MariaDB driver ignores CS (HANA's current
+    # schema) and stays in DATABASE=NDB: the licensing connection's tables (CS="RENMEZO_BD_LICENCIAMIENTOR1") are views
+    # in NDB over that database's own.
+    $MARIADB -e 'CREATE DATABASE "PUBLIC"; CREATE VIEW "PUBLIC"."SCHEMAS" AS SELECT UPPER("SCHEMA_NAME") "SCHEMA_NAME" FROM information_schema."SCHEMATA"'
+    for TABLA in @RENMEZO_01ESTACIONESINS @RENMEZO_01LICENCIA; do
+        $MARIADB NDB -e "DROP TABLE \"$TABLA\"; CREATE VIEW \"$TABLA\" AS SELECT * FROM \"RENMEZO_BD_LICENCIAMIENTOR1\".\"$TABLA\""
+    done
     $MARIADB -e "DROP USER IF EXISTS ''@'localhost', ''@'$(hostname)'; CREATE USER IF NOT EXISTS 'RETAILONE'@'%' IDENTIFIED BY 'ClaveSQL123'; GRANT ALL ON *.* TO 'RETAILONE'@'%'"
     mcs -nologo -out:$DATOS/RelaySQL.exe stubs/RelaySQL/RelaySQL.cs
     nohup mono $DATOS/RelaySQL.exe 3306 $PUERTO_MARIADB >$DATOS/relay.log 2>&1 &

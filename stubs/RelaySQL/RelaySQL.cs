@@ -75,7 +75,7 @@ public static class RelaySQL
         s = Regex.Replace(s, @"\bAS\s+NUMERIC\b", "AS DECIMAL", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"\bAS\s+(TIMESTAMP|SECONDDATE)\b", "AS DATETIME", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"((?:""[^""]+""\.)?""[^""]+"")\.(NEXTVAL|CURRVAL)\b", "$2($1)", RegexOptions.IgnoreCase);
-        s = Regex.Replace(s, @"\bCURRENT_SCHEMA\b", "DATABASE()", RegexOptions.IgnoreCase);
+        s = Regex.Replace(s, @"\bCURRENT_SCHEMA\b", "UPPER(DATABASE())", RegexOptions.IgnoreCase); // lower_case_table_names keeps it lower case
         Match m2;
         int iBusqueda = 0;
         // MariaDB has no overloads: TO_VARCHAR(x, formato) goes to the stored function TO_VARCHAR_FORMATO
