@@ -35,8 +35,9 @@ namespace RENMEZO_SW_RetailOne.Tests
 
             var oRespuesta = Servicio.Llamar("InsertarEstacion", ("sSucursal", "912-Sucursal J12"), ("sClaveDispositivo", "DISP-J12"), ("sEstacion", "J12E-Caja J12"), ("oTipoEstacion", "Productiva"));
             Assert.Equal("true", oRespuesta.Texto("InsertarEstacionResult"));
-            var dt = Estaciones();
-            Assert.Equal(new object[] { "DISP-J12", "J12E", "NDB", "Caja J12", "912", "Sucursal J12", "Empresa J12", "1" }, dt.Rows.Cast<System.Data.DataRow>().Single().ItemArray.Take(8));
+            var oRenglon = Estaciones().Rows.Cast<System.Data.DataRow>().Single();
+            Assert.Equal(new[] { "DISP-J12", "J12E", "NDB", "Caja J12", "912", "Sucursal J12", "Empresa J12", "1" }, new[] { "CLAVEDISPOSITIVO", "CODIGOESTACION",
+                "BASEDATOS", "NOMBREESTACION", "CODIGOSUCURSAL", "NOMBRESUCURSAL", "RAZONSOCIAL", "TIPOLICENCIA" }.Select(c => oRenglon["U_RENMEZO_" + c].ToString()));
 
             // ya instalada: la verificación la rechaza; el número de estaciones la cuenta
             oRespuesta = Servicio.Llamar("VerificarEstacionInstalada", estacion);
@@ -47,7 +48,7 @@ namespace RENMEZO_SW_RetailOne.Tests
             // la misma estación en otro dispositivo actualiza su renglón (clave y tipo de licencia) en lugar de agregar otro
             oRespuesta = Servicio.Llamar("InsertarEstacion", ("sSucursal", "912-Sucursal J12"), ("sClaveDispositivo", "DISP-J12B"), ("sEstacion", "J12E-Caja J12"), ("oTipoEstacion", "Pruebas"));
             Assert.Equal("true", oRespuesta.Texto("InsertarEstacionResult"));
-            var oRenglon = Estaciones().Rows.Cast<System.Data.DataRow>().Single();
+            oRenglon = Estaciones().Rows.Cast<System.Data.DataRow>().Single();
             Assert.Equal("DISP-J12B", oRenglon["U_RENMEZO_CLAVEDISPOSITIVO"]);
             Assert.Equal("2", oRenglon["U_RENMEZO_TIPOLICENCIA"]);
         }
