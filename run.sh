@@ -59,6 +59,12 @@ iniciar() {
     echo $! > $DATOS/relay.pid
     esperar "SQL relay" "mariadb -h127.0.0.1 -P3306 -uRETAILONE -pClaveSQL123 -e 'SELECT TOP 1 1'"
 
+    # stand-in for the product's exporter where the service starts it (Server.MapPath: web/), with the Mono runtime
+    # under the exporter's name beside it (see the stand-in's header)
+    mcs -nologo -r:System.IO.Compression -r:System.IO.Compression.FileSystem -out:web/RetailOneExportadorDatos.exe \
+        stubs/RetailOneExportadorDatos/RetailOneExportadorDatos.cs
+    cp "$(readlink -f "$(command -v mono)")" web/RetailOneExportadorDatos
+
     # HANA's ODBC driver name, given to the MariaDB driver
     sed "s#@LIBMAODBC@#$(ls /usr/lib/*/odbc/libmaodbc.so | head -1)#" stubs/odbcinst.ini > $DATOS/odbc/odbcinst.ini
     touch $DATOS/odbc/odbc.ini
