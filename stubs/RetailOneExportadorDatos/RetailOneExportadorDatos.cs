@@ -28,7 +28,7 @@ public static class RetailOneExportadorDatos
         string sRuntime = Path.Combine(Path.GetDirectoryName(sEnsamblado), "RetailOneExportadorDatos");
         if (Environment.GetEnvironmentVariable("RETAILONE_EXPORTADOR") == null && File.Exists(sRuntime))
         {
-            var oInicio = new ProcessStartInfo(sRuntime, string.Join(" ", new[] { sEnsamblado }.Concat(arrArgumentos).Select(s => "\"" + s + "\"")));
+            var oInicio = new ProcessStartInfo(sRuntime, string.Join(" ", new[] { sEnsamblado }.Concat(arrArgumentos).Select(s => "\"" + s.Replace("\"", "\\\"") + "\"")));
             oInicio.UseShellExecute = false;
             oInicio.EnvironmentVariables["RETAILONE_EXPORTADOR"] = "1";
             Process.Start(oInicio).Dispose();
