@@ -200,7 +200,7 @@ namespace AltaTix
                         + "       M.\"CurrName\" \"Moneda\", "
                         + "       'P' \"Origen\", "
                         + "       A.\"DocEntry\" \"FolioOrigen\", "
-                        + "       ISNULL(A.\"DocTotal\", A.\"DocTotalFC\") Total "
+                        + "       " + FuncionEsNulo + "(A.\"DocTotal\", A.\"DocTotalFC\") Total "
                         + "FROM "
                         + "  \"ODRF\" A "
                         + "       LEFT JOIN \"OCRN\" M ON (M.\"CurrCode\" = A.\"DocCur\") "
