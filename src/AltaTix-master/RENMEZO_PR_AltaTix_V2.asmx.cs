@@ -262,6 +262,7 @@ namespace GardaLor
                     {
                         sError = "271013";
                         GuardarError("Error al recuperar la configuración", sSucursal);
+                        return null;
                     }
                     sModoPago = oConfiguracion.Tables["Configuracion"].Rows[0]["FiltrarDocumentoPagoProveedor"] is DBNull ? "4" : oConfiguracion.Tables["Configuracion"].Rows[0]["FiltrarDocumentoPagoProveedor"].ToString();
                 }
@@ -326,6 +327,7 @@ namespace GardaLor
                     {
                         sError = "271014";
                         GuardarError("Error al recuperar historico de venta de cliente", sSucursal);
+                        return null;
                     }
                     dsHistorico.Tables.Add(oResultado.Tables[sTablaEncabezado].Copy());
                 }
@@ -339,6 +341,7 @@ namespace GardaLor
                     {
                         sError = "271015";
                         GuardarError("Error al recuperar detalle de historico de venta de cliente", sSucursal);
+                        return null;
                     }
                     dsHistorico.Tables.Add(oResultado.Tables[sTablaDetDoc].Copy());
                 }
@@ -627,6 +630,7 @@ namespace GardaLor
                     {
                         sError = "271022";
                         GuardarError("Error al recuperar datos del formato", sSucursal);
+                        return null;
                     }
 
                     dsFormato.Tables.Add(dsResultado.Tables["FORMATOBASC"].Copy());
@@ -640,6 +644,7 @@ namespace GardaLor
                     {
                         sError = "271022";
                         GuardarError("Error al recuperar datos del formato", sSucursal);
+                        return null;
                     }
 
                     dsFormato.Tables.Add(dsResultado.Tables["VALVARI"].Copy());
