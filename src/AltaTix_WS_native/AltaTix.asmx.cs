@@ -122,7 +122,7 @@ namespace GardaLor
                 sConsulta = RENMEZO_Cl_ConsultasBD.RegresarConsulta343(sCodigoProveedor, sBranch, sSucursal);
                 using (DataSet oDataSet = RegresarResultado(sConsulta, "Preliminar", sSucursal, out sError))
                 {
-                    if (oDataSet == null || oDataSet.Tables["Preliminar"].Rows.Count.Equals(0))
+                    if (oDataSet == null || Convert.ToInt32(oDataSet.Tables["Preliminar"].Rows[0]["Contar"]) == 0)
                         return false;
                     else
                         return true;
