@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static RENMEZO_SW_RetailOne.Tests.Filas;
 
 namespace RENMEZO_SW_RetailOne.Tests
 {
@@ -9,8 +10,6 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J20RecepcionComprasTests
     {
-        private static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).ToArray();
-
         // Sucursal 920 (almacén A920), proveedor PJ20: orden 92001 (J20A abierta, J20B cerrada), orden 92002 bloqueada en control de folios,
         // factura de reserva 92011, y la orden 92003 de la sucursal 921 (compra Retail One F921OC1)
         private static void PrepararDatos()

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static RENMEZO_SW_RetailOne.Tests.Filas;
 
 namespace RENMEZO_SW_RetailOne.Tests
 {
@@ -9,8 +10,6 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J21OrdenCompraInterfilialTests
     {
-        private static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).ToArray();
-
         // Sucursal 930 de la filial 930 (cliente CJ21), sucursal 931 de una filial sin cliente; orden 93001 del proveedor PJ21 (J21A 4, J21B 2)
         // facturada por la filial con la factura 930002FA000045; la orden 93002 es de otra sucursal (compra Retail One F931OC1)
         private static void PrepararDatos()

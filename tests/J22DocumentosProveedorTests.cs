@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static RENMEZO_SW_RetailOne.Tests.Filas;
 
 namespace RENMEZO_SW_RetailOne.Tests
 {
@@ -9,8 +10,6 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J22DocumentosProveedorTests
     {
-        private static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).OrderBy(s => s).ToArray();
-
         [Fact]
         public void FacturasPorPagarAlProveedor()
         {
@@ -40,9 +39,9 @@ namespace RENMEZO_SW_RetailOne.Tests
 
             XElement Facturas(string sSucursal) => Servicio.Llamar("RegresarFacturasPagoAProveedores", ("sProveedor", "PJ22"), ("sSucursal", sSucursal), ("sTabla", "Facturas"), ("sConsulta", ""));
             var oTodas = Facturas("940");
-            Assert.Equal(new[] { "94001", "94002", "94003", "94005" }, Valores(oTodas, "DocEntry"));
-            Assert.Equal(new[] { "-15.000000", "-20.000000", "60.000000", "70.000000" }, Valores(oTodas, "Saldo"));
-            Assert.Equal(new[] { "94001", "94002", "94003" }, Valores(Facturas("941"), "DocEntry"));
+            Assert.Equal(new[] { "94001", "94002", "94003", "94005" }, Valores(oTodas, "DocEntry").OrderBy(s => s));
+            Assert.Equal(new[] { "-15.000000", "-20.000000", "60.000000", "70.000000" }, Valores(oTodas, "Saldo").OrderBy(s => s));
+            Assert.Equal(new[] { "94001", "94002", "94003" }, Valores(Facturas("941"), "DocEntry").OrderBy(s => s));
             Assert.Equal("271013", Facturas("949").Texto("sError"));
 
             // folio de factura del proveedor ya capturado
@@ -75,8 +74,8 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "INSERT INTO \"RDR12\" VALUES (94022, 'Juarez', '10', 'Centro', 'Cuauhtemoc', 'CDMX', '06000', 'CMX', 'MX'), (94024, 'Hidalgo', '5', 'Norte', 'GAM', 'CDMX', '07000', 'CMX', 'MX')");
 
             var oDocumentos = Servicio.Llamar("ObtenerDocumentosEntregaProveedor", ("sSucursal", "940"), ("sCondiciones", "A.\"U_RENMEZO_CLIENTE\" = 'CJ22'"));
-            Assert.Equal(new[] { "94021", "94023" }, Valores(oDocumentos, "Documento"));
-            Assert.Equal(new[] { "01/02/2024", "07/02/2024" }, Valores(oDocumentos, "Fecha"));
+            Assert.Equal(new[] { "94021", "94023" }, Valores(oDocumentos, "Documento").OrderBy(s => s));
+            Assert.Equal(new[] { "01/02/2024", "07/02/2024" }, Valores(oDocumentos, "Fecha").OrderBy(s => s));
 
             XElement Detalle(string sDocumento) => Servicio.Llamar("ObtenerDetalleDocumentoEntregaProveedor", ("sSucursal", "940"), ("sDocumento", sDocumento));
             Assert.Equal(new[] { "Juarez, 10, Centro, Cuauhtemoc, CDMX, 06000, CMX, MX" }, Valores(Detalle("94021"), "Direccion"));  // de la orden de compra

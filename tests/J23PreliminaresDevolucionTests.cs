@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static RENMEZO_SW_RetailOne.Tests.Filas;
 
 namespace RENMEZO_SW_RetailOne.Tests
 {
@@ -9,8 +10,6 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J23PreliminaresDevolucionTests
     {
-        private static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).ToArray();
-
         // Sucursal 950 (almacén A950, filial 95, SAP con varias filiales); proveedor PJ23: borrador abierto 95001;
         // proveedor PJ23B: borrador 95002 bloqueado en control de folios, 95003 cerrado y 95004 de la filial 96
         private static void PrepararDatos()

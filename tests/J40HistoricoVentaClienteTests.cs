@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static RENMEZO_SW_RetailOne.Tests.Filas;
 
 namespace RENMEZO_SW_RetailOne.Tests
 {
@@ -10,8 +11,6 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J40HistoricoVentaClienteTests
     {
-        private static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).ToArray();
-
         // Cliente CJ40 en mayo de 2024: factura 96001 (vencida, J40A 2 y J40B 1), nota de crédito 96003 (J40A 1), cobro por transferencia 96004,
         // anticipo 96005; la factura 96002 de junio queda fuera del periodo
         private static void PrepararDatos()

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Xml.Linq;
 using Xunit;
+using static RENMEZO_SW_RetailOne.Tests.Filas;
 
 namespace RENMEZO_SW_RetailOne.Tests
 {
@@ -9,8 +10,6 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J41DatosArticuloTests
     {
-        private static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).ToArray();
-
         private static XElement Detalles(string sCodigo) => Servicio.Llamar("ObtenerDetallesArticulo", ("sCodigo", sCodigo), ("sSucursal", "970"), ("sTabla", "DetallesArticulo"),
             ("sCampo", ""), ("sTraduccionNoAplica", "N/A"), ("sTraduccionSi", "Sí"), ("sTraduccionNo", "No"));
 

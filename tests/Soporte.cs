@@ -80,3 +80,17 @@ namespace RENMEZO_SW_RetailOne.Tests
         }
     }
 }
+
+namespace RENMEZO_SW_RetailOne.Tests
+{
+    /// <summary>
+    /// Lectura de los DataSet / DataTable que regresa el servicio (diffgram de la respuesta SOAP)
+    /// </summary>
+    public static class Filas
+    {
+        /// <summary>
+        /// Valores de una columna en todas las filas de la respuesta, en su orden
+        /// </summary>
+        public static string[] Valores(XElement oRespuesta, string sColumna) => oRespuesta.Descendants(sColumna).Select(e => e.Value).ToArray();
+    }
+}
