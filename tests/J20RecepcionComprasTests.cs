@@ -33,8 +33,11 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "INSERT INTO \"POR1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"Dscription\", \"Quantity\", \"OpenQty\", \"Price\", \"PriceBefDi\", \"PriceAfVAT\", \"WhsCode\", \"LineStatus\") VALUES " +
                     "(92001, 0, 'J20A', 'Uno', 5, 5, 10, 10, 11.6, 'A920', 'O'), (92001, 1, 'J20B', 'Dos', 2, 0, 20, 20, 23.2, 'A920', 'C'), " +
                     "(92002, 0, 'J20A', 'Uno', 1, 1, 10, 10, 11.6, 'A920', 'O'), (92003, 0, 'J20A', 'Uno', 8, 8, 10, 10, 11.6, 'A921', 'O')",
-                "DELETE FROM \"OPCH\" WHERE \"DocEntry\" = 92011",
-                "INSERT INTO \"OPCH\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"CardCode\", \"DocCur\", \"DocTotal\", \"isIns\", \"InvntSttus\", \"U_RENMEZO_01RETAILONE\") VALUES (92011, 92011, '2024-01-13', 'PJ20', 'MXN', 46.4, 'Y', 'O', 'N')",
+                "DELETE FROM \"POR3\" WHERE \"DocEntry\" IN (92001, 92002)", "INSERT INTO \"POR3\" (\"DocEntry\", \"ExpnsCode\", \"LineTotal\") VALUES (92002, 1, 99)",
+                "DELETE FROM \"PCH3\" WHERE \"DocEntry\" IN (92011, 92012)", "INSERT INTO \"PCH3\" (\"DocEntry\", \"ExpnsCode\", \"LineTotal\") VALUES (92012, 1, 99)",
+                "DELETE FROM \"OPCH\" WHERE \"DocEntry\" IN (92011, 92012)",
+                "INSERT INTO \"OPCH\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"CardCode\", \"DocCur\", \"DocTotal\", \"isIns\", \"InvntSttus\", \"U_RENMEZO_01RETAILONE\") VALUES " +
+                    "(92011, 92011, '2024-01-13', 'PJ20', 'MXN', 46.4, 'Y', 'O', 'N'), (92012, 92012, '2024-01-14', 'PJ20B', 'MXN', 9, 'Y', 'O', 'N')",
                 "DELETE FROM \"PCH1\" WHERE \"DocEntry\" = 92011",
                 "INSERT INTO \"PCH1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"Dscription\", \"Quantity\", \"OpenQty\", \"OpenInvQty\", \"Price\", \"PriceBefDi\", \"PriceAfVAT\", \"WhsCode\") VALUES " +
                     "(92011, 0, 'J20B', 'Dos', 2, 2, 2, 20, 20, 23.2, 'A920')",
@@ -61,7 +64,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal(new[] { "5.000000" }, Valores(oOrden, "CantidadAbierta"));
 
             Assert.Equal(new[] { "J20A" }, Valores(Servicio.Llamar("RegresarOrdenCompra", ("lNumeroDocumento", 92001L), ("sSucursal", "920"), ("sTabla", "Orden")), "NumeroArticulo"));
-            Assert.Equal(new[] { "Uno" }, Valores(Servicio.Llamar("RecuperarPartidaRecepcionadaCentral", ("sNumeroDocumento", "92001"), ("sPartidaBase", "0"), ("sSucursal", "920")), "Descripcion"));
+            // la partida trae los gastos de su propia orden, no los de otra
+            var oPartida = Servicio.Llamar("RecuperarPartidaRecepcionadaCentral", ("sNumeroDocumento", "92001"), ("sPartidaBase", "0"), ("sSucursal", "920"));
+            Assert.Equal(new[] { "Uno" }, Valores(oPartida, "Descripcion"));
+            Assert.Equal(new[] { "0" }, Valores(oPartida, "GastosBruto").Select(v => decimal.Parse(v).ToString("0")));
         }
 
         [Fact]
@@ -100,7 +106,9 @@ namespace RENMEZO_SW_RetailOne.Tests
 
             Assert.Equal(new[] { "92011" }, Valores(Servicio.Llamar("ObtenerFacturasReservaProveedor", ("sProveedor", "PJ20"), ("sSucursal", "920")), "Folio"));
             Assert.Equal(new[] { "J20B" }, Valores(Servicio.Llamar("ObtenerFacturaReservaProveedor", ("sNumeroDocumento", "92011"), ("sSucursal", "920")), "NumeroArticulo"));
-            Assert.Equal(new[] { "J20B" }, Valores(Servicio.Llamar("RecuperarPartidaRecepcionadaCentralFP", ("sNumeroDocumento", "92011"), ("sPartidaBase", "0"), ("sSucursal", "920")), "NumeroArticulo"));
+            var oPartidaFP = Servicio.Llamar("RecuperarPartidaRecepcionadaCentralFP", ("sNumeroDocumento", "92011"), ("sPartidaBase", "0"), ("sSucursal", "920"));
+            Assert.Equal(new[] { "J20B" }, Valores(oPartidaFP, "NumeroArticulo"));
+            Assert.Equal(new[] { "0" }, Valores(oPartidaFP, "GastosBruto").Select(v => decimal.Parse(v).ToString("0")));
             Assert.Equal(new[] { "2.000000" }, Valores(Servicio.Llamar("ValidarDiferenciasFacturaReservaProveedor", ("sNumeroDocumento", "92011"), ("sDatos", "SELECT 0, 1 FROM DUMMY"), ("sSucursal", "920")), "Cantidad"));
             Assert.Equal(new[] { "1" }, Valores(Servicio.Llamar("RegresarDiferenciasFacturaReservaProveedor", ("sNumeroDocumento", "92011"),
                 ("sPartida", new[] { "0" }), ("sCantidad", new[] { "1" }), ("sSucursal", "920")), "CantidadEscaneada"));
