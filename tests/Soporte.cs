@@ -79,4 +79,38 @@ namespace RENMEZO_SW_RetailOne.Tests
             return dt;
         }
     }
+
+    /// <summary>
+    /// Parámetros y respuestas compuestos por SOAP: DataSet, List&lt;string[]&gt; y filas de un DataTable/DataSet regresado
+    /// </summary>
+    public static class Soap
+    {
+        private static readonly XNamespace tempuri = "http://tempuri.org/";
+
+        /// <summary>
+        /// Contenido de un parámetro DataSet (esquema y diffgram), como lo envía un cliente .NET
+        /// </summary>
+        public static object Conjunto(DataSet dsDatos)
+        {
+            var oDocumento = new XDocument();
+            using (var oEscritor = oDocumento.CreateWriter())
+                new System.Xml.Serialization.XmlSerializer(typeof(DataSet)).Serialize(oEscritor, dsDatos);
+            return oDocumento.Root.Elements().ToList();
+        }
+
+        /// <summary>
+        /// Contenido de un parámetro List&lt;string[]&gt; (ArrayOfString por elemento)
+        /// </summary>
+        public static object Listas(params string[][] listas) =>
+            listas.Select(l => new XElement(tempuri + "ArrayOfString", l.Select(s => new XElement(tempuri + "string", s)))).ToList();
+
+        /// <summary>
+        /// Filas del diffgram del elemento de la respuesta (todas las tablas)
+        /// </summary>
+        public static XElement[] Filas(this XElement oRespuesta, string sElemento) =>
+            oRespuesta.Element(tempuri + sElemento).Descendants().Where(e => e.Name.LocalName == "diffgram")
+                .Elements().Elements().ToArray();
+
+        public static string Campo(this XElement oFila, string sCampo) => oFila.Elements().FirstOrDefault(e => e.Name.LocalName == sCampo)?.Value;
+    }
 }

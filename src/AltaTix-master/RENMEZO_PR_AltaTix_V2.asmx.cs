@@ -217,7 +217,7 @@ namespace GardaLor
                 int iIndice = 0;
                 foreach (DataRow oDocumento in oDatos.Tables["ControlFolio"].Rows)
                 {
-                    sEliminarDocumentos[iIndice] = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta286(), oDocumento["DocumentoSBO"].ToString().Replace("'", "''"), oDocumento["Estacion"].ToString().Replace("'", "''"), oDocumento["TipoDoc"].ToString().Replace("'", "''"), sTipoDocumento?.Replace("'", "''"));
+                    sEliminarDocumentos[iIndice] = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta292(), oDocumento["DocumentoSBO"].ToString().Replace("'", "''"), oDocumento["Estacion"].ToString().Replace("'", "''"), oDocumento["TipoDoc"].ToString().Replace("'", "''"), sTipoDocumento?.Replace("'", "''"));
                     iIndice++;
                 }
 

@@ -485,12 +485,12 @@ namespace AltaTix
                 //SQL Server 2008 R2
                 if (TipoBD == eTipoBD.SQLServer)
                 {
-                    vConsultaBase = "DELETE \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '{2} + {0}' AND  \"U_RENMEZO_ESTACION\" = '{1}' AND \"U_RENMEZO_TIPO\" = '{3}'";
+                    vConsultaBase = "DELETE \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '{2}' + '{0}' AND  \"U_RENMEZO_ESTACION\" = '{1}' AND \"U_RENMEZO_TIPO\" = '{3}'";
                 }
                 //Hana
                 else
                 {
-                    vConsultaBase = "DELETE \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '{2} + {0}' AND  \"U_RENMEZO_ESTACION\" = '{1}' AND \"U_RENMEZO_TIPO\" = '{3}'";
+                    vConsultaBase = "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '{2}' || '{0}' AND  \"U_RENMEZO_ESTACION\" = '{1}' AND \"U_RENMEZO_TIPO\" = '{3}'";
                 }
 
                 return vConsultaBase;
