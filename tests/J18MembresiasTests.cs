@@ -1,4 +1,6 @@
+using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace RENMEZO_SW_RetailOne.Tests
@@ -101,6 +103,26 @@ namespace RENMEZO_SW_RetailOne.Tests
             oRespuesta = Servicio.Llamar("ActualizarDatosPromocionesPuntos", ("sInsercionesBitacoraPuntos", new[] { sBitacora }), ("sActualizacionesMembresia", new string[0]), ("sSucursal", "918"));
             Assert.Equal("true", oRespuesta.Texto("ActualizarDatosPromocionesPuntosResult"));
             Assert.Equal("J18A0001 J18B0003 J18C0000", Codigos());
+        }
+
+        [Fact]
+        public void SinCarpetasDeSincronizacionNoSeCreaMembresia()
+        {
+            Preparar("J18A0000", "J18B0000", "J18C0000");
+            string sConfiguracion = Servicio.Llamar("ObtenerRutaEjecucion", ("sSucursal", "918")).Texto("ObtenerRutaEjecucionResult") + "RENMEZO_XM_ConsolaCentralConfiguracion.xml";
+            string sOriginal = File.ReadAllText(sConfiguracion);
+            File.WriteAllText(sConfiguracion, Regex.Replace(sOriginal, "<ArchivosBitacora>[^<]*</ArchivosBitacora>", ""));
+            try
+            {
+                var oRespuesta = Crear("J18M5");
+                Assert.Equal("false", oRespuesta.Texto("CrearMembresiaResult"));
+                Assert.Equal("271008", oRespuesta.Texto("sError"));
+            }
+            finally
+            {
+                File.WriteAllText(sConfiguracion, sOriginal);
+            }
+            Assert.Equal("0", Valor("SELECT COUNT(*) FROM \"@RENMEZO_01MEMBRESIA\" WHERE \"Name\" = 'J18M5'"));
         }
 
         [Fact]
