@@ -31,14 +31,14 @@ namespace RENMEZO_SW_RetailOne.Tests
                 ("lstArticulos", new[] { "J05A", "J05B" }), ("bEsSAP88", false), ("sError", ""));
             Assert.Equal("true", oRespuesta.Texto("GenerarExistenciaEspecificaResult"));
             Assert.Equal(sTransNum, oRespuesta.Texto("iTransNum"));
-            Assert.Equal(new[] { "J05A", "J05B" }, oRespuesta.Filas("OITM").Select(e => e.Element("ItemCode").Value).OrderBy(s => s));
+            Assert.Equal(new[] { "J05A", "J05B" }, oRespuesta.FilasDeTabla("OITM").Select(e => e.Element("ItemCode").Value).OrderBy(s => s));
             // solo los almacenes activos de la sucursal
-            Assert.Equal(new[] { "J05W1" }, oRespuesta.Filas("OITW").Select(e => e.Element("WhsCode").Value));
-            Assert.Single(oRespuesta.Filas("OBTQ"));
+            Assert.Equal(new[] { "J05W1" }, oRespuesta.FilasDeTabla("OITW").Select(e => e.Element("WhsCode").Value));
+            Assert.Single(oRespuesta.FilasDeTabla("OBTQ"));
 
             var oFolios = Servicio.Llamar("ValidarFoliosReplicaEspecifica", ("sSucursal", "905"),
                 ("lstConsultas", new[] { "SELECT \"ItemCode\" FROM \"OITM\" WHERE \"ItemCode\" LIKE 'J05%'|Articulos" }), ("sError", ""));
-            Assert.Equal(3, oFolios.Filas("Articulos").Length);
+            Assert.Equal(3, oFolios.FilasDeTabla("Articulos").Length);
 
             // el carácter se regresa sin espacios
             Assert.Equal("|", Servicio.Llamar("ObtenerCaracteresDelimitadoresParaReplicacion", ("sSucursal", "905")).Texto("ObtenerCaracteresDelimitadoresParaReplicacionResult"));

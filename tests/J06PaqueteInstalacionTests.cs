@@ -33,7 +33,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 .Texto("VerificarExistenciaArchivoFTPResult")).ToArray();
         }
 
-        public static XElement[] Filas(this XElement oRespuesta, string sTabla) =>
+        public static XElement[] FilasDeTabla(this XElement oRespuesta, string sTabla) =>
             oRespuesta.Descendants().Where(e => e.Name.LocalName == sTabla).ToArray();
     }
 
@@ -60,16 +60,16 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "INSERT INTO \"@RENMEZO_01ESTMATCOLUMN\" (\"Code\", \"Name\", \"U_RENMEZO_ESTACION\") VALUES ('J06M', 'Matriz', '906001')");
 
             var oSucursales = Servicio.Llamar("RegresarSucursalesInstalacion", ("sTabla", "Sucursales"));
-            var lstSucursales = oSucursales.Filas("Sucursales").Select(e => e.Element("Codigo").Value).ToList();
+            var lstSucursales = oSucursales.FilasDeTabla("Sucursales").Select(e => e.Element("Codigo").Value).ToList();
             Assert.Contains("906", lstSucursales);
             Assert.DoesNotContain("96X", lstSucursales);
 
             var oEstaciones = Servicio.Llamar("RegresarEstacionesInstalacion", ("sSucursal", "906"), ("sFiltro", "'906002'"), ("sTabla", "Estaciones"));
-            Assert.Equal(new[] { "906001", "906003" }, oEstaciones.Filas("Estaciones").Select(e => e.Element("Codigo").Value).OrderBy(s => s));
+            Assert.Equal(new[] { "906001", "906003" }, oEstaciones.FilasDeTabla("Estaciones").Select(e => e.Element("Codigo").Value).OrderBy(s => s));
 
             var oEstacion = Servicio.Llamar("ObtenerEstacionTrabajoInstalacion", ("sSucursal", "906"), ("sEstacion", "906001"));
             foreach (string sTabla in new[] { "_x0040_RENMEZO_01ESTTRABAJO", "_x0040_RENMEZO_01COLUMNAVENTA", "_x0040_RENMEZO_01ESTTRABAJOIMP", "_x0040_RENMEZO_01ESTTRABAJO2IM", "_x0040_RENMEZO_01ESTMATCOLUMN" })
-                Assert.Single(oEstacion.Filas(sTabla));
+                Assert.Single(oEstacion.FilasDeTabla(sTabla));
 
             var oPaquete = Servicio.Llamar("GenerarPaqueteInstalacion", ("sSucursal", "906"), ("sEstacion", "906001"), ("sArchivo", ""), ("sFechaRecuOper", "20240115"));
             var oScript = Servicio.Llamar("GenerarScriptInstalacionTablas", ("sSucursal", "906"), ("sTablas", "OITM,OITW"), ("sArchivo", ""));

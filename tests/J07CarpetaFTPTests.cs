@@ -36,11 +36,11 @@ namespace RENMEZO_SW_RetailOne.Tests
                 File.WriteAllText(Path.Combine(sFTP, "RENMEZO_ADC_SUC_907_000001.zip"), "d");
 
                 var arrEsperados = new[] { "RENMEZO_ZP_ReplicaDatos_907_EmpresaDemo S.A._20240102_000001.zip", "RENMEZO_ZP_ReplicaDatos_907_EmpresaDemo S.A._20240101_000001.zip" };
-                Assert.Equal(arrEsperados, Servicio.Llamar("VerificarArchivosReplicacion", ("sSucursal", "907")).Filas("string").Select(e => e.Value));
+                Assert.Equal(arrEsperados, Servicio.Llamar("VerificarArchivosReplicacion", ("sSucursal", "907")).FilasDeTabla("string").Select(e => e.Value));
                 Assert.Equal(arrEsperados, Servicio.Llamar("VerificarArchivosReplicacionSinc", ("sSucursal", "907"), ("sRazonSocial", "EmpresaDemo S.A."))
-                    .Filas("string").Select(e => e.Value));
+                    .FilasDeTabla("string").Select(e => e.Value));
                 Assert.Equal("false", Servicio.Llamar("VerificarArchivosPendientesFTP", ("sSucurusal", "907")).Texto("VerificarArchivosPendientesFTPResult"));
-                Assert.Equal(new[] { "RENMEZO_ADC_SUC_907_000001.zip" }, Servicio.Llamar("VerificarArchivosCamposExtra", ("sSucursal", "907")).Filas("string").Select(e => e.Value));
+                Assert.Equal(new[] { "RENMEZO_ADC_SUC_907_000001.zip" }, Servicio.Llamar("VerificarArchivosCamposExtra", ("sSucursal", "907")).FilasDeTabla("string").Select(e => e.Value));
 
                 // sin razón social la búsqueda sigue, con el nombre vacío
                 BaseDatos.Ejecutar("DELETE FROM \"OADM\"");

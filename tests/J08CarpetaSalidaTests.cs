@@ -32,7 +32,7 @@ namespace RENMEZO_SW_RetailOne.Tests
             File.WriteAllText(Path.Combine(sSalida, "908", sHoy + "_00001", "RENMEZO_IM_SER_908_foto.jpg"), "foto");
             var oPorDescargar = Servicio.Llamar("VerificarArchivosPorDescargar", ("sSucursal", "908"), ("sRazonSocial", "J08"), ("bExisteArchivosReplica", false),
                 ("bExisteArchivosFotos", false), ("bExisteArchivosOpcionales", false), ("bExisteArchivosPublicidad", false), ("bExisteArchivoFotoTiendaLinea", false));
-            Assert.Equal(new[] { sRuta }, oPorDescargar.Filas("string").Select(e => e.Value));
+            Assert.Equal(new[] { sRuta }, oPorDescargar.FilasDeTabla("string").Select(e => e.Value));
             Assert.Equal("true", oPorDescargar.Texto("bExisteArchivosFotos"));
             Assert.Equal("false", oPorDescargar.Texto("bExisteArchivosPublicidad"));
 
@@ -75,7 +75,7 @@ namespace RENMEZO_SW_RetailOne.Tests
             File.WriteAllText(Path.Combine(sSucursal, sHoy + "_00001", "RENMEZO_XM_SER_908_1.xml"), "<a />");
             File.WriteAllText(Path.Combine(sSucursal, sHoy + "_00001", "RENMEZO_XM_SER_908_2.xml"), "<b />");
 
-            Assert.Equal(2, Servicio.Llamar("RegresarArchivosBajada", ("sSucursal", "908"), ("sPatronBusqueda", "RENMEZO_XM_SER_908_*.xml")).Filas("string").Length);
+            Assert.Equal(2, Servicio.Llamar("RegresarArchivosBajada", ("sSucursal", "908"), ("sPatronBusqueda", "RENMEZO_XM_SER_908_*.xml")).FilasDeTabla("string").Length);
             Assert.False(Directory.Exists(Path.Combine(sSucursal, "20240101_00001")));
 
             Assert.Equal("true", Servicio.Llamar("VerificarArchivosPendientesCarpetaSalida", ("sSucurusal", "908")).Texto("VerificarArchivosPendientesCarpetaSalidaResult"));

@@ -53,9 +53,9 @@ namespace RENMEZO_SW_RetailOne.Tests
                 Assert.Equal(arrAdjunto, File.ReadAllBytes(Path.Combine(sEntrada, "RENMEZO_XM_SUC_909_ADJ.xml")));
 
                 string sRuta = Path.Combine(sEntrada, "RENMEZO_XM_SUC_909_ADJ.xml");
-                Assert.Equal(new[] { sRuta }, Servicio.Llamar("RegresarArchivosEntrada", ("sSucursal", "909"), ("sPatronBusqueda", "RENMEZO_XM_SUC_909_*.xml")).Filas("string").Select(e => e.Value));
+                Assert.Equal(new[] { sRuta }, Servicio.Llamar("RegresarArchivosEntrada", ("sSucursal", "909"), ("sPatronBusqueda", "RENMEZO_XM_SUC_909_*.xml")).FilasDeTabla("string").Select(e => e.Value));
                 Assert.Equal(new[] { sRuta }, Servicio.Llamar("RegresarArchivosEntradaCampoControl", ("sSucursal", "909"), ("sPatronBusqueda", "RENMEZO_XM_SUC_909_*.xml"))
-                    .Filas("string").Select(e => e.Value));
+                    .FilasDeTabla("string").Select(e => e.Value));
                 var oVerificar = Servicio.Llamar("VerificarArchivosDeEntrada", ("sSucursal", "909"));
                 Assert.Equal("false", oVerificar.Texto("VerificarArchivosDeEntradaResult"));
                 Assert.Equal("27927", oVerificar.Texto("sError"));

@@ -24,7 +24,7 @@ namespace RENMEZO_SW_RetailOne.Tests
 
             var oAdjuntos = Servicio.Llamar("ObtenerArchivosAdjuntosArticulos", ("sSucursal", "910"), ("sCodigoArticulo", "J10A"), ("oDatos", ""), ("sError", ""));
             Assert.Equal("true", oAdjuntos.Texto("ObtenerArchivosAdjuntosArticulosResult"));
-            var oFila = oAdjuntos.Filas("ArchivosAdjuntos").Single();
+            var oFila = oAdjuntos.FilasDeTabla("ArchivosAdjuntos").Single();
             Assert.Equal(new[] { "ficha", sCarpeta, "pdf", "Nota J10" }, new[] { "NombreArchivo", "RutaArchivo", "TipoArchivo", "Comentarios" }.Select(s => oFila.Element(s).Value));
 
             var oDescarga = Servicio.Llamar("DescargarArchivoAdjuntosArticulos", ("sSucursal", "910"), ("sRutaArchivo", Path.Combine(sCarpeta, "ficha.pdf")),

@@ -17,14 +17,14 @@ namespace RENMEZO_SW_RetailOne.Tests
             BaseDatos.Ejecutar(
                 "DELETE FROM \"OADM\"", "INSERT INTO \"OADM\" (\"MainCurncy\", \"MltpBrnchs\") VALUES ('MXN', 'N')",
                 "DELETE FROM \"CINF\"", "INSERT INTO \"CINF\" (\"Version\") VALUES (1000230)",
-                "DELETE FROM \"OCRN\" WHERE \"CurrCode\" = 'MXN'", "INSERT INTO \"OCRN\" VALUES ('MXN', 'Peso')",
-                "DELETE FROM \"@RENMEZO_01SUCURSALALMA\" WHERE \"Code\" = '920'", "INSERT INTO \"@RENMEZO_01SUCURSALALMA\" VALUES ('920', '920', 'A920', 'Y')",
+                "DELETE FROM \"OCRN\" WHERE \"CurrCode\" = 'MXN'", "INSERT INTO \"OCRN\" (\"CurrCode\", \"CurrName\") VALUES ('MXN', 'Peso')",
+                "DELETE FROM \"@RENMEZO_01SUCURSALALMA\" WHERE \"Code\" = '920'", "INSERT INTO \"@RENMEZO_01SUCURSALALMA\" (\"Code\", \"Name\", \"U_RENMEZO_CODIGOALMACEN\", \"U_RENMEZO_ACTIVO\") VALUES ('920', '920', 'A920', 'Y')",
                 "DELETE FROM \"OCRD\" WHERE \"CardCode\" = 'PJ20'", "INSERT INTO \"OCRD\" (\"CardCode\", \"CardName\", \"VatGroup\") VALUES ('PJ20', 'Proveedor J20', 'IVA16')",
                 "DELETE FROM \"OITM\" WHERE \"ItemCode\" IN ('J20A', 'J20B')",
                 "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"CodeBars\", \"VATLiable\") VALUES ('J20A', 'Uno', '750A', 'Y'), ('J20B', 'Dos', '750B', 'Y')",
-                "DELETE FROM \"OSLP\" WHERE \"SlpCode\" = 920", "INSERT INTO \"OSLP\" VALUES (920, 'Compras J20')",
+                "DELETE FROM \"OSLP\" WHERE \"SlpCode\" = 920", "INSERT INTO \"OSLP\" (\"SlpCode\", \"SlpName\") VALUES (920, 'Compras J20')",
                 "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" IN ('92002', 'F921OC1')",
-                "INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" VALUES ('92002', '92002', '92002', 'OC')",
+                "INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" (\"Code\", \"Name\", \"U_RENMEZO_FOLIO\", \"U_RENMEZO_TIPO\") VALUES ('92002', '92002', '92002', 'OC')",
                 "DELETE FROM \"OPOR\" WHERE \"DocEntry\" IN (92001, 92002, 92003)",
                 "INSERT INTO \"OPOR\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"DocStatus\", \"Confirmed\", \"CardCode\", \"NumAtCard\", \"DocCur\", \"DocTotal\", \"U_RENMEZO_01RETAILONE\", \"SlpCode\") VALUES " +
                     "(92001, 92001, '2024-01-10', 'O', 'Y', 'PJ20', NULL, 'MXN', 116, 'N', 920), (92002, 92002, '2024-01-11', 'O', 'Y', 'PJ20', NULL, 'MXN', 50, 'N', 920), " +

@@ -30,7 +30,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"@RENMEZO_01COMPRA\" WHERE \"Name\" IN ('F940FP1', 'F940FP2')",
                 "INSERT INTO \"@RENMEZO_01COMPRA\" (\"Code\", \"Name\", \"U_RENMEZO_TIPO\", \"U_RENMEZO_PROVEEDOR\", \"U_RENMEZO_PREFIJO\", \"U_RENMEZO_FOLIO\") VALUES " +
                     "('F940FP1', 'F940FP1', 'FP', 'PJ22', 'A', '123'), ('F940FP2', 'F940FP2', 'FP', 'PJ22', 'A', '124')",
-                "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = 'F940FP1'", "INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" VALUES ('F940FP1', 'F940FP1', 'F940FP1', 'FP')",
+                "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = 'F940FP1'", "INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" (\"Code\", \"Name\", \"U_RENMEZO_FOLIO\", \"U_RENMEZO_TIPO\") VALUES ('F940FP1', 'F940FP1', 'F940FP1', 'FP')",
                 "DELETE FROM \"ORPC\" WHERE \"DocEntry\" = 94002",
                 "INSERT INTO \"ORPC\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"CardCode\", \"DocCur\", \"DocSubType\", \"U_RENMEZO_01RETAILONE\") VALUES (94002, 94002, '2024-02-04', 'PJ22', 'MXN', '--', 'N')",
                 "DELETE FROM \"RPC6\" WHERE \"DocEntry\" = 94002", "INSERT INTO \"RPC6\" (\"DocEntry\", \"InstlmntID\", \"ObjType\", \"Status\", \"InsTotal\", \"PaidToDate\") VALUES (94002, 1, '19', 'O', 20, 0)",
@@ -63,15 +63,15 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"OPRQ\" WHERE \"DocEntry\" IN (94020, 94023)",
                 "INSERT INTO \"OPRQ\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"DocStatus\", \"U_RENMEZO_01FOLIORETAIL1\") VALUES " +
                     "(94020, 94020, '2024-02-01', 'O', '940002PE000001'), (94023, 94023, '2024-02-07', 'O', '940002PE000002')",
-                "DELETE FROM \"PRQ1\" WHERE \"DocEntry\" = 94023", "INSERT INTO \"PRQ1\" VALUES (94023, 'J22B', 'Dos', 1)",
+                "DELETE FROM \"PRQ1\" WHERE \"DocEntry\" = 94023", "INSERT INTO \"PRQ1\" (\"DocEntry\", \"ItemCode\", \"Dscription\", \"Quantity\") VALUES (94023, 'J22B', 'Dos', 1)",
                 "DELETE FROM \"OPOR\" WHERE \"DocEntry\" = 94021",
                 "INSERT INTO \"OPOR\" (\"DocEntry\", \"DocNum\", \"DocStatus\", \"Comments\", \"U_RENMEZO_01FOLIORETAIL1\") VALUES (94021, 94021, 'O', 'Entrega J22', '940002PE000001')",
                 "DELETE FROM \"POR1\" WHERE \"DocEntry\" = 94021",
                 "INSERT INTO \"POR1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"Dscription\", \"Quantity\", \"BaseEntry\", \"BaseRef\", \"LineStatus\") VALUES (94021, 0, 'J22A', 'Uno', 3, 94020, '94020', 'O')",
                 "DELETE FROM \"ORDR\" WHERE \"DocEntry\" IN (94022, 94024)",
-                "INSERT INTO \"ORDR\" VALUES (94022, '940002PE000001', 'MXN', 300, 0), (94024, '940002PE000002', 'MXN', 100, 0)",
+                "INSERT INTO \"ORDR\" (\"DocEntry\", \"NumAtCard\", \"DocCur\", \"DocTotal\", \"DocTotalFC\") VALUES (94022, '940002PE000001', 'MXN', 300, 0), (94024, '940002PE000002', 'MXN', 100, 0)",
                 "DELETE FROM \"RDR12\" WHERE \"DocEntry\" IN (94022, 94024)",
-                "INSERT INTO \"RDR12\" VALUES (94022, 'Juarez', '10', 'Centro', 'Cuauhtemoc', 'CDMX', '06000', 'CMX', 'MX'), (94024, 'Hidalgo', '5', 'Norte', 'GAM', 'CDMX', '07000', 'CMX', 'MX')");
+                "INSERT INTO \"RDR12\" (\"DocEntry\", \"StreetS\", \"StreetNoS\", \"BlockS\", \"CountyS\", \"CityS\", \"ZipCodeS\", \"StateS\", \"CountryS\") VALUES (94022, 'Juarez', '10', 'Centro', 'Cuauhtemoc', 'CDMX', '06000', 'CMX', 'MX'), (94024, 'Hidalgo', '5', 'Norte', 'GAM', 'CDMX', '07000', 'CMX', 'MX')");
 
             var oDocumentos = Servicio.Llamar("ObtenerDocumentosEntregaProveedor", ("sSucursal", "940"), ("sCondiciones", "A.\"U_RENMEZO_CLIENTE\" = 'CJ22'"));
             Assert.Equal(new[] { "94021", "94023" }, Valores(oDocumentos, "Documento").OrderBy(s => s));

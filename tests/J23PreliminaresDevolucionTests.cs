@@ -18,8 +18,8 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"OADM\"", "INSERT INTO \"OADM\" (\"MainCurncy\", \"MltpBrnchs\") VALUES ('MXN', 'Y')",
                 "DELETE FROM \"CINF\"", "INSERT INTO \"CINF\" (\"Version\") VALUES (1000230)",
                 "DELETE FROM \"@RENMEZO_01SUCURSAL\" WHERE \"Code\" = '950'", "INSERT INTO \"@RENMEZO_01SUCURSAL\" (\"Code\", \"Name\", \"U_RENMEZO_FILIAL\") VALUES ('950', '950', 95)",
-                "DELETE FROM \"@RENMEZO_01SUCURSALALMA\" WHERE \"Code\" = '950'", "INSERT INTO \"@RENMEZO_01SUCURSALALMA\" VALUES ('950', '950', 'A950', 'Y')",
-                "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '95002'", "INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" VALUES ('95002', '95002', '95002', 'PD')",
+                "DELETE FROM \"@RENMEZO_01SUCURSALALMA\" WHERE \"Code\" = '950'", "INSERT INTO \"@RENMEZO_01SUCURSALALMA\" (\"Code\", \"Name\", \"U_RENMEZO_CODIGOALMACEN\", \"U_RENMEZO_ACTIVO\") VALUES ('950', '950', 'A950', 'Y')",
+                "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '95002'", "INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" (\"Code\", \"Name\", \"U_RENMEZO_FOLIO\", \"U_RENMEZO_TIPO\") VALUES ('95002', '95002', '95002', 'PD')",
                 "DELETE FROM \"ODRF\" WHERE \"DocEntry\" BETWEEN 95001 AND 95004",
                 "INSERT INTO \"ODRF\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"DocStatus\", \"ObjType\", \"CardCode\", \"BPLId\", \"DocCur\", \"DocTotal\") VALUES " +
                     "(95001, 501, '2024-04-01', 'O', '21', 'PJ23', 95, 'MXN', 50), (95002, 502, '2024-04-02', 'O', '21', 'PJ23B', 95, 'MXN', 10), " +

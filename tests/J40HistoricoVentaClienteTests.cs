@@ -18,8 +18,8 @@ namespace RENMEZO_SW_RetailOne.Tests
             BaseDatos.Ejecutar(
                 "DELETE FROM \"OCRD\" WHERE \"CardCode\" = 'CJ40'",
                 "INSERT INTO \"OCRD\" (\"CardCode\", \"CardName\", \"Balance\", \"CreditLine\", \"CntctPrsn\", \"PymCode\") VALUES ('CJ40', 'Cliente J40', 250, 1000, 'Ana', 'J40EF')",
-                "DELETE FROM \"OCPR\" WHERE \"CardCode\" = 'CJ40'", "INSERT INTO \"OCPR\" VALUES ('CJ40', 'Ana', 'Ana', 'Lopez', '5550040', 'ana@j40.mx')",
-                "DELETE FROM \"OPYM\" WHERE \"PayMethCod\" = 'J40EF'", "INSERT INTO \"OPYM\" VALUES ('J40EF', 'Efectivo J40')",
+                "DELETE FROM \"OCPR\" WHERE \"CardCode\" = 'CJ40'", "INSERT INTO \"OCPR\" (\"CardCode\", \"Name\", \"FirstName\", \"LastName\", \"Tel1\", \"E_MailL\") VALUES ('CJ40', 'Ana', 'Ana', 'Lopez', '5550040', 'ana@j40.mx')",
+                "DELETE FROM \"OPYM\" WHERE \"PayMethCod\" = 'J40EF'", "INSERT INTO \"OPYM\" (\"PayMethCod\", \"Descript\") VALUES ('J40EF', 'Efectivo J40')",
                 "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"U_RENMEZO_CLIENTE\" = 'CJ40'",
                 "INSERT INTO \"@RENMEZO_01VENTA\" (\"Code\", \"Name\", \"U_RENMEZO_CLIENTE\", \"U_RENMEZO_FECHA\") VALUES ('960002CR000001', '960002CR000001', 'CJ40', '2024-05-10')",
                 "DELETE FROM \"OINV\" WHERE \"CardCode\" = 'CJ40'",
@@ -31,7 +31,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"ORIN\" WHERE \"CardCode\" = 'CJ40'",
                 "INSERT INTO \"ORIN\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"DocDueDate\", \"DocStatus\", \"CANCELED\", \"CardCode\", \"DocCur\", \"DocTotal\", \"PaidToDate\") VALUES " +
                     "(96003, 96003, '2024-05-12', '2024-05-12', 'O', 'N', 'CJ40', 'MXN', 50, 0)",
-                "DELETE FROM \"RIN1\" WHERE \"DocEntry\" = 96003", "INSERT INTO \"RIN1\" VALUES (96003, 0, 'J40A', 1, 50)",
+                "DELETE FROM \"RIN1\" WHERE \"DocEntry\" = 96003", "INSERT INTO \"RIN1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"Quantity\", \"LineTotal\") VALUES (96003, 0, 'J40A', 1, 50)",
                 "DELETE FROM \"ORCT\" WHERE \"CardCode\" = 'CJ40'",
                 "INSERT INTO \"ORCT\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"CardCode\", \"DocCurr\", \"DocTotal\", \"Canceled\", \"PayNoDoc\", \"TrsfrSum\") VALUES (96004, 96004, '2024-05-15', 'CJ40', 'MXN', 100, 'N', 'N', 100)",
                 "DELETE FROM \"ODPI\" WHERE \"CardCode\" = 'CJ40'",

@@ -19,10 +19,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             BaseDatos.Ejecutar(
                 "DELETE FROM \"OITM\" WHERE \"ItemCode\" = 'J41A'",
                 "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"CodeBars\", \"ItmsGrpCod\", \"FirmCode\", \"InvntItem\", \"SellItem\", \"OnHand\") VALUES ('J41A', 'Queso', '7500041', 941, -1, 'Y', 'N', 12)",
-                "DELETE FROM \"OITB\" WHERE \"ItmsGrpCod\" = 941", "INSERT INTO \"OITB\" VALUES (941, 'Lácteos')",
-                "DELETE FROM \"@RENMEZO_01FORMATOBASC\" WHERE \"Code\" = 'J41F'", "INSERT INTO \"@RENMEZO_01FORMATOBASC\" VALUES ('J41F', 'Peso J41', '20', 'PPCCCCCWWWWWD', 'Y')",
+                "DELETE FROM \"OITB\" WHERE \"ItmsGrpCod\" = 941", "INSERT INTO \"OITB\" (\"ItmsGrpCod\", \"ItmsGrpNam\") VALUES (941, 'Lácteos')",
+                "DELETE FROM \"@RENMEZO_01FORMATOBASC\" WHERE \"Code\" = 'J41F'", "INSERT INTO \"@RENMEZO_01FORMATOBASC\" (\"Code\", \"Name\", \"U_RENMEZO_PREFIJO\", \"U_RENMEZO_FORMATO\", \"U_RENMEZO_ACTIVO\") VALUES ('J41F', 'Peso J41', '20', 'PPCCCCCWWWWWD', 'Y')",
                 "DELETE FROM \"@RENMEZO_01VALVARI\" WHERE \"U_RENMEZO_CODIGOFORMATO\" = 'J41F'",
-                "INSERT INTO \"@RENMEZO_01VALVARI\" VALUES ('J41V2', 'Peso', 'J41F', 'W', 8, 5, 3), ('J41V1', 'Codigo', 'J41F', 'C', 3, 5, 0)",
+                "INSERT INTO \"@RENMEZO_01VALVARI\" (\"Code\", \"Name\", \"U_RENMEZO_CODIGOFORMATO\", \"U_RENMEZO_VARIABLE\", \"U_RENMEZO_POSICION\", \"U_RENMEZO_LONGITUD\", \"U_RENMEZO_DECIMALES\") VALUES ('J41V2', 'Peso', 'J41F', 'W', 8, 5, 3), ('J41V1', 'Codigo', 'J41F', 'C', 3, 5, 0)",
                 "DELETE FROM \"ORTT\" WHERE \"RateDate\" IN ('2031-07-09', '2031-07-10')",
                 "INSERT INTO \"ORTT\" (\"RateDate\", \"Currency\", \"Rate\") VALUES ('2031-07-09', 'U41', 17.1), ('2031-07-09', 'E41', 18.9), ('2031-07-10', 'U41', 17.2)");
 
