@@ -18,7 +18,7 @@ namespace AltaTix
         {
             try
             {
-                string sISNULL = "ISNULL";
+                string sISNULL = FuncionEsNulo;
 
                 string sConsultaRegreso = $"SELECT  1 \"Orden\", X.\"RazonSocial\" \"RazonSocial\"," +
                 $"        X.\"Codigo\" \"Codigo\"," +
@@ -176,7 +176,7 @@ bool bOmitirValidacionExistencia, bool bUsarCampoIsCommitedEnComprometido)
             {
                 string sConsultaFecha = "(SELECT " + (TipoBD == eTipoBD.SQLServer ? " TOP 1 " : " ") + @" B.""DocDate"" FROM {0}POR1 A JOIN {0}OPOR B ON (A.""DocEntry"" = B.""DocEntry"") " +
                  @"WHERE A.""ItemCode"" = '{2}' AND A.""WhsCode"" IN ('ALMACENES') AND A.""OpenQty"" > 0 " +
-                 @"AND A.ShipDate >= " + (TipoBD == eTipoBD.SQLServer ? "SYSDATETIME()" : @"(SELECT CURRENT_DATE FROM DUMMY)") + $" {(TipoBD == eTipoBD.SQLServer ? @"ORDER BY B.""DocDate"" ASC" : " ")}) \"Fecha\" ";
+                 @"AND A.""ShipDate"" >= " + (TipoBD == eTipoBD.SQLServer ? "SYSDATETIME()" : @"(SELECT CURRENT_DATE FROM DUMMY)") + $" {(TipoBD == eTipoBD.SQLServer ? @"ORDER BY B.""DocDate"" ASC" : " ")}) \"Fecha\" ";
 
                 if (TipoBD == eTipoBD.SQLServer)
                 {

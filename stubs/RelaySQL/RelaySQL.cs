@@ -3,7 +3,8 @@
 // It listens on 127.0.0.1:<puerto>, passes the MySQL protocol through to MariaDB on 127.0.0.1:<puertoDestino>,
 // and rewrites the text of COM_QUERY (0x03) and COM_STMT_PREPARE (0x16) packets from HANA syntax that MariaDB
 // can't parse: SELECT TOP n, CAST(.. AS NVARCHAR(n) / NUMERIC / TIMESTAMP), "schema"."seq".NEXTVAL, CURRENT_SCHEMA,
-// STRING_AGG, and the two-argument TO_VARCHAR(x, format) (MariaDB has no overloads: it goes to TO_VARCHAR_FORMATO).
+// STRING_AGG, an aggregate's name parted from its "(" by a space, and the two-argument TO_VARCHAR(x, format)
+// (MariaDB has no overloads: it goes to TO_VARCHAR_FORMATO).
 // HANA functions that MariaDB lacks are stored functions in stubs/hana_schema.sql, not here.
 // Usage: mono RelaySQL.exe <puerto> <puertoDestino>
 using System;
@@ -76,6 +77,7 @@ public static class RelaySQL
         s = Regex.Replace(s, @"\bAS\s+(TIMESTAMP|SECONDDATE)\b", "AS DATETIME", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"((?:""[^""]+""\.)?""[^""]+"")\.(NEXTVAL|CURRVAL)\b", "$2($1)", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"\bCURRENT_SCHEMA\b", "DATABASE()", RegexOptions.IgnoreCase);
+        s = Regex.Replace(s, @"\b(SUM|COUNT|MIN|MAX|AVG)\s+\(", "$1(", RegexOptions.IgnoreCase); // "SUM (x)": MariaDB takes it for a stored function
         Match m2;
         int iBusqueda = 0;
         // MariaDB has no overloads: TO_VARCHAR(x, formato) goes to the stored function TO_VARCHAR_FORMATO

@@ -275,11 +275,11 @@ namespace AltaTix
             try
             {
                 return "SELECT B.\"DocEntry\" \"DocumentoSBO\", B.\"U_RENMEZO_01NUMPARTIDA\" \"Partida\", B.\"LineNum\" \"PartidaSBO\", B.\"ItemCode\" \"Articulo\", C.\"ManSerNum\" \"ManejaSeries\", C.\"ManBtchNum\" \"ManejaLotes\", B.\"DelivrdQty\" \"CantidadEntregada\", " +
-                       "(SELECT " + (RENMEZO_Cl_ConsultasBD.oTipoBaseDatos == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana ? "IFNULL" : "ISNULL") + "(SUM(" + (RENMEZO_Cl_ConsultasBD.oTipoBaseDatos == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana ? "IFNULL" : "ISNULL") + "(Y.\"Quantity\",0)),0) FROM ODLN Z " +
+                       "(SELECT " + (RENMEZO_Cl_ConsultasBD.TipoBD == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana ? "IFNULL" : "ISNULL") + "(SUM(" + (RENMEZO_Cl_ConsultasBD.TipoBD == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana ? "IFNULL" : "ISNULL") + "(Y.\"Quantity\",0)),0) FROM ODLN Z " +
                         "LEFT JOIN  DLN1 Y ON (Z.\"DocEntry\" = Y.\"DocEntry\") " +
                         "JOIN \"@RENMEZO_01DEVOLUCION\"  V ON (Z.\"NumAtCard\" = V.\"Name\") " +
                        "WHERE Y.\"BaseEntry\" = B.\"DocEntry\" AND Y.\"BaseLine\" = B.\"LineNum\") CantidadNoEntregadaDevuelta, " +
-                       "(SELECT " + (RENMEZO_Cl_ConsultasBD.oTipoBaseDatos == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana ? "IFNULL" : "ISNULL") + "(SUM(DET.U_RENMEZO_CANTIDAD),0) " +
+                       "(SELECT " + (RENMEZO_Cl_ConsultasBD.TipoBD == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana ? "IFNULL" : "ISNULL") + "(SUM(DET.U_RENMEZO_CANTIDAD),0) " +
                        "FROM \"@RENMEZO_01DEVOLUCION\" DEV " +
                        "LEFT JOIN \"@RENMEZO_01DEVOLUCIONDET\" DET ON (DEV.\"Name\" = DET.U_RENMEZO_FOLIO) " +
                        "LEFT JOIN ORIN ORI ON (ORI.\"NumAtCard\" = DEV.\"Name\") " +

@@ -282,7 +282,7 @@ namespace AltaTix
         /// <returns>Cadena</returns>
         public static string RegresarConsulta7(string sTraduccionPedido, string sTraduccionFacturaReserva, string sTraduccionOrdenProduccion)
         {
-            string sqlText = "";
+            string sqlText = "UNION ";
 
             try
             {
@@ -417,7 +417,7 @@ namespace AltaTix
         {
             try
             {
-                string sqlText = "ORDER BY " +
+                string sqlText = " ORDER BY " +
                     " \"Fecha\", \"Hora\" ";
 
                 return sqlText;

@@ -222,10 +222,7 @@ namespace AltaTix
                     sFuncionIsNull = "IFNULL";
                     sClausulaUniversal = "'%'|| VE.U_RENMEZO_STATUS || '%' ";
                 }
-                return "    " + sFuncionIsNull + "   ((SELECT " +
-                    "       SUM(A.CANTIDAD) \"Comprometido\" " +
-                    "   FROM " +
-                    "   (" +
+                return "    (" + sFuncionIsNull + "   ((" +
                     "       SELECT " +
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +
                     "       FROM " +
@@ -257,7 +254,7 @@ namespace AltaTix
                         "             LIKE " + sClausulaUniversal +            
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " +
                     "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"Code\" " + sCondicionDiasComprometido +                  
-                    "       UNION ALL " +                                     
+                    "       ), 0) + " + sFuncionIsNull + "(( " +
                     "        SELECT " +                                       
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +       
                     "        FROM " +                                         
@@ -288,7 +285,7 @@ namespace AltaTix
 		                "                                                            AND          FP.U_RENMEZO_ACCION = 'P300') " +
                         "             LIKE " + sClausulaUniversal + 
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " + sCondicionDiasComprometido +
-                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"Code\" ) A), 0) ";
+                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"Code\" ), 0)) ";
             }
             catch (Exception ex)
             {
@@ -309,10 +306,7 @@ namespace AltaTix
                 {
                     sFuncionIsNull = "IFNULL";
                 }
-                return "    " + sFuncionIsNull + "   ((SELECT " +
-                    "       SUM(A.CANTIDAD) \"Comprometido\" " +
-                    "   FROM " +
-                    "   (" +
+                return "    (" + sFuncionIsNull + "   ((" +
                     "       SELECT " +
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +
                     "       FROM " +
@@ -343,7 +337,7 @@ namespace AltaTix
 		                "                                                            AND          FP.U_RENMEZO_ACCION = 'P300') " +                                       
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " +
                     "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"WhsCode\" " + sCondicionDiasComprometido +
-                    "       UNION ALL " +
+                    "       ), 0) + " + sFuncionIsNull + "(( " +
                     "        SELECT " +
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +
                     "        FROM " +
@@ -373,7 +367,7 @@ namespace AltaTix
 		                "                                                                                                       WHERE      SUC.\"Code\" = '{0}') " +
 		                "                                                            AND          FP.U_RENMEZO_ACCION = 'P300') " +
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " + sCondicionDiasComprometido +
-                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"WhsCode\" ) A), 0) ";
+                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"WhsCode\" ), 0)) ";
             }
             catch (Exception ex)
             {
