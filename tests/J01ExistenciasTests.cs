@@ -116,14 +116,15 @@ namespace RENMEZO_SW_RetailOne.Tests
         [Fact]
         public void ComprometidoIncluyeLosPadresDeListaDeMateriales()
         {
+            // J01B va en el kit J01K (3 piezas) y en el artículo de producción J01M; J01K va en el kit J01G
             BaseDatos.Ejecutar(
-                "DELETE FROM \"OITM\" WHERE \"ItemCode\" IN ('J01B', 'J01K', 'J01L')",
-                "INSERT INTO \"OITM\" (\"ItemCode\", \"InvntItem\", \"TreeType\", \"SalFactor1\", \"SalFactor2\", \"SalFactor3\", \"SalFactor4\") VALUES ('J01B', 'Y', 'N', 1, 1, 1, 1), ('J01K', 'N', 'A', 1, 1, 1, 1), ('J01L', 'N', 'A', 1, 1, 1, 1)",
-                "DELETE FROM \"OITT\" WHERE \"Code\" IN ('J01K', 'J01L')", "INSERT INTO \"OITT\" (\"Code\", \"Qauntity\") VALUES ('J01K', 1)",
-                "DELETE FROM \"ITT1\" WHERE \"Father\" IN ('J01K', 'J01L')", "INSERT INTO \"ITT1\" VALUES ('J01K', 'J01B', 3)",
-                "DELETE FROM \"ORDR\" WHERE \"DocEntry\" IN (90101, 90102)", "DELETE FROM \"RDR1\" WHERE \"DocEntry\" IN (90101, 90102)",
-                "INSERT INTO \"ORDR\" VALUES (90101, 90101, '2026-12-01', 1000, '901002CA000001', 'Y'), (90102, 90102, '2026-12-02', 1100, '', 'N')",
-                "INSERT INTO \"RDR1\" VALUES (90101, 0, 'J01B', 'J01A1', 2), (90102, 0, 'J01K', 'J01A1', 2)");
+                "DELETE FROM \"OITM\" WHERE \"ItemCode\" IN ('J01B', 'J01K', 'J01M', 'J01G', 'J01L')",
+                "INSERT INTO \"OITM\" (\"ItemCode\", \"InvntItem\", \"TreeType\", \"SalFactor1\", \"SalFactor2\", \"SalFactor3\", \"SalFactor4\") VALUES ('J01B', 'Y', 'N', 1, 1, 1, 1), ('J01K', 'N', 'A', 1, 1, 1, 1), ('J01M', 'Y', 'P', 1, 1, 1, 1), ('J01G', 'N', 'A', 1, 1, 1, 1), ('J01L', 'N', 'A', 1, 1, 1, 1)",
+                "DELETE FROM \"OITT\" WHERE \"Code\" IN ('J01K', 'J01M', 'J01G', 'J01L')", "INSERT INTO \"OITT\" (\"Code\", \"Qauntity\") VALUES ('J01K', 1), ('J01M', 1), ('J01G', 1)",
+                "DELETE FROM \"ITT1\" WHERE \"Father\" IN ('J01K', 'J01M', 'J01G', 'J01L')", "INSERT INTO \"ITT1\" VALUES ('J01K', 'J01B', 3), ('J01M', 'J01B', 1), ('J01G', 'J01K', 1)",
+                "DELETE FROM \"ORDR\" WHERE \"DocEntry\" IN (90101, 90102, 90103)", "DELETE FROM \"RDR1\" WHERE \"DocEntry\" IN (90101, 90102, 90103)",
+                "INSERT INTO \"ORDR\" VALUES (90101, 90101, '2026-12-01', 1000, '901002CA000001', 'Y'), (90102, 90102, '2026-12-02', 1100, '', 'N'), (90103, 90103, '2026-12-03', 1200, '', 'N')",
+                "INSERT INTO \"RDR1\" VALUES (90101, 0, 'J01B', 'J01A1', 2), (90102, 0, 'J01K', 'J01A1', 2), (90103, 0, 'J01G', 'J01A1', 1)");
             (string, object)[] parametros = { ("sArticulo", "J01B"), ("sAlmacenes", "'J01A1'"), ("sSucursal", "901"), ("sTabla", "Comprometido"),
                 ("sTraduccionPedido", "Pedido"), ("sTraduccionFacturaReserva", "Factura"), ("sTraduccionOrdenProduccion", "Orden") };
 
@@ -131,9 +132,9 @@ namespace RENMEZO_SW_RetailOne.Tests
 
             Assert.Equal("", oRespuesta.Texto("sError"));
             var filas = oRespuesta.Descendants("Comprometido").ToList();
-            Assert.Equal(new[] { "901002CA000001", "" }, filas.Select(x => x.Element("Folio").Value));
-            // el pedido del kit compromete 2 kits x 3 piezas del componente
-            Assert.Equal(new[] { 2m, 6m }, filas.Select(x => Valor(x, "Cantidad")));
+            Assert.Equal(new[] { "901002CA000001", "", "" }, filas.Select(x => x.Element("Folio").Value));
+            // el pedido del kit compromete 2 kits x 3 piezas; el del kit J01G, 1 x (1 J01K x 3 piezas)
+            Assert.Equal(new[] { 2m, 6m, 3m }, filas.Select(x => Valor(x, "Cantidad")));
 
             // un kit no inventariable sin lista de materiales no tiene cantidad base
             BaseDatos.Ejecutar("INSERT INTO \"ITT1\" VALUES ('J01L', 'J01B', 1)");

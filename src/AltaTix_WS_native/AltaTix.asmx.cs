@@ -324,7 +324,7 @@ namespace GardaLor
                                     sParams2 += ",";
                                 }
 
-                                sParams2 = "'" + odrComprometidoArbol["NumeroArticulo"].ToString() + "'";
+                                sParams2 += "'" + odrComprometidoArbol["NumeroArticulo"].ToString() + "'";
                                 sParams += sParams2;
                             }
                         }

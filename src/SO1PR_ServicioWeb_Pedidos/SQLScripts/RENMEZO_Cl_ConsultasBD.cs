@@ -282,7 +282,7 @@ namespace AltaTix
         /// <returns>Cadena</returns>
         public static string RegresarConsulta7(string sTraduccionPedido, string sTraduccionFacturaReserva, string sTraduccionOrdenProduccion)
         {
-            string sqlText = "UNION ";
+            string sqlText = " UNION ";
 
             try
             {
