@@ -207,7 +207,7 @@ namespace GardaLor
                                     {
                                         sBaseDatos = '\u0022' + sBaseDatos + "\u0022.";
                                     }
-                                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta41(bDisminuirCantidadComprometidaExistencias, bOmitirValidacionExistencia)
+                                    sConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta41(bDisminuirCantidadComprometidaExistencias, bOmitirValidacionExistencia)
                                         , sBaseDatos, EscaparComillasConsulta(sArticulo), bCampoMaximo, bCampoMaximo.ToString(), EscaparComillasConsulta(sSucursal));
                                 }
                             }

@@ -97,6 +97,37 @@ namespace RENMEZO_SW_RetailOne.Tests
         }
 
         [Fact]
+        public void LaCantidadMaximaDelArticuloTopaLaExistencia()
+        {
+            PrepararExistencias("Razon J01");
+            // el campo de usuario del artículo lo nombra la caja (sCampoCantidadMaxima)
+            BaseDatos.Ejecutar("ALTER TABLE \"OITM\" ADD COLUMN IF NOT EXISTS \"U_J01MAXIMO\" DECIMAL(19,6)");
+            try
+            {
+                XElement Llamar(string sMaximo)
+                {
+                    BaseDatos.Ejecutar("DELETE FROM \"OITM\" WHERE \"ItemCode\" = 'J01A'", "INSERT INTO \"OITM\" (\"ItemCode\", \"U_J01MAXIMO\") VALUES ('J01A', " + sMaximo + ")");
+                    return Servicio.Llamar("RegresarExistencias", ("sArticulo", "J01A"), ("sSucursal", "901"), ("sTabla", "Existencias"), ("sCampoCantidadMaxima", "J01MAXIMO"),
+                        ("bDisminuirCantidadComprometidaExistencias", false), ("bOmitirValidacionAlmacenBloqueoVenta", false), ("bOmitirValidacionExistencia", false));
+                }
+
+                // sin máximo: las existencias de la sociedad hermana vienen de NDB2
+                var oRespuesta = Llamar("NULL");
+                Assert.Equal("Hermana J01", Fila(oRespuesta, "951").Element("RazonSocial").Value);
+                Assert.Equal(30m, Valor(Fila(oRespuesta, "J01C"), "Existencia"));
+
+                // con máximo 5 cada almacén muestra a lo más 5, también los de la sociedad hermana
+                oRespuesta = Llamar("5");
+                Assert.Equal("", oRespuesta.Texto("sError"));
+                Assert.Equal(new[] { 5m, 5m, 5m, 5m, 4m }, new[] { "901", "J01C", "J01HC", "952", "951" }.Select(s => Valor(Fila(oRespuesta, s), "Existencia")));
+            }
+            finally
+            {
+                BaseDatos.Ejecutar("ALTER TABLE \"OITM\" DROP COLUMN IF EXISTS \"U_J01MAXIMO\"");
+            }
+        }
+
+        [Fact]
         public void SinConfiguracionIntercompaniaRegresa27937()
         {
             string sArchivo = Path.Combine(Servicio.Llamar("ObtenerRutaEjecucion", ("sSucursal", "901")).Texto("ObtenerRutaEjecucionResult"), "SO1_XM_ConsolaCentralConfiguracion.xml");

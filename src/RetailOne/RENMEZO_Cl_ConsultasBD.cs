@@ -327,7 +327,7 @@ bool bOmitirValidacionExistencia, bool bUsarCampoIsCommitedEnComprometido)
                 }
                 else
                 {
-                    sConsulta = @"SELECT IFNULL(A.""U_{0}"",-1) ""CantidadMax"" FROM ""OITM"" A WHERE A.""ITEMCODE"" = '{1}' ";
+                    sConsulta = @"SELECT IFNULL(A.""U_{0}"",-1) ""CantidadMax"" FROM ""OITM"" A WHERE A.""ItemCode"" = '{1}' ";
                 }
 
                 return sConsulta;
