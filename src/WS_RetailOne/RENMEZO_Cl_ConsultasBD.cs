@@ -1403,7 +1403,7 @@ namespace AltaTix
             String sSQL = "";
             try
             {
-                sSQL = "SELECT A.\"{0}\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                sSQL = "SELECT A.\"{0}\" \"CodigoControl\" FROM \"@RENMEZO_01SUCURSAL\" A WHERE A.\"Code\" = '{1}'";
                 return sSQL;
             }
             catch (Exception ex)

@@ -256,7 +256,7 @@ namespace GardaLor
                         sCampoCodigoControl = "@RENMEZO_01BITACOPUNTOS";
                         break;
                     case eTablaCodigoControl.TransferenciaDocumento:
-                        sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000013(), "U_RENMEZO_FOLIOTRANSFDOM");
+                        sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000013(), "U_RENMEZO_FOLIOTRANSFDOM", sSucursal);
                         sCampoCodigoControl = "@RENMEZO_01TRANSFDOCUDOM";
                         break;
                     case eTablaCodigoControl.ControlFolio:
