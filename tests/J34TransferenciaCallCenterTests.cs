@@ -18,8 +18,8 @@ namespace RENMEZO_SW_RetailOne.Tests
         {
             BaseDatos.Ejecutar(
                 "DELETE FROM \"@RENMEZO_01SUCURSAL\" WHERE \"Code\" IN ('934','935','936')",
-                "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Code\" LIKE 'J34%'",
-                "DELETE FROM \"@RENMEZO_01VENTANTICIPO\" WHERE \"Code\" LIKE 'J34%'",
+                "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Code\" LIKE 'J34%' OR \"Name\" = '" + sNota + "' OR U_RENMEZO_FOLIODESTINO = '" + sNota + "'",
+                "DELETE FROM \"@RENMEZO_01VENTANTICIPO\" WHERE \"Code\" LIKE 'J34%' OR U_RENMEZO_FOLIOVENTA = '" + sNota + "'",
                 "DELETE FROM \"@RENMEZO_01TRANSFDOCUDOM\" WHERE U_RENMEZO_FOLIODOC LIKE '934%'",
                 "DELETE FROM \"@RENMEZO_01NOTIFIDOMICIL\"",
                 "INSERT INTO \"@RENMEZO_01SUCURSAL\" (\"Code\", \"Name\", U_RENMEZO_FILIAL, U_RENMEZO_FOLIOTRANSFDOM) VALUES " +
