@@ -120,7 +120,7 @@ namespace GardaLor
                 sConsulta += " UNION ";
                 sConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900063(),
                                 sPendientes, sEnProceso, sEmpacado, sPorEnviar, sEnviado, sFiltroNota, sSucursal, "U_RENMEZO_SUCURSALDESTIN");
-                sConsulta += " ORDER BY \"Prioridad\" DESC, \"EntregaTienda\" DESC, \"Fecha\" ASC, \"HoraEntrega\" ASC, \"CodigoZona\" ASC ";
+                sConsulta += " ORDER BY \"Prioridad\" DESC, \"EntregaTienda\" DESC, \"Fecha\" ASC, \"HoraEntrega\" ASC, E.\"Code\" ASC ";
 
                 using (DataTable dt = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
