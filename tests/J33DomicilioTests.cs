@@ -57,19 +57,19 @@ namespace RENMEZO_SW_RetailOne.Tests
         public void DetalleDeNotasDelMonitor()
         {
             BaseDatos.Ejecutar(
-                "DELETE FROM \"@RENMEZO_01SUCURSAL\" WHERE \"Code\" IN ('933', '939')",
-                "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Code\" LIKE 'J33%' OR \"Name\" IN ('" + sNota + "', '939002DA000001')",
-                "DELETE FROM \"@RENMEZO_01VENTADETALLE\" WHERE \"Code\" LIKE 'J33%' OR U_RENMEZO_FOLIO IN ('" + sNota + "', '939002DA000001')",
+                "DELETE FROM \"@RENMEZO_01SUCURSAL\" WHERE \"Code\" IN ('933', 'J33')",
+                "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Code\" LIKE 'J33%' OR \"Name\" IN ('" + sNota + "', 'J33002DA000001')",
+                "DELETE FROM \"@RENMEZO_01VENTADETALLE\" WHERE \"Code\" LIKE 'J33%' OR U_RENMEZO_FOLIO IN ('" + sNota + "', 'J33002DA000001')",
                 "DELETE FROM \"@RENMEZO_01VENTAMODIFICA\" WHERE \"Code\" LIKE 'J33%' OR U_RENMEZO_FOLIO = '" + sNota + "'",
                 "DELETE FROM \"OITM\" WHERE \"ItemCode\" IN ('J33A', 'J33M')",
                 "DELETE FROM \"OCRN\" WHERE \"CurrCode\" = 'J33'",
-                "INSERT INTO \"@RENMEZO_01SUCURSAL\" (\"Code\", \"Name\", U_RENMEZO_SUCURSALPADRE) VALUES ('933', 'Centro', '933'), ('939', 'Otra', '939')",
+                "INSERT INTO \"@RENMEZO_01SUCURSAL\" (\"Code\", \"Name\", U_RENMEZO_SUCURSALPADRE) VALUES ('933', 'Centro', '933'), ('J33', 'Otra', 'J33')",
                 "INSERT INTO \"@RENMEZO_01VENTA\" (\"Code\", \"Name\", U_RENMEZO_TIPO, U_RENMEZO_SUCURSALANTER, U_RENMEZO_SUCURSALDESTIN) VALUES " +
-                "('J33A', '" + sNota + "', 'DA', '933', NULL), ('J33B', '939002DA000001', 'DA', '939', NULL)",
+                "('J33A', '" + sNota + "', 'DA', '933', NULL), ('J33B', 'J33002DA000001', 'DA', 'J33', NULL)",
                 "INSERT INTO \"@RENMEZO_01VENTADETALLE\" (\"Code\", \"Name\", U_RENMEZO_FOLIO, U_RENMEZO_NUMPARTIDA, U_RENMEZO_DESCRIPCION, U_RENMEZO_CANTIDAD, U_RENMEZO_SINONIMO, " +
                 "U_RENMEZO_PNCD, U_RENMEZO_MONEDA, U_RENMEZO_COMENTARIOS, U_RENMEZO_STATUSENTREGA, U_RENMEZO_NUMEROARTICULO) VALUES " +
                 "('J33A1', 'J33A1', '" + sNota + "', 1, 'Pizza', 2, 'N', 50, 'J33', ' sin queso', 'P', 'J33A'), " +
-                "('J33B1', 'J33B1', '939002DA000001', 1, 'Refresco', 1, 'N', 20, 'J33', '', 'P', 'J33A')",
+                "('J33B1', 'J33B1', 'J33002DA000001', 1, 'Refresco', 1, 'N', 20, 'J33', '', 'P', 'J33A')",
                 "INSERT INTO \"@RENMEZO_01VENTAMODIFICA\" (\"Code\", \"Name\", U_RENMEZO_FOLIO, U_RENMEZO_NUMERPARTIBASE, U_RENMEZO_TIPO, U_RENMEZO_IDENTIFICADOR) VALUES " +
                 "('J33M1', 'J33M1', '" + sNota + "', 1, 'A', 'J33M')",
                 "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\") VALUES ('J33A', 'Pizza grande'), ('J33M', 'Extra salsa')",
