@@ -82,6 +82,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal("Extra salsa sin queso", oRenglon.Element("Modificadores").Value);
             Assert.Equal(100m, decimal.Parse(oRenglon.Element("Total").Value, System.Globalization.CultureInfo.InvariantCulture));
             Assert.Equal("$", oRenglon.Element("SimboloMoneda").Value);
+
+            // un campo de precio que no existe hace fallar la consulta: código 271035
+            var oError = Servicio.Llamar("ObtenerDetalleNotasMonitoreo", ("sSucursal", "933"), ("sFiltroDetalle", ""), ("sCampoPrecio", "U_RENMEZO_NOEXISTE"), ("sCampoMoneda", "CurrName"));
+            Assert.Equal("271035", oError.Texto("sError"));
         }
     }
 }
