@@ -337,8 +337,8 @@ namespace GardaLor
                     return false;
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta184(), iDocumentoSBO, (iPartida + 1).ToString());
-                if (RegresarResultado(sConsulta, "", out sError).Rows.Count > 0)
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta184(), iDocumentoSBO, iPartida.ToString());
+                if ((dt = RegresarResultado(sConsulta, "", out sError)).Rows.Count > 0)
                 {
                     dCantidad = double.Parse(dt.Rows[0]["Cantidad"].ToString());
                 }
