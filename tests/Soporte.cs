@@ -29,7 +29,7 @@ namespace RENMEZO_SW_RetailOne.Tests
             var oSobre = new XElement(soap + "Envelope", new XElement(soap + "Body",
                 new XElement(tempuri + sMetodo, parametros.Select(p => new XElement(tempuri + p.sNombre, Valor(p.oValor))))));
             var oSolicitud = new HttpRequestMessage(HttpMethod.Post, sUrl) { Content = new StringContent(oSobre.ToString(), Encoding.UTF8, "text/xml") };
-            oSolicitud.Headers.Add("SOAPAction", "\"http://tempuri.org/" + sMetodo + "\"");
+            oSolicitud.Headers.Add("SOAPAction", "\"" + Uri.EscapeUriString("http://tempuri.org/" + sMetodo) + "\""); // URI: un nombre con acentos va codificado
             var oRespuesta = oCliente.SendAsync(oSolicitud).Result;
             string sTexto = oRespuesta.Content.ReadAsStringAsync().Result;
             Assert.True(oRespuesta.IsSuccessStatusCode, sTexto);
