@@ -8,7 +8,7 @@ namespace RENMEZO_SW_RetailOne.Tests
     /// </summary>
     public class J31TraspasosSBOTests
     {
-        // Transferencia 9311 del CEDIS a la tienda J31ALM: partida 0 con lote (3 de 10 ya recibidas), partida 1 con serie
+        // Transferencia 9311 (número 311) del CEDIS a la tienda J31ALM: partida 0 con lote (3 de 10 ya recibidas), partida 1 con serie
         private static void PrepararTransferencia()
         {
             BaseDatos.Ejecutar(
@@ -25,7 +25,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '9313'",
                 "INSERT INTO \"OWHS\" (\"WhsCode\", \"WhsName\", \"DropShip\") VALUES ('J31CEDIS', 'Cedis J31', 'N'), ('J31ALM', 'Tienda J31', 'N')",
                 "INSERT INTO \"OWTR\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"Comments\", \"Filler\", \"DocStatus\", \"U_RENMEZO_01RETAILONE\") VALUES " +
-                    "(9311, 9311, '2024-01-10', 'Resurtido', 'J31CEDIS', 'O', 'N'), (9313, 9313, '2024-01-11', 'En uso', 'J31CEDIS', 'O', 'N'), " +
+                    "(9311, 311, '2024-01-10', 'Resurtido', 'J31CEDIS', 'O', 'N'), (9313, 9313, '2024-01-11', 'En uso', 'J31CEDIS', 'O', 'N'), " +
                     "(9314, 9314, '2024-01-12', 'Hecha en Retail One', 'J31CEDIS', 'O', 'Y')",
                 "INSERT INTO \"WTR1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"Dscription\", \"Quantity\", \"OpenQty\", \"WhsCode\", \"CodeBars\", \"Price\", \"Currency\", \"Rate\", \"UseBaseUn\", \"UomCode\", \"NumPerMsr\") VALUES " +
                     "(9311, 0, 'J31A', 'Articulo A', 10, 10, 'J31ALM', '750001', 5, 'MXN', 0, 'N', 'PZA', 1), " +

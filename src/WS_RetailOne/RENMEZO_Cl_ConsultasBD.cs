@@ -498,7 +498,7 @@ namespace AltaTix
             {
                 sSQL = " SELECT A.\"Quantity\" \"CantidadSBO\"  " +
                               " FROM \"WTR1\" A " +
-                              " JOIN \"OWTR\" B ON (A.\"DocEntry\" = B.\"DocNum\") " +
+                              " JOIN \"OWTR\" B ON (A.\"DocEntry\" = B.\"DocEntry\") " +
                               " WHERE A.\"WhsCode\" = '{0}' AND A.\"DocEntry\" = {1} AND A.\"LineNum\" = {2}";
                 return sSQL;
             }
