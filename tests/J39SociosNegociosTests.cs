@@ -34,8 +34,8 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "INSERT INTO \"CRD8\" (\"CardCode\", \"BPLId\") VALUES ('J39C1', 39)",
                 "INSERT INTO \"OCPR\" (\"CntctCode\", \"CardCode\", \"Name\", \"Active\") VALUES (9391, 'J39C1', 'Pedro', 'Y')");
             for (int i = 1; i <= iCamposExtra; i++)
-                BaseDatos.Ejecutar("INSERT INTO \"@RENMEZO_01CAMPOEXTRA\" (\"Code\", \"Name\", \"U_RENMEZO_ACTIVO\", \"U_RENMEZO_CAMPOSBO\") VALUES " +
-                    $"('SN{i:000}', 'SOCIONEGOCIO{i:000}', '{(i == 5 ? "Y" : "N")}', '{(i == 5 ? "Free_Text" : "")}')");
+                BaseDatos.Ejecutar("INSERT INTO \"@RENMEZO_01CAMPOEXTRA\" (\"Name\", \"U_RENMEZO_ACTIVO\", \"U_RENMEZO_CAMPOSBO\") VALUES " +
+                    $"('SOCIONEGOCIO{i:000}', '{(i == 5 ? "Y" : "N")}', '{(i == 5 ? "Free_Text" : "")}')");
         }
 
         [Fact]
