@@ -38,11 +38,10 @@ namespace RENMEZO_SW_RetailOne.Tests
                 .Descendants("Sucursales").Where(s => sCodigos.Contains((string)s.Element("Codigo"))).ToList();
             Assert.Equal(new[] { "J3C:38", "J3D:39" }, sucursales.Select(s => (string)s.Element("Codigo") + ":" + (string)s.Element("Filial")));
 
-            var filial = Servicio.Llamar("RegresarSucursalesPorFilial", ("sSucursal", "J38"), ("sTabla", "Sucursales"), ("bIncluirSolicitante", true), ("iFilial", 38))
-                .Descendants("Sucursales").Select(s => (string)s.Element("Codigo"));
-            Assert.Contains("J38", filial);
-            Assert.Contains("J3C", filial);
-            Assert.DoesNotContain("J3D", filial);
+            // de la filial: sin la solicitante ni las canceladas
+            var oFilial = Servicio.Llamar("RegresarSucursalesPorFilial", ("sSucursal", "J38"), ("sTabla", "Sucursales"), ("bIncluirSolicitante", false), ("iFilial", 38))
+                .Descendants("Sucursales").Single(s => sCodigos.Contains((string)s.Element("Codigo")));
+            Assert.Equal("J3C:Norte J38", (string)oFilial.Element("Codigo") + ":" + (string)oFilial.Element("Sucursal"));
 
             Assert.Contains("J3D", Servicio.Llamar("ObtenerSucursalesMobile").Descendants("RENMEZO_01SUCURSAL").Select(s => (string)s.Element("Codigo")));
 

@@ -931,15 +931,19 @@ namespace AltaTix
         }
 
         /// <summary>
-        /// Metodo que nos regresa la consulta de las sucursales de una filial ({0} filial, {1} sucursal solicitante a excluir)
+        /// Metodo que nos regresa la consulta de las sucursales no canceladas de una filial, con las columnas de RegresarSucursales (79)
+        /// ({0} filial, {1} sucursal solicitante a excluir)
         /// </summary>
         /// <returns>Consulta en formato string</returns>
         public static string RegresarConsulta310(bool bIncluirSolicitante)
         {
             try
             {
-                return "SELECT A.\"Code\" \"Codigo\", A.\"Name\" \"Nombre\" FROM \"@RENMEZO_01SUCURSAL\" A " +
-                       "WHERE " + FuncionEsNulo + "(A.\"U_RENMEZO_FILIAL\",0) = {0} " +
+                return "SELECT A.\"Code\" \"Codigo\", A.\"Name\" \"Sucursal\", A.\"U_RENMEZO_DIRECORREONOFI\" \"Correo\", A.\"U_RENMEZO_TIPOSUCURSAL\" \"TipoSucursal\", " +
+                       "A.\"U_RENMEZO_REGION\" \"Region\", " + FuncionEsNulo + "(A.\"U_RENMEZO_FILIAL\",0) \"Filial\", A.\"U_RENMEZO_CLIENTEMOS\" \"ClienteMostrador\", " +
+                       "A.\"U_RENMEZO_COLOR\" \"Color\", " + FuncionEsNulo + "(A.\"U_RENMEZO_ALMACRESGUARDO\",'') \"AlmacenResguardo\" " +
+                       "FROM \"@RENMEZO_01SUCURSAL\" A " +
+                       "WHERE A.\"U_RENMEZO_CANCELADA\" = 'N' AND " + FuncionEsNulo + "(A.\"U_RENMEZO_FILIAL\",0) = {0} " +
                        (bIncluirSolicitante ? "" : "AND A.\"Code\" <> '{1}' ") +
                        "ORDER BY A.\"Code\"";
             }
