@@ -76,6 +76,8 @@ public static class RelaySQL
         s = Regex.Replace(s, @"\bAS\s+(TIMESTAMP|SECONDDATE)\b", "AS DATETIME", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"((?:""[^""]+""\.)?""[^""]+"")\.(NEXTVAL|CURRVAL)\b", "$2($1)", RegexOptions.IgnoreCase);
         s = Regex.Replace(s, @"\bCURRENT_SCHEMA\b", "DATABASE()", RegexOptions.IgnoreCase);
+        // HANA allows a space between a built-in function's name and its parenthesis (SUM (x)); MariaDB then looks for a stored function
+        s = Regex.Replace(s, @"\b(SUM|COUNT|MAX|MIN|AVG|SUBSTRING)\s+\(", "$1(", RegexOptions.IgnoreCase);
         Match m2;
         int iBusqueda = 0;
         // MariaDB has no overloads: TO_VARCHAR(x, formato) goes to the stored function TO_VARCHAR_FORMATO
