@@ -87,6 +87,13 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal("271038", Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"),
                 ("bHayPartidasNegativas", false)).Texto("sError"));
 
+            // una venta a domicilio cerrada y sin folio de caja no se puede devolver
+            BaseDatos.Ejecutar("UPDATE \"OITM\" SET \"ManSerNum\" = 'N' WHERE \"ItemCode\" = 'J24A'",
+                "UPDATE \"@RENMEZO_01VENTA\" SET \"U_RENMEZO_TIPO\" = 'DO', \"U_RENMEZO_STATUS\" = 'C' WHERE \"Name\" = '" + sFolio + "'");
+            Assert.Equal("27949", Devolucion("30", "905").Texto("sError"));
+            Assert.Equal("27949", Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"),
+                ("bHayPartidasNegativas", false)).Texto("sError"));
+
             BaseDatos.Ejecutar("DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Name\" = '" + sFolio + "'", "DELETE FROM \"@RENMEZO_01VENTADETALLE\" WHERE \"U_RENMEZO_FOLIO\" = '" + sFolio + "'");
             Assert.Equal("017", Devolucion("30", "905").Texto("sError"));
         }

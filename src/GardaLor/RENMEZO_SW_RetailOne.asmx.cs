@@ -405,7 +405,7 @@ namespace GardaLor
                                     }
                                 }
                             }
-                            else if (dtVentas["Status"].ToString() == "C")
+                            else if (dtVentas["Estatus"].ToString() == "C")
                             {
                                 sError = "27949";
                                 GuardarError("El documento está cerrado", sSucursal);

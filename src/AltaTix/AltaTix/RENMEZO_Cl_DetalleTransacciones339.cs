@@ -223,7 +223,7 @@ namespace GardaLor
                                 }
                                 else
                                 {
-                                    if (oRow["Status"].ToString() == "C")
+                                    if (oRow["Estatus"].ToString() == "C")
                                     {
                                         sError = "27949";
                                         GuardarError("El documento esta cerrado", sSreiesLotes);
