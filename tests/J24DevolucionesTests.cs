@@ -54,6 +54,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal("J24C", oRespuesta.Texto("sCodigoSocioNegocios"));
             Assert.Equal("Contado", oRespuesta.Texto("sTipoVenta"));
             Assert.Contains("<NumeroArticulo>J24A</NumeroArticulo>", oRespuesta.ToString());
+            // la devolución de una venta caducada carga la misma venta
+            var oCaducada = Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"), ("bHayPartidasNegativas", false));
+            Assert.Equal(("", "J24C"), (oCaducada.Texto("sError"), oCaducada.Texto("sCodigoSocioNegocios")));
+            Assert.Contains("<NumeroArticulo>J24A</NumeroArticulo>", oCaducada.ToString());
         }
 
         [Fact]
@@ -92,6 +96,10 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "UPDATE \"@RENMEZO_01VENTA\" SET \"U_RENMEZO_TIPO\" = 'DO', \"U_RENMEZO_STATUS\" = 'C' WHERE \"Name\" = '" + sFolio + "'");
             Assert.Equal("27949", Devolucion("30", "905").Texto("sError"));
             Assert.Equal("27949", Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"),
+                ("bHayPartidasNegativas", false)).Texto("sError"));
+            // una venta a domicilio con estatus N no se devuelve como caducada
+            BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01VENTA\" SET \"U_RENMEZO_STATUS\" = 'N' WHERE \"Name\" = '" + sFolio + "'");
+            Assert.Equal("27951", Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"),
                 ("bHayPartidasNegativas", false)).Texto("sError"));
 
             BaseDatos.Ejecutar("DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Name\" = '" + sFolio + "'", "DELETE FROM \"@RENMEZO_01VENTADETALLE\" WHERE \"U_RENMEZO_FOLIO\" = '" + sFolio + "'");
