@@ -59,6 +59,11 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Contains("<FolioRetailOne>" + sFolio + "</FolioRetailOne>", Servicio.Llamar("RegresarFacturasCobroParcial", ("sSucursal", "908"), ("sTabla", "Facturas")).ToString());
             Assert.Contains("<Folio>" + sFolio + "</Folio>", Servicio.Llamar("RegresarCobranzas", ("sCliente", "J25C"), ("sFolio", sFolio), ("sFechaDesde", ""), ("sFechaHasta", ""),
                 ("sSucursal", "908"), ("sTabla", "Cobranza"), ("sConsulta", "")).ToString());
+            // sin folio la cobranza se busca por el rango de fechas de la venta (2 de marzo de 2026)
+            System.Func<string, string, string> CobranzaPorFechas = (d, h) => Servicio.Llamar("RegresarCobranzas", ("sCliente", "J25C"), ("sFolio", ""), ("sFechaDesde", d),
+                ("sFechaHasta", h), ("sSucursal", "908"), ("sTabla", "Cobranza"), ("sConsulta", "")).ToString();
+            Assert.Contains("<Folio>" + sFolio + "</Folio>", CobranzaPorFechas("20260301", "20260331"));
+            Assert.DoesNotContain(sFolio, CobranzaPorFechas("20260401", "20260430"));
             Assert.Contains("<MontoNeto>80", Servicio.Llamar("RegresarPagosVentaCobro", ("sFolio", sFolio), ("sSucursal", "908"), ("sTabla", "Pagos"), ("sConsulta", "")).ToString());
             Assert.Contains("<DocumentoSBO>9252</DocumentoSBO>", Servicio.Llamar("RegresarNotasCredito", ("sSucursal", "908"), ("sTabla", "Notas"), ("sCodigoSocio", "J25C"),
                 ("sMonedaOperacion", "MXN"), ("sMonedaPrincipal", "MXN"), ("sNotasSeleccionadas", ""), ("sPagosSeleccionados", ""), ("sPrueba", ""),

@@ -37,7 +37,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                         "VALUES (" + iDocEntry + ", " + (iDocEntry - 4000) + ", '" + sFolio + "', 'J27C', 'O', 'N', 'MXN', 1, 116, CURDATE(), CURDATE(), 1000, 927, 927, 'Documento J27', 0)",
                     "DELETE FROM \"" + sPartidas + "\" WHERE \"DocEntry\" = " + iDocEntry,
                     "INSERT INTO \"" + sPartidas + "\" (\"DocEntry\", \"LineStatus\") VALUES (" + iDocEntry + ", 'O')");
-            BaseDatos.Ejecutar("UPDATE \"QUT1\" SET \"LineNum\" = 0, \"OpenQty\" = 2, \"Quantity\" = 2 WHERE \"DocEntry\" = 9271",
+            BaseDatos.Ejecutar("UPDATE \"QUT1\" SET \"LineNum\" = 0, \"OpenQty\" = 2, \"Quantity\" = 2, \"WhsCode\" = 'J27W' WHERE \"DocEntry\" = 9271",
                 "UPDATE \"RDR1\" SET \"LineNum\" = 0, \"OpenQty\" = 2, \"ItemCode\" = 'J27A', \"Dscription\" = 'Articulo J27', \"WhsCode\" = 'J27W', \"PriceBefDi\" = 50, \"Price\" = 50, \"DiscPrcnt\" = 0, " +
                     "\"Currency\" = 'MXN', \"Rate\" = 1, \"VatPrcnt\" = 16, \"TaxCode\" = 'IVA16', \"TreeType\" = 'N' WHERE \"DocEntry\" = 9272");
         }
@@ -50,7 +50,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 ("sTraduccionCotizacion", "Cotización")).ToString());
             Assert.Contains("<Folio>J27PE1</Folio>", Servicio.Llamar("RegresarBusquedaCentralizadaPedidos", ("sSucursal", "910"), ("sTabla", "Pedidos"), ("sCondiciones", sCliente),
                 ("sTraduccionPedido", "Pedido")).ToString());
-            foreach (var (sTipo, sFolio) in new[] { ("Pedidos", "J27PE1"), ("Devoluciones", "J27DE1") })
+            foreach (var (sTipo, sFolio) in new[] { ("Pedidos", "J27PE1"), ("Cotizaciones", "J27CO1"), ("Devoluciones", "J27DE1") })
                 Assert.Contains("<Folio>" + sFolio + "</Folio>", Servicio.Llamar("RegresarDocumentosBusquedaCentralizada", ("sSucursal", "910"), ("oTipoBusqueda", sTipo),
                     ("sCondiciones", sCliente), ("bPedidosSBO", true), ("bPedidosOtraSucursal", false), ("bCotizacionSBO", true), ("bCotizacionesOtraSucursal", false),
                     ("sTraduccion", "Documento")).ToString());
