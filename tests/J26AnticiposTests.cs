@@ -91,7 +91,7 @@ namespace RENMEZO_SW_RetailOne.Tests
             {
                 var oRespuesta = RegresarAnticipos();
                 Assert.Equal("27937", oRespuesta.Texto("sError"));
-                Assert.Empty(oRespuesta.Elements().Where(e => e.Name.LocalName == "RegresarFacturasAnticipoResult" && e.HasElements));
+                Assert.DoesNotContain(oRespuesta.Elements(), e => e.Name.LocalName == "RegresarFacturasAnticipoResult" && e.HasElements);
             }
             finally
             {

@@ -13,7 +13,7 @@ namespace RENMEZO_SW_RetailOne.Tests
         /// <summary>
         /// Pedido 5272, cotización 5271 y devolución 5273 del cliente J27C, abiertos, con una partida del artículo J27A en el almacén J27W de la sucursal 910
         /// </summary>
-        public static void PrepararDocumentos()
+        private static void PrepararDocumentos()
         {
             BaseDatos.Ejecutar(
                 "DELETE FROM \"CINF\"", "INSERT INTO \"CINF\" (\"Version\") VALUES (900000)",
