@@ -78,7 +78,7 @@ namespace RENMEZO_SW_RetailOne.Tests
         }
 
         [Fact]
-        public void DevolucionRechazaOtraFilialSerieLoteYFolioDesconocido()
+        public void DevolucionRechazaOtraFilialGrupoSerieLoteCerradaODesconocida()
         {
             PrepararVenta(DateTime.Today);
             Assert.Equal("27946", Devolucion("30", "907").Texto("sError"));

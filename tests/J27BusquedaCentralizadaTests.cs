@@ -25,7 +25,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"OCRD\" WHERE \"CardCode\" = 'J27C'", "INSERT INTO \"OCRD\" (\"CardCode\", \"CardName\", \"LicTradNum\", \"GroupCode\") VALUES ('J27C', 'Cliente J27', 'J27RFC', 100)",
                 "DELETE FROM \"OCPR\" WHERE \"CntctCode\" = 927", "INSERT INTO \"OCPR\" (\"CntctCode\", \"Name\") VALUES (927, 'Contacto J27')",
                 "DELETE FROM \"OSLP\" WHERE \"SlpCode\" = 927", "INSERT INTO \"OSLP\" (\"SlpCode\", \"SlpName\") VALUES (927, 'Vendedor J27')",
-                "DELETE FROM \"OITM\" WHERE \"ItemCode\" = 'J27A'", "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\", \"VATLiable\", \"TreeType\") VALUES ('J27A', 'Articulo J27', 'Y', 'N')",
+                "DELETE FROM \"OITM\" WHERE \"ItemCode\" = 'J27A'", "INSERT INTO \"OITM\" (\"ItemCode\", \"VATLiable\", \"TreeType\") VALUES ('J27A', 'Y', 'N')",
                 "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" IN ('5272', 'J27PE1')",
                 "DELETE FROM \"@RENMEZO_01CAMPOEXTRA\" WHERE \"Name\" IN ('VentaPartida001', 'VentaPartida003')",
                 "INSERT INTO \"@RENMEZO_01CAMPOEXTRA\" (\"Code\", \"Name\", \"U_RENMEZO_ACTIVO\", \"U_RENMEZO_CAMPOSBO\") VALUES ('J27P1', 'VentaPartida001', 'N', ''), ('J27P3', 'VentaPartida003', 'N', '')");
