@@ -79,7 +79,7 @@ public static class RelaySQL
         s = Regex.Replace(s, @"\bCURRENT_SCHEMA\b", "UPPER(DATABASE())", RegexOptions.IgnoreCase); // lower_case_table_names keeps it lower case
         // MariaDB has no FULL JOIN; the queries that use it (3400001) filter on the left side, where it gives what LEFT JOIN gives
         s = Regex.Replace(s, @"\bFULL\s+(OUTER\s+)?JOIN\b", "LEFT JOIN", RegexOptions.IgnoreCase);
-        s = Regex.Replace(s, @"\b(SUM|COUNT|MIN|MAX|AVG)\s+\(", "$1(", RegexOptions.IgnoreCase); // "SUM (x)": MariaDB takes it for a stored function
+        s = Regex.Replace(s, @"\b(SUM|COUNT|MIN|MAX|AVG|SUBSTRING)\s+\(", "$1(", RegexOptions.IgnoreCase); // "SUM (x)": MariaDB takes it for a stored function
         Match m2;
         int iBusqueda = 0;
         // MariaDB has no overloads: TO_VARCHAR(x, formato) goes to the stored function TO_VARCHAR_FORMATO
