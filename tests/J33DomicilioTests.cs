@@ -87,5 +87,32 @@ namespace RENMEZO_SW_RetailOne.Tests
             var oError = Servicio.Llamar("ObtenerDetalleNotasMonitoreo", ("sSucursal", "933"), ("sFiltroDetalle", ""), ("sCampoPrecio", "U_RENMEZO_NOEXISTE"), ("sCampoMoneda", "CurrName"));
             Assert.Equal("271035", oError.Texto("sError"));
         }
+
+        [Fact]
+        public void NotasDelMonitorConSusAnticipos()
+        {
+            BaseDatos.Ejecutar(
+                "DELETE FROM \"@RENMEZO_01SUCURSAL\" WHERE \"Code\" = 'J3M'",
+                "DELETE FROM \"@RENMEZO_01ZONA\" WHERE \"Code\" IN ('J3Z1', 'J3Z2')",
+                "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Code\" LIKE 'J3M%'",
+                "DELETE FROM \"@RENMEZO_01VENTANTICIPO\" WHERE \"Code\" LIKE 'J3M%'",
+                "INSERT INTO \"@RENMEZO_01SUCURSAL\" (\"Code\", \"Name\", U_RENMEZO_SUCURSALPADRE) VALUES ('J3M', 'Monitor', 'J3M')",
+                "INSERT INTO \"@RENMEZO_01ZONA\" (\"Code\", \"Name\") VALUES ('J3Z1', 'Zona 1'), ('J3Z2', 'Zona 2')",
+                "INSERT INTO \"@RENMEZO_01VENTA\" (\"Code\", \"Name\", U_RENMEZO_TIPO, U_RENMEZO_DOMICILIO, U_RENMEZO_STATUS, U_RENMEZO_ZONA, U_RENMEZO_SUCURSALANTER, " +
+                "U_RENMEZO_FECHAENTREGA, U_RENMEZO_HORAENTCADENA, U_RENMEZO_FOLIODESTINO, U_RENMEZO_TOTALNETO) VALUES " +
+                "('J3M1', 'J3M002DA000001', 'DA', 'N', 'P', 'J3Z2', 'J3M', '2026-03-02', '10:30', NULL, 100), " +
+                "('J3M2', 'J3M002PE000001', 'PE', 'Y', 'A', 'J3Z1', 'J3M', '2026-03-02', '10:30', NULL, 80), " +
+                "('J3M3', 'J3M002FA000001', 'FA', 'N', 'A', NULL, NULL, NULL, NULL, 'J3M002DA000001', 30)",
+                "INSERT INTO \"@RENMEZO_01VENTANTICIPO\" (\"Code\", \"Name\", U_RENMEZO_FOLIOVENTA, U_RENMEZO_MONTOANTIC) VALUES " +
+                "('J3M1', 'J3M1', 'J3M002DA000001', 20), ('J3M2', 'J3M2', 'J3M002PE000001', 15)");
+
+            var oNotas = Servicio.Llamar("ObtenerNotasMonitoreo", ("sFiltroNota", ""), ("sSucursal", "J3M"), ("sPendientes", "Pendiente"),
+                ("sEnProceso", "En proceso"), ("sEmpacado", "Empacado"), ("sPorEnviar", "Por enviar"), ("sEnviado", "Enviado"));
+            // nota a domicilio (DA) y pedido a domicilio (PE) de la sucursal, a la misma hora: primero la zona de código menor;
+            // anticipos: facturas de anticipo más anticipos de la venta
+            Assert.Equal(new[] { "J3M002PE000001|Zona 1|Pendiente|15", "J3M002DA000001|Zona 2|En proceso|50" },
+                oNotas.Descendants("Resultado").Select(r => string.Join("|", r.Element("Folio").Value, r.Element("Zona").Value, r.Element("Estatus").Value,
+                    decimal.Parse(r.Element("TotalAnticipos").Value, System.Globalization.CultureInfo.InvariantCulture).ToString("0"))));
+        }
     }
 }

@@ -43,7 +43,7 @@ namespace AltaTix
 "              FROM            \"@RENMEZO_01VENTANTICIPO\" VA              "+
 "              WHERE           VA.U_RENMEZO_FOLIOVENTA = A.\"Name\"                         ) A ), 0) \"TotalAnticipos\",              "+
 " IFNULL(A.U_RENMEZO_SUCURSALANTER,'') \"Sucursal\",               IFNULL(A.U_RENMEZO_SUCURSALDESTIN,'') \"SucursalDestino\",               "+
-"IFNULL(Q.Name,'') \"NombreSucursal\",               IFNULL(R.Name,'') \"NombreSucursalDestino\",              "+
+"IFNULL(Q.\"Name\",'') \"NombreSucursal\",               IFNULL(R.\"Name\",'') \"NombreSucursalDestino\",              "+
 " CASE A.U_RENMEZO_AUTORIZADO                WHEN 'N'                THEN 'RENMEZO_IM_NoAutorizado.png'              "+
 "  ELSE                    CASE P.U_RENMEZO_TRANSFCOMPL                    WHEN  'N'                    THEN 'RENMEZO_IM_EnEspera.png'                    ELSE 'RENMEZO_IM_Completado.png'                  "+
 " END                END \"Autorizado\",               A.U_RENMEZO_CONDICIONPAGO \"CodigoCondicionPago\",               "+
@@ -82,7 +82,7 @@ namespace AltaTix
 "  FROM            \"@RENMEZO_01VENTA\" V                            WHERE           V.U_RENMEZO_TIPO = 'FA'                                            AND V.U_RENMEZO_FOLIODESTINO = A.\"Name\"                           "+
 " UNION                            SELECT          SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM            \"@RENMEZO_01VENTANTICIPO\" VA                          "+
 "  WHERE           VA.U_RENMEZO_FOLIOVENTA = A.\"Name\"                         ) A ), 0) \"TotalAnticipos\",                IFNULL(A.U_RENMEZO_SUCURSALANTER,'') \"Sucursal\",   "+
-"             IFNULL(A.U_RENMEZO_SUCURSALDESTIN,'') \"SucursalDestino\",                IFNULL(Q.NAME,'') \"NombreSucursal\",                IFNULL(R.NAME,'') \"NombreSucursalDestino\",         "+
+"             IFNULL(A.U_RENMEZO_SUCURSALDESTIN,'') \"SucursalDestino\",                IFNULL(Q.\"Name\",'') \"NombreSucursal\",                IFNULL(R.\"Name\",'') \"NombreSucursalDestino\",         "+
 "       CASE A.U_RENMEZO_AUTORIZADO                WHEN 'N'                THEN 'RENMEZO_IM_NoAutorizado.png'                ELSE                    CASE P.U_RENMEZO_TRANSFCOMPL                    WHEN  'N'                    THEN 'RENMEZO_IM_EnEspera.png'   "+
 "                 ELSE 'RENMEZO_IM_Completado.png'                    END                END \"Autorizado\",                A.U_RENMEZO_CONDICIONPAGO \"CodigoCondicionPago\",           "+
 "     IFNULL(TO_NVARCHAR(A.U_RENMEZO_FECHA, 'YYYY/MM/DD'),TO_NVARCHAR(GETDATE(), 'YYYY/MM/DD')) \"FechaCreacion\",               IFNULL(A.U_RENMEZO_HORACADENA,'')"+

@@ -4,11 +4,14 @@
 // and rewrites the text of COM_QUERY (0x03) and COM_STMT_PREPARE (0x16) packets from HANA syntax that MariaDB
 // can't parse: SELECT TOP n, CAST(.. AS NVARCHAR(n) / NUMERIC / TIMESTAMP), "schema"."seq".NEXTVAL, CURRENT_SCHEMA,
 // STRING_AGG, FULL JOIN (as LEFT JOIN), an aggregate's name parted from its "(" by a space, and the two-argument
-// TO_VARCHAR(x, format) (MariaDB has no overloads: it goes to TO_VARCHAR_FORMATO).
+// TO_VARCHAR(x, format) (MariaDB has no overloads: it goes to TO_VARCHAR_FORMATO); and two things HANA accepts that MariaDB
+// refuses: a derived table in a scalar subquery naming the outer query's columns, a UNION's ORDER BY naming a table's column.
 // HANA functions that MariaDB lacks are stored functions in stubs/hana_schema.sql, not here.
 // Usage: mono RelaySQL.exe <puerto> <puertoDestino>
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -104,6 +107,40 @@ public static class RelaySQL
             s = s.Substring(0, iFin) + " LIMIT " + m2.Groups[2].Value + " " + s.Substring(iFin);
             s = s.Substring(0, m2.Index) + "SELECT" + m2.Groups[1].Value + s.Substring(m2.Index + m2.Length);
         }
+        // HANA lets a derived table inside a scalar subquery name the outer query's columns, MariaDB doesn't ("Unknown column"):
+        // (SELECT SUM(X.c) FROM (<part> UNION [ALL] <part> ...) X), each part a one-row aggregate (SELECT SUM(..) .. FROM .. WHERE ..,
+        // no GROUP BY), goes to the same value with the parts as scalar subqueries: NULL when all are NULL, else the sum of
+        // those that aren't, where after a UNION (distinct) a part equal to an earlier one counts once
+        iBusqueda = 0;
+        while ((m2 = new Regex(@"\(\s*SELECT\s+SUM\(\s*(\w+)\.""?\w+""?\s*\)\s*(""[^""]*""|(?!FROM\b)\w+)?\s*FROM\s*\(", RegexOptions.IgnoreCase).Match(s, iBusqueda)).Success)
+        {
+            iBusqueda = m2.Index + 1;
+            int iInicio = m2.Index + m2.Length, iFin = Cierre(s, iInicio);
+            Match oFin = new Regex(@"\G\)\s*(AS\s+)?" + m2.Groups[1].Value + @"\s*\)", RegexOptions.IgnoreCase).Match(s, iFin);
+            string sTabla = s.Substring(iInicio, iFin - iInicio);
+            var uniones = AlNivel(sTabla, @"\bUNION(\s+ALL)?\b");
+            var partes = new List<string>();
+            for (int i = 0, iDesde = 0; i <= uniones.Count; i++)
+            {
+                int iHasta = i < uniones.Count ? uniones[i].Index : sTabla.Length;
+                partes.Add("(" + sTabla.Substring(iDesde, iHasta - iDesde).Trim() + ")");
+                if (i < uniones.Count) iDesde = iHasta + uniones[i].Length;
+            }
+            if (!oFin.Success || uniones.Count == 0 || partes.Any(p => !Regex.IsMatch(p, @"^\(SELECT\s+(SUM|COUNT|MIN|MAX|AVG)\(", RegexOptions.IgnoreCase)
+                || AlNivel(p.Substring(1, p.Length - 2), @",|\bGROUP\s+BY\b").Count > 0))
+                continue;
+            string sSuma = string.Join(" + ", partes.Select((p, i) => i > 0 && uniones.Skip(i - 1).Any(u => !u.Groups[1].Success)
+                ? "CASE WHEN " + p + " IN (" + string.Join(", ", partes.Take(i)) + ") THEN 0 ELSE IFNULL(" + p + ", 0) END" : "IFNULL(" + p + ", 0)"));
+            s = s.Substring(0, m2.Index) + "(CASE WHEN COALESCE(" + string.Join(", ", partes) + ") IS NULL THEN NULL ELSE " + sSuma + " END)" + s.Substring(oFin.Index + oFin.Length);
+        }
+        // The ORDER BY of a UNION may name a column of the first SELECT by its table (E."Code"); MariaDB only by the name it has there
+        Match oOrdenUnion = AlNivel(s, @"\bORDER\s+BY\b").LastOrDefault();
+        if (oOrdenUnion != null && AlNivel(s.Substring(0, oOrdenUnion.Index), @"\bUNION\b").Count > 0)
+            s = s.Substring(0, oOrdenUnion.Index) + Regex.Replace(s.Substring(oOrdenUnion.Index), @"\b\w+\.(""[^""]+""|\w+)", m =>
+            {
+                Match oNombre = Regex.Match(s, Regex.Escape(m.Value) + @"\s+(AS\s+)?(""[^""]+"")", RegexOptions.IgnoreCase);
+                return oNombre.Success ? oNombre.Groups[2].Value : m.Value;
+            });
         return Regex.Replace(s, "\u0001(\\d+)\u0001", m => literales[int.Parse(m.Groups[1].Value)]);
     }
 
@@ -117,6 +154,13 @@ public static class RelaySQL
             else if (s[i] == ')' && iNivel-- == 0) return i;
         }
         return s.Length;
+    }
+
+    // The matches of sPatron in s outside parentheses
+    private static List<Match> AlNivel(string s, string sPatron)
+    {
+        return Regex.Matches(s, sPatron, RegexOptions.IgnoreCase).Cast<Match>()
+            .Where(m => s.Take(m.Index).Count(c => c == '(') == s.Take(m.Index).Count(c => c == ')')).ToList();
     }
 
     // Position of the first comma at the level open at iInicio, or of the parenthesis that closes it

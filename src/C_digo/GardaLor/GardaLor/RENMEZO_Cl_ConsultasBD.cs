@@ -222,7 +222,10 @@ namespace AltaTix
                     sFuncionIsNull = "IFNULL";
                     sClausulaUniversal = "'%'|| VE.U_RENMEZO_STATUS || '%' ";
                 }
-                return "    (" + sFuncionIsNull + "   ((" +
+                return "    " + sFuncionIsNull + "   ((SELECT " +
+                    "       SUM(A.CANTIDAD) \"Comprometido\" " +
+                    "   FROM " +
+                    "   (" +
                     "       SELECT " +
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +
                     "       FROM " +
@@ -254,7 +257,7 @@ namespace AltaTix
                         "             LIKE " + sClausulaUniversal +            
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " +
                     "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"Code\" " + sCondicionDiasComprometido +                  
-                    "       ), 0) + " + sFuncionIsNull + "(( " +
+                    "       UNION ALL " +                                     
                     "        SELECT " +                                       
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +       
                     "        FROM " +                                         
@@ -285,7 +288,7 @@ namespace AltaTix
 		                "                                                            AND          FP.U_RENMEZO_ACCION = 'P300') " +
                         "             LIKE " + sClausulaUniversal + 
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " + sCondicionDiasComprometido +
-                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"Code\" ), 0)) ";
+                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"Code\" ) A), 0) ";
             }
             catch (Exception ex)
             {
@@ -306,7 +309,10 @@ namespace AltaTix
                 {
                     sFuncionIsNull = "IFNULL";
                 }
-                return "    (" + sFuncionIsNull + "   ((" +
+                return "    " + sFuncionIsNull + "   ((SELECT " +
+                    "       SUM(A.CANTIDAD) \"Comprometido\" " +
+                    "   FROM " +
+                    "   (" +
                     "       SELECT " +
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +
                     "       FROM " +
@@ -337,7 +343,7 @@ namespace AltaTix
 		                "                                                            AND          FP.U_RENMEZO_ACCION = 'P300') " +                                       
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " +
                     "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"WhsCode\" " + sCondicionDiasComprometido +
-                    "       ), 0) + " + sFuncionIsNull + "(( " +
+                    "       UNION ALL " +
                     "        SELECT " +
                     "           SUM(VT.U_RENMEZO_CANTIDAD) \"CANTIDAD\" " +
                     "        FROM " +
@@ -367,7 +373,7 @@ namespace AltaTix
 		                "                                                                                                       WHERE      SUC.\"Code\" = '{0}') " +
 		                "                                                            AND          FP.U_RENMEZO_ACCION = 'P300') " +
                     "       AND VT.U_RENMEZO_NUMEROARTICULO = C.\"ItemCode\" " + sCondicionDiasComprometido +
-                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"WhsCode\" ), 0)) ";
+                    "       AND VE.U_RENMEZO_SUCURSALDESTIN = A.\"WhsCode\" ) A), 0) ";
             }
             catch (Exception ex)
             {
