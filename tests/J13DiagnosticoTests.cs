@@ -35,17 +35,12 @@ namespace RENMEZO_SW_RetailOne.Tests
         [Fact]
         public void VerificarConexionBDSinTablaDeConfiguracion()
         {
-            BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01CONFIGURACION\" TO \"@RENMEZO_01CONFIGURACION_X\"");
-            try
+            BaseDatos.SinTabla("@RENMEZO_01CONFIGURACION", () =>
             {
                 var oRespuesta = Servicio.Llamar("VerificarConexionBD", ("sSucursal", "001"));
                 Assert.Equal("false", oRespuesta.Texto("VerificarConexionBDResult"));
                 Assert.Equal("27973", oRespuesta.Texto("sError"));
-            }
-            finally
-            {
-                BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01CONFIGURACION_X\" TO \"@RENMEZO_01CONFIGURACION\"");
-            }
+            });
         }
     }
 }

@@ -67,8 +67,7 @@ namespace RENMEZO_SW_RetailOne.Tests
         [Fact]
         public void SinTablaDeControlElFolioSeConsideraBloqueado()
         {
-            BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01CONTROLFOLIO\" TO \"@RENMEZO_01CONTROLFOLIO_X\"");
-            try
+            BaseDatos.SinTabla("@RENMEZO_01CONTROLFOLIO", () =>
             {
                 Assert.Equal("true", Bloqueado("J17PE9", "PE"));
 
@@ -76,11 +75,7 @@ namespace RENMEZO_SW_RetailOne.Tests
                 var oRespuesta = Servicio.Llamar("ActualizarDatosRecepcionMercancia", ("sInsercionesControlFolio", new[] { "SELECT {0}" }), ("sSucursal", "917"));
                 Assert.Equal("false", oRespuesta.Texto("ActualizarDatosRecepcionMercanciaResult"));
                 Assert.StartsWith("066", oRespuesta.Texto("sError"));
-            }
-            finally
-            {
-                BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01CONTROLFOLIO_X\" TO \"@RENMEZO_01CONTROLFOLIO\"");
-            }
+            });
         }
     }
 }

@@ -135,17 +135,12 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.EndsWith("0622", oRespuesta.Texto("sError"));
             Assert.Equal("0", Valor("SELECT COUNT(*) FROM \"@RENMEZO_01MEMBRESIA\" WHERE \"Name\" = 'J18M4'"));
 
-            BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01MEMBRESIA\" TO \"@RENMEZO_01MEMBRESIA_X\"");
-            try
+            BaseDatos.SinTabla("@RENMEZO_01MEMBRESIA", () =>
             {
                 oRespuesta = Servicio.Llamar("ExisteMembresia", ("sMembresia", "J18M4"));
                 Assert.Equal("true", oRespuesta.Texto("ExisteMembresiaResult"));
                 Assert.Equal("271030", oRespuesta.Texto("sError"));
-            }
-            finally
-            {
-                BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01MEMBRESIA_X\" TO \"@RENMEZO_01MEMBRESIA\"");
-            }
+            });
         }
     }
 }

@@ -67,17 +67,12 @@ namespace RENMEZO_SW_RetailOne.Tests
         public void HistoricoSinTablaDeContactosRegresaElCodigo()
         {
             PrepararDatos();
-            BaseDatos.Ejecutar("RENAME TABLE \"OCPR\" TO \"OCPR_J40\"");
-            try
+            BaseDatos.SinTabla("OCPR", () =>
             {
                 var oRespuesta = Historico();
                 Assert.Equal("271014", oRespuesta.Texto("sError"));
                 Assert.Empty(Valores(oRespuesta, "TipoDocumento"));
-            }
-            finally
-            {
-                BaseDatos.Ejecutar("RENAME TABLE \"OCPR_J40\" TO \"OCPR\"");
-            }
+            });
         }
     }
 }

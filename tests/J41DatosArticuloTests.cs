@@ -47,17 +47,12 @@ namespace RENMEZO_SW_RetailOne.Tests
         [Fact]
         public void FormatoBasculaSinTablaDeVariablesRegresaElCodigo()
         {
-            BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01VALVARI\" TO \"@RENMEZO_01VALVARI_J41\"");
-            try
+            BaseDatos.SinTabla("@RENMEZO_01VALVARI", () =>
             {
                 var oRespuesta = Servicio.Llamar("ObtenerFormatoBascula", ("sSucursal", "970"));
                 Assert.Equal("271022", oRespuesta.Texto("sError"));
                 Assert.Empty(oRespuesta.Descendants("FORMATOBASC"));
-            }
-            finally
-            {
-                BaseDatos.Ejecutar("RENAME TABLE \"@RENMEZO_01VALVARI_J41\" TO \"@RENMEZO_01VALVARI\"");
-            }
+            });
         }
     }
 }

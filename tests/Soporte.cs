@@ -71,6 +71,16 @@ namespace RENMEZO_SW_RetailOne.Tests
             }
         }
 
+        /// <summary>
+        /// Ejecuta la acción con la tabla fuera de su nombre (para los caminos de error sin tabla) y la regresa después
+        /// </summary>
+        public static void SinTabla(string sTabla, Action accion)
+        {
+            Ejecutar("RENAME TABLE \"" + sTabla + "\" TO \"" + sTabla + "_X\"");
+            try { accion(); }
+            finally { Ejecutar("RENAME TABLE \"" + sTabla + "_X\" TO \"" + sTabla + "\""); }
+        }
+
         public static DataTable Consultar(string sConsulta, string sBaseDatos = "NDB")
         {
             var dt = new DataTable();
