@@ -43,7 +43,7 @@ iniciar() {
     # HANA stand-in: MariaDB on a loopback port, the dialect relay on 127.0.0.1:3306 where the driver connects
     [ -d $DATOS/mysql/mysql ] || mariadb-install-db --user=root --datadir=$DATOS/mysql >/dev/null
     mariadbd --user=root --datadir=$DATOS/mysql --socket=$DATOS/mysql.sock --pid-file=$DATOS/mysql.pid \
-        --bind-address=127.0.0.1 --port=$PUERTO_MARIADB --skip-log-bin --sql-mode=ANSI_QUOTES,PIPES_AS_CONCAT \
+        --bind-address=127.0.0.1 --port=$PUERTO_MARIADB --skip-log-bin --sql-mode=ANSI_QUOTES,PIPES_AS_CONCAT,NO_BACKSLASH_ESCAPES \
         --lower-case-table-names=1 --character-set-server=utf8mb4 >$DATOS/mysql.log 2>&1 &
     esperar MariaDB "$MARIADB -e 'SELECT 1'"
     for BD in $($MARIADB -N -e "SHOW DATABASES" | grep -vxE 'mysql|information_schema|performance_schema|sys'); do
@@ -112,7 +112,6 @@ detener() {
         [ -f $DATOS/$P.pid ] && kill "$(cat $DATOS/$P.pid)" 2>/dev/null || true
         rm -f $DATOS/$P.pid
     done
-    pkill -f fastcgi-mono-server4 2>/dev/null || true
     [ -f $DATOS/mysql.pid ] && kill "$(cat $DATOS/mysql.pid)" 2>/dev/null || true
     for _ in $(seq 1 60); do [ -e $DATOS/mysql.sock ] || break; sleep 0.5; done
 }

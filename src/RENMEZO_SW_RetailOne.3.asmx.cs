@@ -676,7 +676,7 @@ namespace GardaLor
                     {
                         if (RENMEZO_Cl_ConsultasBD.TipoBD == RENMEZO_Cl_ConsultasBD.eTipoBD.Hana)
                         {
-                            return " AND CAST(TO_VARCHAR(VE.U_RENMEZO_FECHAENTREGA)AS TIMESTAMP)  =  CAST(NOW() AS TIMESTAMP) ";
+                            return " AND CAST(VE.U_RENMEZO_FECHAENTREGA AS DATE)  =  CAST(NOW() AS DATE) ";
                         }
 
                         return "AND CAST(CONVERT (VARCHAR(10), VE.U_RENMEZO_FECHAENTREGA, 112) AS DATETIME) = CAST(CONVERT (VARCHAR(10), GETDATE(), 112) AS DATETIME)  ";

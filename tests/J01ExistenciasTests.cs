@@ -77,6 +77,9 @@ namespace RENMEZO_SW_RetailOne.Tests
             // el colectivo de la sociedad hermana descuenta las entregas a domicilio autorizadas
             Assert.Equal(42m, Valor(Fila(oRespuesta, "J01HC"), "Disponible"));
             Assert.Equal(2, oRespuesta.Descendants("ExistenciaDetalles").Count());
+            // con 0 días de comprometido cuentan las entregas de hoy
+            BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01CONFIGURACION\" SET \"U_RENMEZO_CALCOMPROMETID\" = 0");
+            Assert.Equal(42m, Valor(Fila(LlamarExistencias(), "J01HC"), "Disponible"));
         }
 
         [Fact]

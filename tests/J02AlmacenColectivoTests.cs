@@ -84,9 +84,9 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"INV1\" WHERE \"DocEntry\" = 91101",
                 "INSERT INTO \"INV1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"WhsCode\", \"DelivrdQty\", \"U_RENMEZO_01NUMPARTIDA\") VALUES (91101, 0, 'J02B', 'J02C', 2, 1), (91101, 1, 'J02D', 'J02C', 3, 2), (91101, 2, 'J02B', 'J02C', 1, 3)",
                 "DELETE FROM \"OITL\" WHERE \"BaseEntry\" = 91101", "INSERT INTO \"OITL\" (\"LogEntry\", \"BaseType\", \"BaseEntry\", \"BaseLine\", \"ManagedBy\") VALUES (91101, 13, 91101, 0, 10000045), (91102, 13, 91101, 1, 10000044)",
-                "DELETE FROM \"ITL1\" WHERE \"LogEntry\" IN (91101, 91102)", "INSERT INTO \"ITL1\" (\"LogEntry\", \"ItemCode\", \"SysNumber\", \"Quantity\") VALUES (91101, 'J02B', 1, -1), (91101, 'J02B', 2, -1), (91102, 'J02D', 1, -3)",
+                "DELETE FROM \"ITL1\" WHERE \"LogEntry\" IN (91101, 91102)", "INSERT INTO \"ITL1\" (\"LogEntry\", \"ItemCode\", \"SysNumber\", \"Quantity\") VALUES (91101, 'J02B', 1, -1), (91101, 'J02B', 2, -1), (91102, 'J02D', 1, -3), (91102, 'J02D', 2, -2)",
                 "DELETE FROM \"OSRN\" WHERE \"ItemCode\" = 'J02B'", "INSERT INTO \"OSRN\" (\"ItemCode\", \"SysNumber\", \"DistNumber\", \"Location\") VALUES ('J02B', 1, 'SERJ02-1', 'L1'), ('J02B', 2, 'SERJ02-2', 'L2')",
-                "DELETE FROM \"OBTN\" WHERE \"ItemCode\" = 'J02D'", "INSERT INTO \"OBTN\" (\"ItemCode\", \"SysNumber\", \"DistNumber\", \"Notes\") VALUES ('J02D', 1, 'LOTEJ02', 'nota')",
+                "DELETE FROM \"OBTN\" WHERE \"ItemCode\" = 'J02D'", "INSERT INTO \"OBTN\" (\"ItemCode\", \"SysNumber\", \"DistNumber\", \"Notes\") VALUES ('J02D', 1, 'LOTEJ02', 'nota 1'), ('J02D', 2, 'LOTEJ02B', 'nota 2')",
                 // una devolución del folio: partida 1 no entregada (remisión de devolución), partida 2 entregada (nota de crédito)
                 "DELETE FROM \"@RENMEZO_01DEVOLUCION\" WHERE \"Name\" = 'J02DEV1'", "INSERT INTO \"@RENMEZO_01DEVOLUCION\" (\"Code\", \"Name\", \"U_RENMEZO_FOLIOCAJA\") VALUES ('J02DEV1', 'J02DEV1', '911002CA000001')",
                 "DELETE FROM \"@RENMEZO_01DEVOLUCIONDET\" WHERE \"U_RENMEZO_FOLIO\" = 'J02DEV1'",
@@ -107,9 +107,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal(new[] { "SERJ02-1", "SERJ02-2" }, oSeries.Descendants("Series").Select(x => x.Element("DistNumber").Value));
 
             var oLotes = Servicio.Llamar("ObtenerLotesPartidaAlmacenColectivo", ("sDocumentoSBO", "91101"), ("sLinea", "1"), ("sSucursal", "911"));
-            var oLote = oLotes.Descendants("Lotes").Single();
-            Assert.Equal("LOTEJ02", oLote.Element("NumeroLote").Value);
-            Assert.Equal(3m, decimal.Parse(oLote.Element("Cantidad").Value, System.Globalization.CultureInfo.InvariantCulture));
+            // cada lote con sus propias notas
+            Assert.Equal(new[] { "LOTEJ02", "LOTEJ02B" }, Filas.Valores(oLotes, "NumeroLote"));
+            Assert.Equal(new[] { "3", "2" }, Filas.Valores(oLotes, "Cantidad").Select(c => decimal.Parse(c, System.Globalization.CultureInfo.InvariantCulture).ToString("0")));
+            Assert.Equal(new[] { "nota 1", "nota 2" }, Filas.Valores(oLotes, "Notes"));
 
             // sin documento SAP la consulta no se puede formar
             Assert.Equal("27993", Servicio.Llamar("ObtenerSeriesPartidaAlmacenColectivo", ("sDocumentoSBO", ""), ("sLinea", "0"), ("sSucursal", "911")).Texto("sError"));

@@ -76,6 +76,8 @@ namespace RENMEZO_SW_RetailOne.Tests
                 ("sTabla", "T"), ("sSucursal", "911")).ToString(System.Xml.Linq.SaveOptions.DisableFormatting));
             Assert.Equal("true", Servicio.Llamar("ExisteLicenciaEstacion", ("sEstacion", "J11E"), ("sBasedeDatos", "NDB"), ("sSucursal", "911")).Texto("ExisteLicenciaEstacionResult"));
             Assert.Equal("false", Servicio.Llamar("ExisteLicenciaEstacion", ("sEstacion", "J11X"), ("sBasedeDatos", "NDB"), ("sSucursal", "911")).Texto("ExisteLicenciaEstacionResult"));
+            // la diagonal inversa es un carácter más en el literal, como en HANA
+            Assert.Equal("false", Servicio.Llamar("ExisteLicenciaEstacion", ("sEstacion", "VCE9\\"), ("sBasedeDatos", "NDB"), ("sSucursal", "911")).Texto("ExisteLicenciaEstacionResult"));
             Assert.Equal("", Servicio.Llamar("ObtenerCadenaLicencia", ("sSucursal", "911")).Texto("ObtenerCadenaLicenciaResult"));
 
             // estación no registrada en este dispositivo: 271001; registrada: pasa esa prueba y la rechaza la falta de licencia

@@ -71,6 +71,36 @@ namespace RENMEZO_SW_RetailOne.Tests
                 ("bConfiguracionBusqueda", false), ("sFiltro", "")).ToString());
         }
 
+        [Fact]
+        public void SaldoConPedidosYSucursalesSAP()
+        {
+            // los pedidos abiertos suben el saldo y bajan el crédito disponible: 1000 - (200 + 300)
+            PrepararCliente(30);
+            var oSaldo = Servicio.Llamar("RegresarSaldoCliente", ("sCodigoCliente", "J25C"), ("sCodigoSucursal", "908"), ("sDocumentoDestino", "FA"),
+                ("bIncluirMontoPedidos", true), ("bIncluirMontoEntregas", false), ("bIncluirMontoAnticipos", false));
+            Assert.Equal(("500", "500"), (oSaldo.Texto("RegresarSaldoClienteResult"), oSaldo.Texto("dCreditoDisponible")));
+
+            // con varias sucursales SAP (9.1+), la sucursal 908 es el branch 3: sus facturas se listan; el pago del branch 4 no
+            BaseDatos.Ejecutar("UPDATE \"CINF\" SET \"Version\" = 910000", "UPDATE \"OADM\" SET \"MltpBrnchs\" = 'Y'",
+                "UPDATE \"@RENMEZO_01SUCURSAL\" SET \"U_RENMEZO_FILIAL\" = '3' WHERE \"Code\" = '908'",
+                "UPDATE \"OINV\" SET \"BPLId\" = 3 WHERE \"DocEntry\" = 9251", "UPDATE \"ORCT\" SET \"BPLId\" = 4 WHERE \"DocEntry\" = 9252");
+            try
+            {
+                Assert.Contains("<FolioRetailOne>" + sFolio + "</FolioRetailOne>",
+                    Servicio.Llamar("RegresarFacturasCredito", ("sCliente", "J25C"), ("sSucursal", "908"), ("sTabla", "Facturas"), ("sConsulta", "")).ToString());
+                var oNotas = Servicio.Llamar("RegresarNotasCredito", ("sSucursal", "908"), ("sTabla", "Notas"), ("sCodigoSocio", "J25C"),
+                    ("sMonedaOperacion", "MXN"), ("sMonedaPrincipal", "MXN"), ("sNotasSeleccionadas", ""), ("sPagosSeleccionados", ""), ("sPrueba", ""),
+                    ("sTraduccionNotaCredito", "Nota"), ("sTraduccionConjuncionDe", "de"), ("sTraduccionPagoACuenta", "Pago a cuenta"), ("sTipoDocumento", ""),
+                    ("bConfiguracionBusqueda", false), ("sFiltro", ""));
+                Assert.Equal("", oNotas.Texto("sError"));
+                Assert.DoesNotContain("<DocumentoSBO>9252</DocumentoSBO>", oNotas.ToString());
+            }
+            finally
+            {
+                BaseDatos.Ejecutar("UPDATE \"CINF\" SET \"Version\" = 900000", "UPDATE \"OADM\" SET \"MltpBrnchs\" = 'N'");
+            }
+        }
+
         private static string CondicionCredito(bool bIncluirPedidos) => Servicio.Llamar("ValidarCondicionCredito", ("sCliente", "J25C"), ("sSucursal", "908"),
             ("bIncluirMontoPedidos", bIncluirPedidos), ("bIncluirMontoEntregas", false), ("bIncluirMontoAnticipos", false)).Texto("ValidarCondicionCreditoResult");
 

@@ -69,17 +69,18 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "INSERT INTO \"@RENMEZO_01VENTADETALLE\" (\"Code\", \"Name\", U_RENMEZO_FOLIO, U_RENMEZO_NUMPARTIDA, U_RENMEZO_DESCRIPCION, U_RENMEZO_CANTIDAD, U_RENMEZO_SINONIMO, " +
                 "U_RENMEZO_PNCD, U_RENMEZO_MONEDA, U_RENMEZO_COMENTARIOS, U_RENMEZO_STATUSENTREGA, U_RENMEZO_NUMEROARTICULO) VALUES " +
                 "('J33A1', 'J33A1', '" + sNota + "', 1, 'Pizza', 2, 'N', 50, 'J33', ' sin queso', 'P', 'J33A'), " +
+                "('J33A2', 'J33A2', '" + sNota + "', 2, 'Refresco', 1, 'N', 20, 'J33', '', 'P', 'J33A'), " +
                 "('J33B1', 'J33B1', 'J33002DA000001', 1, 'Refresco', 1, 'N', 20, 'J33', '', 'P', 'J33A')",
                 "INSERT INTO \"@RENMEZO_01VENTAMODIFICA\" (\"Code\", \"Name\", U_RENMEZO_FOLIO, U_RENMEZO_NUMERPARTIBASE, U_RENMEZO_TIPO, U_RENMEZO_IDENTIFICADOR) VALUES " +
-                "('J33M1', 'J33M1', '" + sNota + "', 1, 'A', 'J33M')",
+                "('J33M1', 'J33M1', '" + sNota + "', 1, 'A', 'J33M'), ('J33M2', 'J33M2', '" + sNota + "', 2, 'T', 'sin hielo')",
                 "INSERT INTO \"OITM\" (\"ItemCode\", \"ItemName\") VALUES ('J33A', 'Pizza grande'), ('J33M', 'Extra salsa')",
                 "INSERT INTO \"OCRN\" (\"CurrCode\", \"CurrName\") VALUES ('J33', '$')");
 
             var oDetalle = Servicio.Llamar("ObtenerDetalleNotasMonitoreo", ("sSucursal", "933"), ("sFiltroDetalle", ""), ("sCampoPrecio", "U_RENMEZO_PNCD"), ("sCampoMoneda", "CurrName"));
-            // solo las notas de las sucursales hijas de 933; el modificador se nombra por su artículo
-            var oRenglon = oDetalle.Descendants("Resultado").Single();
-            Assert.Equal(sNota, oRenglon.Element("Folio").Value);
-            Assert.Equal("Extra salsa sin queso", oRenglon.Element("Modificadores").Value);
+            // solo las notas de las sucursales hijas de 933, una vez cada partida con su índice; el modificador se nombra por su artículo
+            Assert.Equal(new[] { sNota + "|1|Extra salsa sin queso", sNota + "|2|sin hielo" }, oDetalle.Descendants("Resultado")
+                .Select(r => string.Join("|", r.Element("Folio").Value, r.Element("Indice").Value, r.Element("Modificadores").Value)));
+            var oRenglon = oDetalle.Descendants("Resultado").First();
             Assert.Equal(100m, decimal.Parse(oRenglon.Element("Total").Value, System.Globalization.CultureInfo.InvariantCulture));
             Assert.Equal("$", oRenglon.Element("SimboloMoneda").Value);
 
@@ -104,13 +105,13 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "('J3M2', 'J3M002PE000001', 'PE', 'Y', 'A', 'J3Z1', 'J3M', '2026-03-02', '10:30', NULL, 80), " +
                 "('J3M3', 'J3M002FA000001', 'FA', 'N', 'A', NULL, NULL, NULL, NULL, 'J3M002DA000001', 30)",
                 "INSERT INTO \"@RENMEZO_01VENTANTICIPO\" (\"Code\", \"Name\", U_RENMEZO_FOLIOVENTA, U_RENMEZO_MONTOANTIC) VALUES " +
-                "('J3M1', 'J3M1', 'J3M002DA000001', 20), ('J3M2', 'J3M2', 'J3M002PE000001', 15)");
+                "('J3M1', 'J3M1', 'J3M002DA000001', 25), ('J3M4', 'J3M4', 'J3M002DA000001', 5), ('J3M2', 'J3M2', 'J3M002PE000001', 15)");
 
             var oNotas = Servicio.Llamar("ObtenerNotasMonitoreo", ("sFiltroNota", ""), ("sSucursal", "J3M"), ("sPendientes", "Pendiente"),
                 ("sEnProceso", "En proceso"), ("sEmpacado", "Empacado"), ("sPorEnviar", "Por enviar"), ("sEnviado", "Enviado"));
             // nota a domicilio (DA) y pedido a domicilio (PE) de la sucursal, a la misma hora: primero la zona de código menor;
-            // anticipos: facturas de anticipo más anticipos de la venta
-            Assert.Equal(new[] { "J3M002PE000001|Zona 1|Pendiente|15", "J3M002DA000001|Zona 2|En proceso|50" },
+            // anticipos: facturas de anticipo más anticipos de la venta (30 + 25 + 5, aunque las dos sumas sean iguales)
+            Assert.Equal(new[] { "J3M002PE000001|Zona 1|Pendiente|15", "J3M002DA000001|Zona 2|En proceso|60" },
                 oNotas.Descendants("Resultado").Select(r => string.Join("|", r.Element("Folio").Value, r.Element("Zona").Value, r.Element("Estatus").Value,
                     decimal.Parse(r.Element("TotalAnticipos").Value, System.Globalization.CultureInfo.InvariantCulture).ToString("0"))));
         }

@@ -875,7 +875,7 @@ namespace GardaLor
                 if (bIncluirMontoPedidos)
                 {
                     sConsultaAdicional += " + A.\"OrdersBal\" ";
-                    sConsultaAdicional1 += " + A.\"OrdersBal\" ";
+                    sConsultaAdicional1 += " - A.\"OrdersBal\" ";
                 }
                 if (bIncluirMontoEntregas)
                 {

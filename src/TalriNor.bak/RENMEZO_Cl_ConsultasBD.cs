@@ -38,7 +38,7 @@ namespace AltaTix
 "              FROM            \"@RENMEZO_01VENTA\" V              "+
 "              WHERE           V.U_RENMEZO_TIPO = 'FA'              "+
 "                              AND V.U_RENMEZO_FOLIODESTINO = A.\"Name\"            "+
-"                UNION              "+
+"                UNION ALL          "+
 "              SELECT          SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL              "+
 "              FROM            \"@RENMEZO_01VENTANTICIPO\" VA              "+
 "              WHERE           VA.U_RENMEZO_FOLIOVENTA = A.\"Name\"                         ) A ), 0) \"TotalAnticipos\",              "+
@@ -80,7 +80,7 @@ namespace AltaTix
 "                IFNULL (D.U_RENMEZO_01ENTRETIENDA, 'N') \"EntregaTienda\",                A.U_RENMEZO_HORAENTREGA \"HoraEntrega\",                IFNULL((SELECT          SUM(A.TOTAL) "+
 "\"TotalAnticipo\"                        FROM                        (                            SELECT          SUM(V.U_RENMEZO_TOTALNETO) TOTAL                          "+
 "  FROM            \"@RENMEZO_01VENTA\" V                            WHERE           V.U_RENMEZO_TIPO = 'FA'                                            AND V.U_RENMEZO_FOLIODESTINO = A.\"Name\"                           "+
-" UNION                            SELECT          SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM            \"@RENMEZO_01VENTANTICIPO\" VA                          "+
+" UNION ALL                        SELECT          SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM            \"@RENMEZO_01VENTANTICIPO\" VA                          "+
 "  WHERE           VA.U_RENMEZO_FOLIOVENTA = A.\"Name\"                         ) A ), 0) \"TotalAnticipos\",                IFNULL(A.U_RENMEZO_SUCURSALANTER,'') \"Sucursal\",   "+
 "             IFNULL(A.U_RENMEZO_SUCURSALDESTIN,'') \"SucursalDestino\",                IFNULL(Q.\"Name\",'') \"NombreSucursal\",                IFNULL(R.\"Name\",'') \"NombreSucursalDestino\",         "+
 "       CASE A.U_RENMEZO_AUTORIZADO                WHEN 'N'                THEN 'RENMEZO_IM_NoAutorizado.png'                ELSE                    CASE P.U_RENMEZO_TRANSFCOMPL                    WHEN  'N'                    THEN 'RENMEZO_IM_EnEspera.png'   "+
@@ -120,7 +120,7 @@ namespace AltaTix
 "   ISNULL(D.U_RENMEZO_01PRIORIDAD, 'N') \"Prioridad\",                ISNULL(D.U_RENMEZO_01ENTRETIENDA, 'N') \"EntregaTienda\",                A.U_RENMEZO_HORAENTREGA \"HoraEntrega\",                ISNULL((SELECT "+
 "          SUM(A.TOTAL) \"TotalAnticipo\"                        FROM                        (                            SELECT          SUM(V.U_RENMEZO_TOTALNETO) TOTAL                           "+
 " FROM            \"@RENMEZO_01VENTA\" V                            WHERE           V.U_RENMEZO_TIPO = 'FA'                                            AND V.U_RENMEZO_FOLIODESTINO = A.\"Name\"                           "+
-" UNION                            SELECT          SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM            \"@RENMEZO_01VENTANTICIPO\" VA                           "+
+" UNION ALL                        SELECT          SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM            \"@RENMEZO_01VENTANTICIPO\" VA                           "+
 " WHERE           VA.U_RENMEZO_FOLIOVENTA = A.\"Name\"                         ) A ), 0) \"TotalAnticipos\",                ISNULL(A.U_RENMEZO_SUCURSALANTER,'') \"Sucursal\",               "+
 " ISNULL(A.U_RENMEZO_SUCURSALDESTIN,'') \"SucursalDestino\",                ISNULL(Q.NAME,'') \"NombreSucursal\",                ISNULL(R.NAME,'') \"NombreSucursalDestino\",                CASE A.U_RENMEZO_AUTORIZADO"+
 "                WHEN 'N'                THEN 'RENMEZO_IM_NoAutorizado.png'                ELSE                    CASE P.U_RENMEZO_TRANSFCOMPL                    WHEN  'N'                    THEN 'RENMEZO_IM_EnEspera.png'                    "+
@@ -153,7 +153,7 @@ namespace AltaTix
 "        ,               ISNULL(D.U_RENMEZO_01PRIORIDAD, 'N') \"Prioridad\",                ISNULL(D.U_RENMEZO_01ENTRETIENDA, 'N') \"EntregaTienda\",                A.U_RENMEZO_HORAENTREGA \"HoraEntrega\",                ISNULL((SELECT             "+
 "SUM(A.TOTAL) \"TotalAnticipo\"                        FROM                        (                            SELECT             SUM(V.U_RENMEZO_TOTALNETO) TOTAL                "+
 "            FROM               \"@RENMEZO_01VENTA\" V                            WHERE              V.U_RENMEZO_TIPO = 'FA'                                               AND V.U_RENMEZO_FOLIODESTINO = A.\"Name\"       "+
-"                     UNION                            SELECT             SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM               \"@RENMEZO_01VENTANTICIPO\" VA                 "+
+"                     UNION ALL                        SELECT             SUM(VA.U_RENMEZO_MONTOANTIC) TOTAL                            FROM               \"@RENMEZO_01VENTANTICIPO\" VA                 "+
 "           WHERE              VA.U_RENMEZO_FOLIOVENTA = A.\"Name\"                         ) A ), 0) \"TotalAnticipos\",                ISNULL(A.U_RENMEZO_SUCURSALANTER,'') \"Sucursal\",                 "+
 "ISNULL(A.U_RENMEZO_SUCURSALDESTIN,'') \"SucursalDestino\",                ISNULL(Q.NAME,'') \"NombreSucursal\",                ISNULL(R.NAME,'') \"NombreSucursalDestino\",           "+
 "     CASE A.U_RENMEZO_AUTORIZADO                WHEN 'N'                THEN 'RENMEZO_IM_NoAutorizado.png'                ELSE                    CASE P.U_RENMEZO_TRANSFCOMPL                    WHEN  'N'                    THEN 'RENMEZO_IM_EnEspera.png'                  "+

@@ -316,7 +316,7 @@ namespace AltaTix
             try
             {
                 return "SELECT C.\"DistNumber\" \"NumeroLote\", C.\"SysNumber\" \"NumeroSistema\", SUM(B.\"Quantity\" * -1) \"Cantidad\", C.\"ItemCode\", C.\"SysNumber\", C.\"DistNumber\", C.\"MnfSerial\", C.\"LotNumber\", C.\"ExpDate\", C.\"MnfDate\", C.\"InDate\", C.\"CreateDate\", C.\"Location\", " +
-                    "(SELECT TOP 1 Z.\"Notes\" FROM \"OBTN\" Z, \"ITL1\" B WHERE Z.\"ItemCode\" = B.\"ItemCode\" AND Z.\"SysNumber\" = B.\"SysNumber\") \"Notes\" FROM \"OITL\" A JOIN \"ITL1\" B ON (A.\"LogEntry\" = B.\"LogEntry\") JOIN \"OBTN\" C ON (B.\"ItemCode\" = C.\"ItemCode\" AND B.\"SysNumber\" = C.\"SysNumber\") " +
+                    "(SELECT TOP 1 Z.\"Notes\" FROM \"OBTN\" Z WHERE Z.\"ItemCode\" = B.\"ItemCode\" AND Z.\"SysNumber\" = B.\"SysNumber\") \"Notes\" FROM \"OITL\" A JOIN \"ITL1\" B ON (A.\"LogEntry\" = B.\"LogEntry\") JOIN \"OBTN\" C ON (B.\"ItemCode\" = C.\"ItemCode\" AND B.\"SysNumber\" = C.\"SysNumber\") " +
                        "WHERE A.\"BaseType\" = 13 AND A.\"BaseEntry\" = {0} AND A.\"BaseLine\" = {1} " +
                        "GROUP BY B.\"ItemCode\", B.\"SysNumber\", C.\"DistNumber\", C.\"SysNumber\", C.\"ItemCode\", C.\"SysNumber\", C.\"DistNumber\", C.\"MnfSerial\", C.\"LotNumber\", C.\"ExpDate\", C.\"MnfDate\", C.\"InDate\", C.\"CreateDate\", C.\"Location\" ORDER BY C.\"DistNumber\" ";
             }

@@ -408,7 +408,7 @@ namespace AltaTix
                     " AND A.\"DocEntry\" NOT IN (SELECT B.U_RENMEZO_FOLIO FROM \"@RENMEZO_01CONTROLFOLIO\" B WHERE B.U_RENMEZO_TIPO = 'F') " +
                     (bMonedaLocal ?
                         "AND ROUND(A.\"DpmAmnt\" - A.\"DpmAppl\", " + vNumeroDecimales + ") >= {0} "
-                        : " AND ROUND(A.\"DpmAmntFC\" - A.\"DpmApplFc\", " + vNumeroDecimales + ") >= {0}") +
+                        : " AND ROUND(A.\"DpmAmntFC\" - A.\"DpmApplFc\", " + vNumeroDecimales + ") >= {0} ") +
                     "AND A.\"DocEntry\" = {1}";
             }
             catch (Exception ex)
