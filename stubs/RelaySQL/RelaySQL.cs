@@ -108,9 +108,9 @@ public static class RelaySQL
             s = s.Substring(0, m2.Index) + "SELECT" + m2.Groups[1].Value + s.Substring(m2.Index + m2.Length);
         }
         // HANA lets a derived table inside a scalar subquery name the outer query's columns, MariaDB doesn't ("Unknown column"):
-        // (SELECT SUM(X.c) FROM (<part> UNION [ALL] <part> ...) X), each part a one-row aggregate (SELECT SUM(..) .. FROM .. WHERE ..,
+        // (SELECT SUM(X.c) FROM (<part> UNION ALL <part> ...) X), each part a one-row aggregate (SELECT SUM(..) .. FROM .. WHERE ..,
         // no GROUP BY), goes to the same value with the parts as scalar subqueries: NULL when all are NULL, else the sum of
-        // those that aren't, where after a UNION (distinct) a part equal to an earlier one counts once
+        // those that aren't
         iBusqueda = 0;
         while ((m2 = new Regex(@"\(\s*SELECT\s+SUM\(\s*(\w+)\.""?\w+""?\s*\)\s*(""[^""]*""|(?!FROM\b)\w+)?\s*FROM\s*\(", RegexOptions.IgnoreCase).Match(s, iBusqueda)).Success)
         {
@@ -126,11 +126,10 @@ public static class RelaySQL
                 partes.Add("(" + sTabla.Substring(iDesde, iHasta - iDesde).Trim() + ")");
                 if (i < uniones.Count) iDesde = iHasta + uniones[i].Length;
             }
-            if (!oFin.Success || uniones.Count == 0 || partes.Any(p => !Regex.IsMatch(p, @"^\(SELECT\s+(SUM|COUNT|MIN|MAX|AVG)\(", RegexOptions.IgnoreCase)
+            if (!oFin.Success || uniones.Count == 0 || uniones.Any(u => !u.Groups[1].Success) || partes.Any(p => !Regex.IsMatch(p, @"^\(SELECT\s+(SUM|COUNT|MIN|MAX|AVG)\(", RegexOptions.IgnoreCase)
                 || AlNivel(p.Substring(1, p.Length - 2), @",|\bGROUP\s+BY\b").Count > 0))
                 continue;
-            string sSuma = string.Join(" + ", partes.Select((p, i) => i > 0 && uniones.Skip(i - 1).Any(u => !u.Groups[1].Success)
-                ? "CASE WHEN " + p + " IN (" + string.Join(", ", partes.Take(i)) + ") THEN 0 ELSE IFNULL(" + p + ", 0) END" : "IFNULL(" + p + ", 0)"));
+            string sSuma = string.Join(" + ", partes.Select(p => "IFNULL(" + p + ", 0)"));
             s = s.Substring(0, m2.Index) + "(CASE WHEN COALESCE(" + string.Join(", ", partes) + ") IS NULL THEN NULL ELSE " + sSuma + " END)" + s.Substring(oFin.Index + oFin.Length);
         }
         // The ORDER BY of a UNION may name a column of the first SELECT by its table (E."Code"); MariaDB only by the name it has there
