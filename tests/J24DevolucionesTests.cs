@@ -54,6 +54,12 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal("J24C", oRespuesta.Texto("sCodigoSocioNegocios"));
             Assert.Equal("Contado", oRespuesta.Texto("sTipoVenta"));
             Assert.Contains("<NumeroArticulo>J24A</NumeroArticulo>", oRespuesta.ToString());
+            Assert.Equal("false", oRespuesta.Texto("bEstaEntregada"));
+            // facturada y con todo lo vendido aún abierto: la factura sigue aceptada y la venta se marca entregada
+            BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01VENTA\" SET \"U_RENMEZO_FACTURA\" = 'Y' WHERE \"Name\" = '" + sFolio + "'");
+            oRespuesta = Devolucion("30", "906");
+            Assert.Equal(("true", "true"), (oRespuesta.Texto("bFacturaAceptada"), oRespuesta.Texto("bEstaEntregada")));
+            BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01VENTA\" SET \"U_RENMEZO_FACTURA\" = 'N' WHERE \"Name\" = '" + sFolio + "'");
             // la devolución de una venta caducada carga la misma venta
             var oCaducada = Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"), ("bHayPartidasNegativas", false));
             Assert.Equal(("", "J24C"), (oCaducada.Texto("sError"), oCaducada.Texto("sCodigoSocioNegocios")));

@@ -354,11 +354,11 @@ namespace GardaLor
                                         oRow = oDatosB.Tables["Cantidades"].Rows[0];
                                         if (Double.Parse(oRow["Cantidad"].ToString()) == 0 & bFactura & bFacturaAceptada)
                                         {
-                                            bFacturaAceptada = true;
+                                            bEstaEntregada = true;
                                         }
                                         else
                                         {
-                                            bFacturaAceptada = false;
+                                            bEstaEntregada = false;
                                         }
                                     }
                                 }
