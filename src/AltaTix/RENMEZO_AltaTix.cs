@@ -26,7 +26,7 @@ namespace GardaLor
 
             try
             {
-                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta251(), sFecha);
+                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta251(), EscaparComillasConsulta(sFecha));
 
                 using (DataSet dsResultado = RegresarResultado(sConsulta, "MonedaWeb", sSucursal, out sError))
                 {
@@ -62,7 +62,7 @@ namespace GardaLor
             try
             {
                 //Recuperar el documento base de la venta
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta252(), sFolio);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta252(), EscaparComillasConsulta(sFolio));
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -134,7 +134,7 @@ namespace GardaLor
             string sConsulta = "";
             try
             {
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta255(), sMonedaPrincipal, DateTime.Today.ToString("yyyyMMdd"), iLista.ToString(), sFolio, sPartidaBase);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta255(), EscaparComillasConsulta(sMonedaPrincipal), DateTime.Today.ToString("yyyyMMdd"), iLista.ToString(), EscaparComillasConsulta(sFolio), EscaparComillasConsulta(sPartidaBase));
                 return RegresarResultado(sConsulta, sSucursal, out sError);
             }
             catch (SqlException SQLEx)
@@ -278,7 +278,7 @@ namespace GardaLor
             try
             {
                 sError = "";
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta258(), sNumeroDocumento, sNumeroArticulo);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta258(), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(sNumeroArticulo));
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -286,7 +286,7 @@ namespace GardaLor
                     sError = "15255" + '\uF053' + sNumeroArticulo;
                     return dtResultado;
                 }
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta259(), sNumeroDocumento, sNumeroArticulo, sDatos);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta259(), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(sNumeroArticulo), sDatos);
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -320,7 +320,7 @@ namespace GardaLor
             try
             {
                 sError = "";
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700003(), sNumeroDocumento, sNumeroArticulo);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700003(), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(sNumeroArticulo));
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -328,7 +328,7 @@ namespace GardaLor
                     sError = "271011" + '\uF053' + sNumeroArticulo;
                     return dtResultado;
                 }
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700004(), sNumeroDocumento, sNumeroArticulo, sDatos);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700004(), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(sNumeroArticulo), sDatos);
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -362,7 +362,7 @@ namespace GardaLor
             try
             {
                 sError = "";
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta260(), sFolio, sNumeroArticulo);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta260(), EscaparComillasConsulta(sFolio), EscaparComillasConsulta(sNumeroArticulo));
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -370,7 +370,7 @@ namespace GardaLor
                     sError = "15255" + '\uF053' + sNumeroArticulo;
                     return dtResultado;
                 }
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta261(), sFolio, sNumeroArticulo, sDatos);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta261(), EscaparComillasConsulta(sFolio), EscaparComillasConsulta(sNumeroArticulo), sDatos);
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado.Rows.Count.Equals(0))
@@ -408,12 +408,12 @@ namespace GardaLor
                 {
                     if (bOrdenCompraOtraSucursal == bOtraSucursal)
                     {
-                        sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta262(), sNumeroDocumento, sDatos);
+                        sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta262(), EscaparComillasConsulta(sNumeroDocumento), sDatos);
                     }
                 }
                 else
                 {
-                    sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta263(), sNumeroDocumento, sDatos);
+                    sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta263(), EscaparComillasConsulta(sNumeroDocumento), sDatos);
                 }
                 using (DataTable dtResultado = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
@@ -450,7 +450,7 @@ namespace GardaLor
             {
                 sError = "";
                 string sConsulta = "";
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700006(), sNumeroDocumento, sDatos);
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700006(), EscaparComillasConsulta(sNumeroDocumento), sDatos);
                 using (DataTable dtResultado = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
                     if (dtResultado == null)
@@ -497,12 +497,12 @@ namespace GardaLor
                     {
                         if (bOrdenCompraOtraSucursal == bOtraSucursal)
                         {
-                            sConsulta += String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta265(), (i + 1).ToString(), sCantidad[i], sNumeroDocumento, partidaBase);
+                            sConsulta += String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta265(), (i + 1).ToString(), EscaparComillasConsulta(sCantidad[i]), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(partidaBase));
                         }
                     }
                     else
                     {
-                        sConsulta += String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta266(), (i + 1).ToString(), sCantidad[i], sNumeroDocumento, partidaBase);
+                        sConsulta += String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta266(), (i + 1).ToString(), EscaparComillasConsulta(sCantidad[i]), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(partidaBase));
                     }
                     i++;
                 }
@@ -549,7 +549,7 @@ namespace GardaLor
                     {
                         sConsulta += RENMEZO_Cl_ConsultasBD.RegresarConsulta264();
                     }
-                    sConsulta += String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700007(), (i + 1).ToString(), sCantidad[i], sNumeroDocumento, partidaBase);
+                    sConsulta += String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta0700007(), (i + 1).ToString(), EscaparComillasConsulta(sCantidad[i]), EscaparComillasConsulta(sNumeroDocumento), EscaparComillasConsulta(partidaBase));
                     i++;
                 }
 
@@ -591,7 +591,7 @@ namespace GardaLor
             DataTable dtResultadoAux;
             try
             {
-                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta267(), sFolio);
+                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta267(), EscaparComillasConsulta(sFolio));
                 dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultadoAux.Rows.Count.Equals(0))
@@ -606,7 +606,7 @@ namespace GardaLor
                     return false;
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta268(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta268(), EscaparComillasConsulta(sFolio));
                 dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultadoAux.Rows.Count > 0)
@@ -615,7 +615,7 @@ namespace GardaLor
                     return false;
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta269(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta269(), EscaparComillasConsulta(sFolio));
                 dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultadoAux.Rows.Count > 0)
@@ -624,7 +624,7 @@ namespace GardaLor
                     return false;
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta270(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta270(), EscaparComillasConsulta(sFolio));
                 dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultadoAux == null || dtResultadoAux.Rows.Count.Equals(0))
@@ -639,7 +639,7 @@ namespace GardaLor
                     return false;
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta271(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta271(), EscaparComillasConsulta(sFolio));
                 dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultadoAux.Rows.Count > 0)
@@ -648,7 +648,7 @@ namespace GardaLor
                     return false;
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta272(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta272(), EscaparComillasConsulta(sFolio));
                 dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultadoAux.Rows.Count > 0)
@@ -676,7 +676,7 @@ namespace GardaLor
                         }
                     }
 
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta273(), sFolio);
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta273(), EscaparComillasConsulta(sFolio));
                     dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
                     if (dtResultadoAux.Rows.Count > 0)
                     {
@@ -684,7 +684,7 @@ namespace GardaLor
                         return false;
                     }
 
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta308(), sFolio);
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta308(), EscaparComillasConsulta(sFolio));
                     dtResultadoAux = RegresarResultado(sConsulta, sSucursal, out sError);
                     if (dtResultadoAux.Rows.Count > 0)
                     {
@@ -756,7 +756,7 @@ namespace GardaLor
             sError = "";
             try
             {
-                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta274(), sFolio);
+                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta274(), EscaparComillasConsulta(sFolio));
 
                 using (DataTable dtResultado = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
