@@ -101,7 +101,7 @@ namespace AltaTix
                         " F.\"DocDate\" Fecha, " +
                         " F.\"DocTime\" Hora, " +
                         " F.\"DocDueDate\" FechaVencimiento, " +        
-                        " CASE WHEN F.\"DocCur\" = '{0}' THEN F.\"DocTotal\" ELSE F.\"DocTotal\" END Total, " +        
+                        " CASE WHEN F.\"DocCur\" = '{0}' THEN F.\"DocTotal\" ELSE F.\"DocTotalFC\" END Total, " +        
                         " CASE WHEN F.\"DocCur\" = '{0}' THEN (F.\"DocTotal\" - F.\"PaidToDate\") ELSE (F.\"DocTotalFC\"  - F.\"PaidSumFc\" ) END Saldo, " +        
                         " F.\"DocCur\" Moneda, " +
                         " CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END TipoCambio, " +        
@@ -242,7 +242,7 @@ namespace AltaTix
                         "\"FolioFactura\",F.\"DocDate\" \"Fecha\", " +
                         " F.\"DocTime\" \"Hora\", " +
                         " F.\"DocDueDate\" \"FechaVencimiento\", " +
-                        " CASE WHEN F.\"DocCur\" = '{0}' THEN F.\"DocTotal\" ELSE F.\"DocTotal\" END \"Total\", " +
+                        " CASE WHEN F.\"DocCur\" = '{0}' THEN F.\"DocTotal\" ELSE F.\"DocTotalFC\" END \"Total\", " +
                         " CASE WHEN F.\"DocCur\" = '{0}' THEN (F.\"DocTotal\" - F.\"PaidToDate\") ELSE (F.\"DocTotalFC\"  - F.\"PaidSumFc\" ) END \"Saldo\", " +
                         " F.\"DocCur\" \"Moneda\", " +
                         " CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END \"TipoCambio\", " +
