@@ -51,6 +51,9 @@ namespace RENMEZO_SW_RetailOne.Tests
             var oHistorico = Historico();
             // encabezado: saldo vencido = facturas vencidas abiertas menos notas de crédito vencidas abiertas
             Assert.Equal(new[] { "250.000000" }, Valores(oHistorico, "SaldoVencido"));
+            // saldo pendiente: lo que falta por pagar de las facturas menos lo que falta por aplicar de las notas de crédito
+            BaseDatos.Ejecutar("UPDATE \"ORIN\" SET \"PaidToDate\" = 20 WHERE \"DocEntry\" = 96003");
+            Assert.Equal(new[] { "170.000000" }, Valores(Historico(), "SaldoPendiente"));
             Assert.Equal(new[] { "Efectivo J40" }, Valores(oHistorico, "Deescript"));
             Assert.Equal(new[] { "Factura", "Nota de crédito", "Transferencia", "Anticipo" }, Valores(oHistorico, "TipoDocumento"));
 

@@ -319,7 +319,7 @@ namespace AltaTix
                                                 "LEFT JOIN OPYM G ON G.PayMethCod = C.PymCode " +
                                                 "LEFT JOIN ( SELECT A.CardCode,SUM(A.DocTotal) DocTotal,SUM(A.PaidToDate) PaidToDate " +
                                                 "FROM (SELECT A.CardCode,SUM(A.DocTotal) AS DocTotal,SUM(A.PaidToDate) AS PaidToDate  FROM OINV A WHERE A.DocDueDate < GETDATE() AND A.DocStatus ='O' " +
-                                                "GROUP BY A.CardCode UNION SELECT G.CardCode,(SUM(G.DocTotal)*-1) AS DocTotal,SUM(G.PaidToDate) AS PaidToDate  FROM ORIN G WHERE G.DocDueDate < GETDATE() AND G.DocStatus = 'O' " +
+                                                "GROUP BY A.CardCode UNION SELECT G.CardCode,(SUM(G.DocTotal)*-1) AS DocTotal,(SUM(G.PaidToDate)*-1) AS PaidToDate  FROM ORIN G WHERE G.DocDueDate < GETDATE() AND G.DocStatus = 'O' " +
                                                 "GROUP BY G.CardCode) AS A   GROUP BY A.CardCode ) AS A ON A.CardCode = C.CardCode " +
                                                 "WHERE C.CardCode='{0}'", sClienteSeguro);
                 }
@@ -374,7 +374,7 @@ namespace AltaTix
                                                         "SELECT " + 
                                                         "G.\"CardCode\", " + 
                                                         "(SUM(G.\"DocTotal\") * -1) AS \"DocTotal\", " + 
-                                                        "SUM(G.\"PaidToDate\") AS \"PaidToDate\" " + 
+                                                        "(SUM(G.\"PaidToDate\") * -1) AS \"PaidToDate\" " + 
                                                         "FROM " + 
                                                         "\"ORIN\" G " + 
                                                         "WHERE " + 
