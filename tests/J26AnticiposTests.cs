@@ -36,12 +36,14 @@ namespace RENMEZO_SW_RetailOne.Tests
         /// <summary>
         /// El DataSet "FacturaAnticipo" como lo manda la caja por SOAP (esquema y diffgram)
         /// </summary>
-        private static string AnticipoAbierto(double dMontoPagado, string sMonedaExtranjera = "N")
+        private static string AnticipoAbierto(double dMontoPagado, string sMonedaExtranjera = "N", params double[] dMontosLocalesSiguientes)
         {
             var oDatos = new DataSet("Datos");
             var oTabla = oDatos.Tables.Add("FacturaAnticipo");
             oTabla.Columns.Add("DocumentoSBO"); oTabla.Columns.Add("MonedaExtranjera"); oTabla.Columns.Add("MontoPagadoSinImpuesto", typeof(double));
             oTabla.Rows.Add("9261", sMonedaExtranjera, dMontoPagado);
+            foreach (double dMonto in dMontosLocalesSiguientes)
+                oTabla.Rows.Add("9261", "N", dMonto);
             var oEsquema = new StringWriter(); oDatos.WriteXmlSchema(oEsquema);
             var oDiffgram = new StringWriter(); oDatos.WriteXml(oDiffgram, XmlWriteMode.DiffGram);
             var oParametro = Servicio.Llamar("ValidarFacturaAnticipoAbierta", ("sSucursal", "909"),
@@ -63,6 +65,8 @@ namespace RENMEZO_SW_RetailOne.Tests
             // en moneda extranjera se compara el saldo en esa moneda, también con un monto entero
             BaseDatos.Ejecutar("UPDATE \"ODPI\" SET \"DpmAmntFC\" = 60, \"DpmApplFc\" = 0 WHERE \"DocEntry\" = 9261");
             Assert.Equal("true|", AnticipoAbierto(60, "Y"));
+            // tras una partida en moneda extranjera, la siguiente en moneda local se compara con el saldo local
+            Assert.Equal("true|", AnticipoAbierto(60, "Y", 90));
             Assert.Equal("false", Servicio.Llamar("FacturaAnticipoAplicada", ("sFolioFactAnticipo", sFolio), ("sSucursal", "909")).Texto("FacturaAnticipoAplicadaResult"));
             Assert.Equal("true", Servicio.Llamar("ValidarEstadoFacturaAnticipo", ("sSucursal", "909"), ("sFolio", sFolio)).Texto("ValidarEstadoFacturaAnticipoResult"));
         }

@@ -226,6 +226,7 @@ namespace GardaLor
                     }
 
 
+                    bUSD = true;
                     if (!string.IsNullOrEmpty(odrContador["MonedaExtranjera"].ToString()) && odrContador["MonedaExtranjera"].ToString() == "Y")
                         bUSD = false;
 
@@ -373,6 +374,8 @@ namespace GardaLor
                                 }
 
                                 sParams = "'" + sArticuloResultante + "'";
+                                ListaArticulos = new string[1];
+                                count = 1;
                                 ListaArticulos[0] = sArticuloResultante;
 
                                 while (bArbol)
