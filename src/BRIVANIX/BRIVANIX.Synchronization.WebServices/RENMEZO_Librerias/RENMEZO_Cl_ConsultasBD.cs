@@ -228,7 +228,7 @@ namespace AltaTix
         {
             try
             {
-                        return "SELECT COUNT(A.\"DocEntry\") \"Contar\" "
+                        return "SELECT COUNT(DISTINCT A.\"DocEntry\") \"Contar\" "
                         + "FROM \"ODRF\" A "
                         + "JOIN \"DRF1\" B ON (A.\"DocEntry\" = B.\"DocEntry\") "
                         + "WHERE A.\"DocStatus\" = 'O' "
