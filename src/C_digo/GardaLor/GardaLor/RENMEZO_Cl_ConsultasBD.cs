@@ -619,7 +619,7 @@ namespace AltaTix
         {
             try
             {
-                return "SELECT * FROM \"@RENMEZO_01VENTA\" A WHERE A.Name = N'" + sFolio.Replace("'", "''") + "'";
+                return "SELECT * FROM \"@RENMEZO_01VENTA\" A WHERE A.\"Name\" = N'" + sFolio.Replace("'", "''") + "'";
             }
             catch (Exception ex)
             {
@@ -699,7 +699,7 @@ namespace AltaTix
         {
             try
             {
-                return "SELECT " + sCampos + " FROM \"@RENMEZO_01VENTACAMEXT\" WHERE  Name = '" + sFolio.Replace("'", "''") + "'";
+                return "SELECT " + sCampos + " FROM \"@RENMEZO_01VENTACAMEXT\" WHERE  \"Name\" = '" + sFolio.Replace("'", "''") + "'";
             }
             catch (Exception ex)
             {
