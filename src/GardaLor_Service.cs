@@ -68,7 +68,7 @@ namespace GardaLor
                 GuardarError("modelo: '" + sModelo + "'", sSucursal);
                 GuardarError("piel: '" + sOpcionPielColor + "'", sSucursal);
 
-                cadConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta159(), sCampos[5], sCampos[0], sGrupoTallas);
+                cadConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta159(), sCampos[5].Replace("'", "''"), sCampos[0].Replace("'", "''"), sGrupoTallas.Replace("'", "''"));
 
                 using (ds = RegresarResultado(cadConsulta, "Tallas", sSucursal, out sError))
                 {
@@ -135,7 +135,7 @@ namespace GardaLor
                     GuardarError("No se encontró la ruta de archivos FTP", sSucursal);
                     return null;
                 }
-                sPath = Path.Combine(sPath, sNombreArchivo);
+                sPath = Path.Combine(sPath, Path.GetFileName(sNombreArchivo));
 
                 using (var stream = new FileStream(sPath, FileMode.Open, FileAccess.Read))
                 {
@@ -165,7 +165,7 @@ namespace GardaLor
                     GuardarError("No se encontró la ruta de archivos FTP", sSucursal);
                     return false;
                 }
-                sPath = Path.Combine(sPath, sNombreArchivo);
+                sPath = Path.Combine(sPath, Path.GetFileName(sNombreArchivo));
                 using (var fs = new FileStream(sPath, FileMode.Create))
                 {
                     fs.Write(bArchivo, 0, bArchivo.Length);
@@ -190,28 +190,28 @@ namespace GardaLor
                 switch (iTipoBusqueda)
                 {
                     case 0: //Folio
-                        cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta169(), sParametros[0]);
+                        cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta169(), sParametros[0].Replace("'", "''"));
                         break;
                     case 1: //Fecha
-                        cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta170(), sParametros[1]);
+                        cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta170(), sParametros[1].Replace("'", "''"));
                         if (!string.IsNullOrEmpty(sParametros[3].Trim()))
                         {
-                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta171(), sParametros[3].Trim());
+                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta171(), sParametros[3].Trim().Replace("'", "''"));
                         }
                         if (!string.IsNullOrEmpty(sParametros[4].Trim()))
                         {
-                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta172(), sParametros[4].Trim());
+                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta172(), sParametros[4].Trim().Replace("'", "''"));
                         }
                         break;
                     case 2: //Cliente
                         cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta173(), sParametros[2].Replace(@"'", "''").Replace(@" ", "%"));
                         if (!string.IsNullOrEmpty(sParametros[3].Trim()))
                         {
-                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta174(), sParametros[3].Trim());
+                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta174(), sParametros[3].Trim().Replace("'", "''"));
                         }
                         if (!string.IsNullOrEmpty(sParametros[4].Trim()))
                         {
-                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta175(), sParametros[4].Trim());
+                            cadConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta175(), sParametros[4].Trim().Replace("'", "''"));
                         }
                         break;
                 }
@@ -235,11 +235,11 @@ namespace GardaLor
             {
                 if (!bDetalle)
                 {
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta177(), sAlmacen, sFechaInicio, sFechaFinal);
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta177(), sAlmacen.Replace("'", "''"), sFechaInicio.Replace("'", "''"), sFechaFinal.Replace("'", "''"));
                 }
                 else
                 {
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta178(), sFolio, sAlmacen);
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta178(), sFolio.Replace("'", "''"), sAlmacen.Replace("'", "''"));
                 }
 
                 return RegresarResultado(sConsulta, "TraspasosSBO", "", out sError);
@@ -258,7 +258,7 @@ namespace GardaLor
             string sConsulta = "";
             try
             {
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta179(), iFolioSBO.ToString(), sAlmacen);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta179(), iFolioSBO.ToString(), sAlmacen.Replace("'", "''"));
 
                 return RegresarResultado(sConsulta, "Lotes", "", out sError);
             }
@@ -301,7 +301,7 @@ namespace GardaLor
                 {
                     version =  int.Parse(ds.Tables["Version"].Rows[0][0].ToString());
                 }
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta182(version), iFolioSBO, sAlmacen);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta182(version), iFolioSBO, sAlmacen.Replace("'", "''"));
                 ds = RegresarResultado(sConsulta, "Traspaso", "", out sError);
                 return ds;
             }
@@ -324,7 +324,7 @@ namespace GardaLor
             try
             {
                 sError = "";
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta183(), sAlmacen, iDocumentoSBO, iPartida);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta183(), sAlmacen.Replace("'", "''"), iDocumentoSBO, iPartida);
                 dt = RegresarResultado(sConsulta, "", out sError);
 
                 if (dt.Rows.Count > 0)
@@ -374,7 +374,7 @@ namespace GardaLor
                 {
                     version = int.Parse(dt.Rows[0]["Version"].ToString());
                 }
-                sTmp = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta185(version),sFolioSBO,sAlmacenes);
+                sTmp = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta185(version),sFolioSBO.Replace("'", "''"),sAlmacenes);
                 return RegresarResultado(sTmp, sNombreTabla, sSucursal, out sError);
             }
             catch (Exception ex)
