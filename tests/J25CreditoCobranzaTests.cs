@@ -56,6 +56,23 @@ namespace RENMEZO_SW_RetailOne.Tests
             var oFacturas = Servicio.Llamar("RegresarFacturasCredito", ("sCliente", "J25C"), ("sSucursal", "908"), ("sTabla", "Facturas"), ("sConsulta", ""));
             Assert.Contains("<FolioRetailOne>" + sFolio + "</FolioRetailOne>", oFacturas.ToString());
             Assert.Contains("<Saldo>120", oFacturas.ToString());
+            // una venta de contado pagada contra entrega en una ruta finalizada se lista hasta que su cobro queda en control de folios (CC)
+            string sHoy = DateTime.Today.ToString("yyyy-MM-dd");
+            BaseDatos.Ejecutar(
+                "INSERT INTO \"@RENMEZO_01VENTA\" (\"Code\", \"Name\", \"U_RENMEZO_SUCURSAL\", \"U_RENMEZO_TIPO\", \"U_RENMEZO_STATUS\", \"U_RENMEZO_CLIENTE\", \"U_RENMEZO_MONEDA\", \"U_RENMEZO_PAGOCONTRAENT\") " +
+                    "VALUES ('J25V2', '908002CA000002', '908', 'CA', 'A', 'J25C', 'MXN', 'Y')",
+                "DELETE FROM \"OINV\" WHERE \"DocEntry\" = 9253", "DELETE FROM \"INV6\" WHERE \"DocEntry\" = 9253",
+                "INSERT INTO \"OINV\" (\"DocEntry\", \"DocNum\", \"NumAtCard\", \"CardCode\", \"DocStatus\", \"DocDueDate\", \"DocCur\", \"DocTotal\", \"U_RENMEZO_01RETAILONE\", \"DocSubType\", \"Installmnt\") " +
+                    "VALUES (9253, 5253, '908002CA000002', 'J25C', 'O', '" + sHoy + "', 'MXN', 50, 'Y', '--', 1)",
+                "INSERT INTO \"INV6\" (\"DocEntry\", \"ObjType\", \"InstlmntID\", \"Status\", \"InsTotal\", \"PaidToDate\", \"DueDate\") VALUES (9253, '13', 1, 'O', 50, 0, '" + sHoy + "')",
+                "DELETE FROM \"@RENMEZO_01RUTA\" WHERE \"Name\" = 'J25R1'", "INSERT INTO \"@RENMEZO_01RUTA\" (\"Name\", \"U_RENMEZO_ESTADO\") VALUES ('J25R1', 'FI')",
+                "DELETE FROM \"@RENMEZO_01RUTADOCUMENTO\" WHERE \"U_RENMEZO_FOLIORUTA\" = 'J25R1'",
+                "INSERT INTO \"@RENMEZO_01RUTADOCUMENTO\" (\"U_RENMEZO_FOLIORUTA\", \"U_RENMEZO_FOLIOVENTA\", \"U_RENMEZO_TIPOENTREGA\") VALUES ('J25R1', '908002CA000002', 'T')",
+                "DELETE FROM \"@RENMEZO_01CONTROLFOLIO\" WHERE \"U_RENMEZO_FOLIO\" = '9253'");
+            System.Func<string> FacturasCredito = () => Servicio.Llamar("RegresarFacturasCredito", ("sCliente", "J25C"), ("sSucursal", "908"), ("sTabla", "Facturas"), ("sConsulta", "")).ToString();
+            Assert.Contains("<DocEntry>9253</DocEntry>", FacturasCredito());
+            BaseDatos.Ejecutar("INSERT INTO \"@RENMEZO_01CONTROLFOLIO\" (\"Code\", \"Name\", \"U_RENMEZO_FOLIO\", \"U_RENMEZO_TIPO\") VALUES ('J25F9', 'J25F9', '9253', 'CC')");
+            Assert.DoesNotContain("<DocEntry>9253</DocEntry>", FacturasCredito());
             Assert.Contains("<FolioRetailOne>" + sFolio + "</FolioRetailOne>", Servicio.Llamar("RegresarFacturasCobroParcial", ("sSucursal", "908"), ("sTabla", "Facturas")).ToString());
             Assert.Contains("<Folio>" + sFolio + "</Folio>", Servicio.Llamar("RegresarCobranzas", ("sCliente", "J25C"), ("sFolio", sFolio), ("sFechaDesde", ""), ("sFechaHasta", ""),
                 ("sSucursal", "908"), ("sTabla", "Cobranza"), ("sConsulta", "")).ToString());

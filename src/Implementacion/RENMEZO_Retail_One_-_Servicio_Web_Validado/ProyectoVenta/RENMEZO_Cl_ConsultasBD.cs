@@ -99,7 +99,7 @@ namespace AltaTix
                                      F.""DocDate"" Fecha, 
                                      F.""DocTime"" Hora, 
                                      F.""DocDueDate"" FechaVencimiento, 
-                                     CASE WHEN F.""DocCur"" = '{0}' THEN F.""DocTotal"" ELSE F.""DocTotal"" END Total, 
+                                     CASE WHEN F.""DocCur"" = '{0}' THEN F.""DocTotal"" ELSE F.""DocTotalFC"" END Total, 
                                      CASE WHEN F.""DocCur"" = '{0}' THEN (F.""DocTotal"" - F.""PaidToDate"") ELSE (F.""DocTotalFC""  - F.""PaidSumFc"" ) END Saldo, 
                                      F.""DocCur"" Moneda, 
                                      CASE WHEN F.""DocRate"" IS NULL THEN 1 WHEN F.""DocRate"" = 0 THEN 1 ELSE F.""DocRate"" END TipoCambio, 
@@ -227,7 +227,7 @@ namespace AltaTix
                                      F.""DocDate"" ""Fecha"", 
                                      F.""DocTime"" ""Hora"", 
                                      F.""DocDueDate"" ""FechaVencimiento"", 
-                                     CASE WHEN F.""DocCur"" = '{0}' THEN F.""DocTotal"" ELSE F.""DocTotal"" END ""Total"", 
+                                     CASE WHEN F.""DocCur"" = '{0}' THEN F.""DocTotal"" ELSE F.""DocTotalFC"" END ""Total"", 
                                      CASE WHEN F.""DocCur"" = '{0}' THEN (F.""DocTotal"" - F.""PaidToDate"") ELSE (F.""DocTotalFC""  - F.""PaidSumFc"" ) END ""Saldo"", 
                                      F.""DocCur"" ""Moneda"", 
                                      CASE WHEN F.""DocRate"" IS NULL THEN 1 WHEN F.""DocRate"" = 0 THEN 1 ELSE F.""DocRate"" END ""TipoCambio"", 
@@ -277,6 +277,7 @@ namespace AltaTix
 	                                    AND IFNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'Y'
 	                                    AND R.U_RENMEZO_ESTADO = 'FI'
 	                                    AND RD.U_RENMEZO_TIPOENTREGA = 'T'
+	                                    AND TO_NVARCHAR(F.""DocEntry"") NOT IN (SELECT CF.U_RENMEZO_FOLIO FROM ""@RENMEZO_01CONTROLFOLIO"" CF WHERE CF.U_RENMEZO_TIPO = 'CC')
                                  ORDER BY ""Fecha"", ""Hora"", ""DocEntry"", ""Plazo"" ";
                 }
 
