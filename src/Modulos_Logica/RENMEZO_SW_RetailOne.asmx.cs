@@ -75,7 +75,7 @@ namespace GardaLor
             sError = "";
             try
             {
-                sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta18(), sSucursal);
+                sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta18(), sSucursal.Replace("'", "''"));
                 return RegresarResultado(sConsulta, "Almacenes", "", out sError);
             }
             catch (Exception ex)
@@ -545,7 +545,7 @@ namespace GardaLor
                 //Regresar los datos fijos comunes
                 sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta29(),
                                           //0                         1
-                                          sCampoIdentificadorCliente, sMonedaPrincipal,
+                                          sCampoIdentificadorCliente.Replace("'", "''"), sMonedaPrincipal.Replace("'", "''"),
                                           //Campos de tabla DOCUMENTOS   2 - 11
                                           sCampo13Activo == "" ? "'' " : "A.\"" + sCampo13Activo + "\"", sCampoCuentaNDCActivo == "" ? "'' " : "A.\"" + sCampoCuentaNDCActivo + "\"", sCampoCuentaNCAActivo == "" ? "'' " : "A.\"" + sCampoCuentaNCAActivo + "\"",
                                           sCampoCuentaWDActivo == "" ? "'' " : "A.\"" + sCampoCuentaWDActivo + "\"", sCampoCuentaANTActivo == "" ? "'' " : "A.\"" + sCampoCuentaANTActivo + "\"", sCampoCuentaWCHActivo == "" ? "'' " : "A.\"" + sCampoCuentaWCHActivo + "\"",
@@ -559,7 +559,7 @@ namespace GardaLor
                                           sCampoFerreteroActivo[0] == "" ? "'' " : "A.\"" + sCampoFerreteroActivo[0] + "\"", sCampoFerreteroActivo[1] == "" ? "'' " : "A.\"" + sCampoFerreteroActivo[1] + "\"", sCampoFerreteroActivo[2] == "" ? "'' " : "A.\"" + sCampoFerreteroActivo[2] + "\"",
                                           sCampoFerreteroActivo[3] == "" ? "'' " : "A.\"" + sCampoFerreteroActivo[3] + "\"", sCampoFerreteroActivo[4] == "" ? "'' " : "A.\"" + sCampoFerreteroActivo[4] + "\"",
                                           //Folio doc   29
-                                          sFolio);
+                                          sFolio.Replace("'", "''"));
                 using (dsCampos = RegresarResultado(sConsulta, sTabla, sSucursal, out sError))
                 {
                     return dsCampos;
@@ -586,7 +586,7 @@ namespace GardaLor
             sError = "";
             try
             {
-                string sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta30(sTipoDoc), sMonedaPrincipal, sFolio);
+                string sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta30(sTipoDoc), sMonedaPrincipal.Replace("'", "''"), sFolio.Replace("'", "''"));
                 using (DataSet dsConsulta = RegresarResultado(sConsulta, sTabla, sSucursal, out sError))
                 {
                     return dsConsulta;
@@ -606,7 +606,7 @@ namespace GardaLor
             sError = "";
             try
             {
-                string sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta4300001(sTipoDoc), sFolio);
+                string sConsulta = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta4300001(sTipoDoc), sFolio.Replace("'", "''"));
                 using (DataSet dsTemp = RegresarResultado(sConsulta, "ArticulosFerreteros", sSucursal, out sError))
                 {
                     if (dsTemp == null || dsTemp.Tables["ArticulosFerreteros"].Rows.Count == 0) //27932 No fue posible verificar la existencia de partidas a cortar para el documento.
@@ -771,7 +771,7 @@ namespace GardaLor
                 }
 
                 //Tipo de cambio
-                sConsultaTipoCambio = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta34(), sTipoDoc);
+                sConsultaTipoCambio = string.Format(AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta34(), sTipoDoc.Replace("'", "''"));
 
                 //Moneda local
                 sConsulta = AltaTix.RENMEZO_Cl_ConsultasBD.RegresarConsulta346();
@@ -797,7 +797,7 @@ namespace GardaLor
                                                                   //0                  1
                                                                   sCampoPesoDocumento, sConexion, bParametro1PVActivo && sParametro1PVSBO != "" ? "B.\"" + sParametro1PVSBO + "\" " : " '' ", bParametro3PVActivo && sParametro3PVSBO != "" ? "B.\"" + sParametro3PVSBO + "\"" : " '' ",
 
-                     sMonedaPrincipal.Replace("'", "''"), sConsultaTipoCambio, sFolio,//4, 5, 6
+                     sMonedaPrincipal.Replace("'", "''"), sConsultaTipoCambio, sFolio.Replace("'", "''"),//4, 5, 6
 
                                                                                sMonedaDefecto);//7
                 using (dsCampo = RegresarResultado(sConsulta, sTabla, sSucursal, out sError))
