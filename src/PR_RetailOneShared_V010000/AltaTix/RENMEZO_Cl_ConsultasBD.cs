@@ -187,7 +187,7 @@ namespace AltaTix
                      "D.\"PriceAfVAT\" \"PNCD\", " +
                      strISNull + "(D.\"DiscPrcnt\", 0) \"Descuento\", " +
                      "CASE A.\"VATLiable\" WHEN 'N' THEN 0 ELSE " +
-                     "(D.\"Price\" * (" + strISNull + "(D.\"VatPrcnt\",0) / 100) * D.\"OpenQty\") END \"Impuesto\", " +
+                     "(D.\"Price\" * (" + strISNull + "(D.\"VatPrcnt\",0) / 100) * D.\"OpenQty\") END \"ImpuestoBase\", " +
                      "CASE A.\"VATLiable\" WHEN 'N' THEN 0 ELSE CASE WHEN (CASE WHEN D.\"Currency\" IS NULL THEN O.\"DocCur\" WHEN D.\"Currency\" = '' THEN O.\"DocCur\" ELSE D.\"Currency\" END) <> '{0}' THEN (D.\"VatSumFrgn\" - " + strISNull + "(D.\"VatAppldFC\",0)) ELSE (D.\"VatSum\" - " + strISNull + "(D.\"VatAppld\",0)) END END \"Impuesto\", " +
                      "(D.\"PriceAfVAT\" * D.\"OpenQty\") \"Importe\", " +
                      "CASE WHEN D.\"Currency\" IS NULL THEN O.\"DocCur\" WHEN D.\"Currency\" = '' THEN O.\"DocCur\" ELSE D.\"Currency\" END \"MonedaPartida\", " +
