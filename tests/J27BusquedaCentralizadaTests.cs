@@ -69,6 +69,12 @@ namespace RENMEZO_SW_RetailOne.Tests
                 ("sAlmacenDefecto", "J27W"), ("sTipoDoc", "PE"), ("sTraduccionNada", "Nada"));
             Assert.Equal("", oPartidas.Texto("sError"));
             Assert.Contains("<NumeroArticulo>J27A</NumeroArticulo>", oPartidas.ToString());
+            // con campos alternos el segundo parámetro de la partida sale del campo configurado del sinónimo, o la traducción de "nada"
+            BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01CONFIGURACION\" SET \"U_RENMEZO_CAMPOSALTERNOS\" = 'Y', \"U_RENMEZO_CAMPOPAR2\" = 'RENMEZO_ARTICULO' WHERE \"Code\" = '1'");
+            oPartidas = Servicio.Llamar("ObtenerPartidasDocumentoSBO", ("sSucursal", "910"), ("sTabla", "Partidas"), ("sFolio", "5272"), ("sMonedaPrincipal", "MXN"),
+                ("sAlmacenDefecto", "J27W"), ("sTipoDoc", "PE"), ("sTraduccionNada", "Nada"));
+            Assert.Equal("", oPartidas.Texto("sError"));
+            Assert.Contains("<Parametro2>Nada</Parametro2>", oPartidas.ToString());
             Assert.Contains("<Moneda>MXN</Moneda>", Servicio.Llamar("RegresarTipoCambioPartida", ("sSucursal", "910"), ("sTabla", "Moneda"), ("sFolio", "5272"), ("sMonedaPrincipal", "MXN"),
                 ("sTipoDoc", "PE")).ToString());
         }
