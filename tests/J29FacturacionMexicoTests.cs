@@ -18,6 +18,8 @@ namespace RENMEZO_SW_RetailOne.Tests
                 "DELETE FROM \"ORIN\" WHERE \"DocEntry\" BETWEEN 9290 AND 9299",
                 "DELETE FROM \"ODPI\" WHERE \"DocEntry\" BETWEEN 9290 AND 9299",
                 "DELETE FROM \"RIN6\" WHERE \"DocEntry\" BETWEEN 9290 AND 9299",
+                "DELETE FROM \"ORCT\" WHERE \"DocEntry\" BETWEEN 9290 AND 9299",
+                "INSERT INTO \"ORCT\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"U_RENMEZO_01FOLIORETAIL1\", \"Canceled\", \"U_RENMEZO_02FOLIOOPER\") VALUES (9297, 7, '2024-01-18', 'J29002CC000001', 'N', 'UUID-PA-1')",
                 "INSERT INTO \"OINV\" (\"DocEntry\", \"DocNum\", \"DocDate\", \"NumAtCard\", \"CANCELED\", \"U_RENMEZO_02FOLIOOPER\") VALUES " +
                     "(9291, 1, '2024-01-15', 'J29002CA000001', 'N', 'UUID-FA-1'), (9294, 4, '2024-01-15', 'J29002CA000002', 'C', 'UUID-FA-2'), " +
                     "(9295, 5, '2024-01-15', 'J29002CA000003', 'N', '')",
@@ -68,10 +70,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             PrepararDocumentos();
 
             var filas = Servicio.Llamar("DocumentosTimbradosSAP", ("sSucursal", "001"), ("oDatosR1", FacturasEnviadas(("CA", "J29002CA000001"), ("CA", "J29002CA000002"),
-                ("CA", "J29002CA000003"), ("DE", "J29002DE000001"), ("FA", "J29002AN000001")))).Descendants("DOCUMENTOSTIMBRADOSSAP").ToList();
+                ("CA", "J29002CA000003"), ("DE", "J29002DE000001"), ("FA", "J29002AN000001"), ("CC", "J29002CC000001")))).Descendants("DOCUMENTOSTIMBRADOSSAP").ToList();
 
             // la factura cancelada y la que no tiene UUID quedan fuera; cada tipo se busca en su tabla de SAP
-            Assert.Equal(new[] { "J29002CA000001:OINV:UUID-FA-1", "J29002DE000001:ORIN:UUID-NC-1", "J29002AN000001:ODPI:UUID-AN-1" },
+            Assert.Equal(new[] { "J29002CA000001:OINV:UUID-FA-1", "J29002DE000001:ORIN:UUID-NC-1", "J29002AN000001:ODPI:UUID-AN-1", "J29002CC000001:ORCT:UUID-PA-1" },
                 filas.Select(f => (string)f.Element("FolioDoc") + ":" + (string)f.Element("TablaSAP") + ":" + (string)f.Element("FolioUUID")));
         }
 

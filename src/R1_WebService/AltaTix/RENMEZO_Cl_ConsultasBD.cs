@@ -528,10 +528,10 @@ namespace AltaTix
                         "FROM \"ODPI\" A " +
                         "WHERE A.\"NumAtCard\" IN ({3}) AND A.\"CANCELED\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' " +
                         "UNION ALL " +
-                        "SELECT '{0}' \"Sucursal\", A.\"NumAtCard\" \"FolioDoc\", A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", " +
-                        "A.\"DocDate\" \"Fecha\", A.U_RENMEZO_02FOLIOOPER \"FolioUUID\", 'OINV' \"TablaSAP\" " +
-                        "FROM \"OINV\" A " +
-                        "WHERE A.\"NumAtCard\" IN ({4}) AND A.\"CANCELED\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' ";
+                        "SELECT '{0}' \"Sucursal\", A.\"U_RENMEZO_01FOLIORETAIL1\" \"FolioDoc\", A.\"DocEntry\" \"DocEntry\", A.\"DocNum\" \"DocNum\", " +
+                        "A.\"DocDate\" \"Fecha\", A.U_RENMEZO_02FOLIOOPER \"FolioUUID\", 'ORCT' \"TablaSAP\" " +
+                        "FROM \"ORCT\" A " +
+                        "WHERE A.\"U_RENMEZO_01FOLIORETAIL1\" IN ({4}) AND A.\"Canceled\" <> 'C' AND " + FuncionEsNulo + "(A.U_RENMEZO_02FOLIOOPER,'') <> '' ";
 
                 return sConsulta;
             }
