@@ -643,7 +643,7 @@ namespace GardaLor
             }
             catch (Exception ex)
             {
-                sError = string.Empty;
+                sError = ex.ToString();
                 GuardarError(ex.ToString(), sSucursal);
                 return string.Empty;
             }
