@@ -40,6 +40,8 @@ namespace GardaLor
                     return;
                 }
 
+                sNombreArchivo = Path.GetFileName(sNombreArchivo);
+
                 if (File.Exists(sRutaFTP + "\\" + sNombreArchivo))
                 {
                     File.Delete(sRutaFTP + "\\" + sNombreArchivo);
@@ -229,7 +231,7 @@ namespace GardaLor
 
                     foreach (String cArgumento in sParametros)
                     {
-                        sParametrosArchivo += "\"" + cArgumento + "\" ";
+                        sParametrosArchivo += "\"" + EscaparArgumento(cArgumento) + "\" ";
                     }
 
                     cProcesoServicio.StartInfo.Arguments = sParametrosArchivo;
@@ -436,7 +438,7 @@ namespace GardaLor
                     return false;
                 }
 
-                File.AppendAllText(sRutaFTP + "\\" + sArchivoPrueba, "\nPrueba");
+                File.AppendAllText(sRutaFTP + "\\" + Path.GetFileName(sArchivoPrueba), "\nPrueba");
 
                 return true;
             }
@@ -523,6 +525,8 @@ namespace GardaLor
                     sError = "27971";
                     return;
                 }
+
+                sArchivo = Path.GetFileName(sArchivo);
 
                 if (File.Exists(sRutaFTP + "\\" + sArchivo))
                 {
@@ -1190,6 +1194,8 @@ namespace GardaLor
                     sError = "27971";
                     return false;
                 }
+
+                sArchivo = Path.GetFileName(sArchivo);
 
                 if (!File.Exists(sRutaFTP + "\\" + sArchivo))
                 {
