@@ -180,7 +180,7 @@ namespace GardaLor
                 }
                 else//Se consulta el maximo
                 {
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta39(), sCampoCantidadMaxima, sArticulo.Replace("'", "''"));
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta39(), sCampoCantidadMaxima.Replace("\"", "\"\""), sArticulo.Replace("'", "''"));
                     using (dsDatos = RegresarResultado(sConsulta, "CampoMaximo", sSucursal, out sError))
                     {
                         bCampoMaximo = Double.Parse(dsDatos.Tables["CampoMaximo"].Rows[0]["CantidadMax"].ToString());
