@@ -32,6 +32,7 @@ namespace GardaLor
             try
             {
                 sError = "";
+                sNombreArchivo = Path.GetFileName(sNombreArchivo);
 
                 string sRutaApp = Server.MapPath(null);
                 string sDirectorioDestino = ObtenerDirectorio(sSucursal, "ArchivosEntradaSW", true, out sError);
@@ -210,6 +211,7 @@ namespace GardaLor
             try
             {
                 sError = "";
+                sNombreArchivo = Path.GetFileName(sNombreArchivo);
 
                 string sRutaApp = Server.MapPath(null);
                 string sDirectorioDestino = ObtenerDirectorio(sSucursal, "ArchivosEntradaSW", true, out sError);
