@@ -83,6 +83,28 @@ namespace RENMEZO_SW_RetailOne.Tests
         }
 
         [Fact]
+        public void LaVentaDeMostradorSeDescuentaYLaFechaDeCompraEsLaPrimera()
+        {
+            PrepararExistencias("Razon J01");
+            // la sociedad hermana: una venta de mostrador de hoy en su colectivo y dos órdenes de compra abiertas
+            BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01SUCURSAL\" SET \"U_RENMEZO_VIGENCIAMOSTRA\" = 3 WHERE \"Code\" = '901'");
+            BaseDatos.EjecutarEn("NDB2",
+                "DELETE FROM \"@RENMEZO_01VENTA\" WHERE \"Name\" = 'J01M1'", "DELETE FROM \"@RENMEZO_01VENTADETALLE\" WHERE \"U_RENMEZO_FOLIO\" = 'J01M1'",
+                "INSERT INTO \"@RENMEZO_01VENTA\" (\"Code\", \"Name\", \"U_RENMEZO_TIPO\", \"U_RENMEZO_STATUS\", \"U_RENMEZO_PEDIDO\", \"U_RENMEZO_FECHA\") VALUES ('J01M1', 'J01M1', 'MO', 'A', 'N', CURRENT_DATE)",
+                "INSERT INTO \"@RENMEZO_01VENTADETALLE\" (\"Code\", \"U_RENMEZO_FOLIO\", \"U_RENMEZO_NUMEROARTICULO\", \"U_RENMEZO_ALMACEN\", \"U_RENMEZO_CANTIDAD\") VALUES ('J01M1', 'J01M1', 'J01A', 'J01HC', 5)",
+                "DELETE FROM \"OPOR\" WHERE \"DocEntry\" IN (9011, 9012)", "DELETE FROM \"POR1\" WHERE \"DocEntry\" IN (9011, 9012)",
+                "INSERT INTO \"OPOR\" (\"DocEntry\", \"DocDate\") VALUES (9011, '2030-01-20'), (9012, '2030-01-10')",
+                "INSERT INTO \"POR1\" (\"DocEntry\", \"LineNum\", \"ItemCode\", \"WhsCode\", \"OpenQty\", \"ShipDate\") VALUES (9011, 0, 'J01A', 'J01HC', 4, '2030-02-01'), (9012, 0, 'J01A', 'J01HC', 6, '2030-02-01')");
+
+            var oRespuesta = Servicio.Llamar("RegresarExistencias", ("sArticulo", "J01A"), ("sSucursal", "901"), ("sTabla", "Existencias"),
+                ("sCampoCantidadMaxima", ""), ("bDisminuirCantidadComprometidaExistencias", true), ("bOmitirValidacionAlmacenBloqueoVenta", false), ("bOmitirValidacionExistencia", false));
+
+            Assert.Equal("", oRespuesta.Texto("sError"));
+            Assert.Equal(45m, Valor(Fila(oRespuesta, "J01HC"), "Existencia"));
+            Assert.StartsWith("2030-01-10", Fila(oRespuesta, "J01HC").Element("Fecha").Value);
+        }
+
+        [Fact]
         public void LaRazonSocialCambiaElComprometidoOLaConsulta()
         {
             // Sigma: comprometido de las entregas a domicilio en lugar del de SAP (IsCommited)

@@ -176,7 +176,7 @@ bool bOmitirValidacionExistencia, bool bUsarCampoIsCommitedEnComprometido)
             {
                 string sConsultaFecha = "(SELECT " + (TipoBD == eTipoBD.SQLServer ? " TOP 1 " : " ") + @" B.""DocDate"" FROM {0}POR1 A JOIN {0}OPOR B ON (A.""DocEntry"" = B.""DocEntry"") " +
                  @"WHERE A.""ItemCode"" = '{2}' AND A.""WhsCode"" IN ('ALMACENES') AND A.""OpenQty"" > 0 " +
-                 @"AND A.""ShipDate"" >= " + (TipoBD == eTipoBD.SQLServer ? "SYSDATETIME()" : @"(SELECT CURRENT_DATE FROM DUMMY)") + $" {(TipoBD == eTipoBD.SQLServer ? @"ORDER BY B.""DocDate"" ASC" : " ")}) \"Fecha\" ";
+                 @"AND A.""ShipDate"" >= " + (TipoBD == eTipoBD.SQLServer ? "SYSDATETIME()" : @"(SELECT CURRENT_DATE FROM DUMMY)") + $" {(TipoBD == eTipoBD.SQLServer ? @"ORDER BY B.""DocDate"" ASC" : @"ORDER BY B.""DocDate"" ASC LIMIT 1")}) \"Fecha\" ";
 
                 if (TipoBD == eTipoBD.SQLServer)
                 {
@@ -235,7 +235,7 @@ bool bOmitirValidacionExistencia, bool bUsarCampoIsCommitedEnComprometido)
                 else
                 {
                     sConsulta = @"UNION SELECT 2 ""Orden"", (SELECT Z.""CompnyName"" FROM {0}""OADM"" Z) ""RazonSocial"", A.""Code"" ""Codigo"", A.""Name"" ""Nombre"", SUM(IFNULL(C.""OnHand"",0)) " +
-                        (bDisminuirCantidadComprometidaExistencias ? @"- (SELECT IFNULL(SUM(D.""U_RENMEZO_CANTIDAD""),0) FROM {0}""@RENMEZO_01VENTADETALLE"" D JOIN {0}""@RENMEZO_01VENTA"" F ON(F.""Name"" = D.""U_RENMEZO_FOLIO"") WHERE F.U_RENMEZO_FECHA >= (GETDATE() - " +
+                        (bDisminuirCantidadComprometidaExistencias ? @"- (SELECT IFNULL(SUM(D.""U_RENMEZO_CANTIDAD""),0) FROM {0}""@RENMEZO_01VENTADETALLE"" D JOIN {0}""@RENMEZO_01VENTA"" F ON(F.""Name"" = D.""U_RENMEZO_FOLIO"") WHERE F.U_RENMEZO_FECHA >= ADD_DAYS(CURRENT_DATE, -" +
                         @"(SELECT Z.U_RENMEZO_VIGENCIAMOSTRA FROM ""@RENMEZO_01SUCURSAL"" Z WHERE Z.""Code"" = A.""Code"")) AND (F.""U_RENMEZO_TIPO"" = 'MO' OR (F.""U_RENMEZO_TIPO"" = 'CR' AND F.""U_RENMEZO_FACTURA"" = 'N')) " +
                         @"AND F.""U_RENMEZO_STATUS"" = 'A' AND F.""U_RENMEZO_PEDIDO"" = 'N' AND D.""U_RENMEZO_NUMEROARTICULO"" = C.""ItemCode"" AND D.""U_RENMEZO_ALMACEN"" = C.""WhsCode"") " : "" ) +
                         @" ""Existencia"", IFNULL((SELECT SUM(IFNULL(D.""U_RENMEZO_CANTIDADAB"",0)) FROM {0}""@RENMEZO_01TRASPASO"" T JOIN {0}" +
@@ -254,7 +254,7 @@ bool bOmitirValidacionExistencia, bool bUsarCampoIsCommitedEnComprometido)
                         @"GROUP BY A.""Code"", A.""Name"", C.""ItemCode"", C.""WhsCode"" " +
 
                         @"UNION SELECT 2 ""Orden"", (SELECT Z.""CompnyName"" FROM {0}""OADM"" Z) ""RazonSocial"", A.""Code"" ""Codigo"", A.""Name"" ""Nombre"", SUM(IFNULL(C.""OnHand"",0)) " +
-                        (bDisminuirCantidadComprometidaExistencias ? @"- (SELECT IFNULL(SUM(D.""U_RENMEZO_CANTIDAD""),0) FROM {0}""@RENMEZO_01VENTADETALLE"" D JOIN {0}""@RENMEZO_01VENTA"" F ON(F.""Name"" = D.""U_RENMEZO_FOLIO"") WHERE F.U_RENMEZO_FECHA >= (GETDATE() - " +
+                        (bDisminuirCantidadComprometidaExistencias ? @"- (SELECT IFNULL(SUM(D.""U_RENMEZO_CANTIDAD""),0) FROM {0}""@RENMEZO_01VENTADETALLE"" D JOIN {0}""@RENMEZO_01VENTA"" F ON(F.""Name"" = D.""U_RENMEZO_FOLIO"") WHERE F.U_RENMEZO_FECHA >= ADD_DAYS(CURRENT_DATE, -" +
                         @"(SELECT Z.U_RENMEZO_VIGENCIAMOSTRA FROM ""@RENMEZO_01SUCURSAL"" Z WHERE Z.""Code"" = A.""Code"")) AND (F.""U_RENMEZO_TIPO"" = 'MO' OR (F.""U_RENMEZO_TIPO"" = 'CR' AND F.""U_RENMEZO_FACTURA"" = 'N')) " +
                         @"AND F.""U_RENMEZO_STATUS"" = 'A' AND F.""U_RENMEZO_PEDIDO"" = 'N' AND D.""U_RENMEZO_NUMEROARTICULO"" = C.""ItemCode"" AND D.""U_RENMEZO_ALMACEN"" = C.""WhsCode"") " : "" ) +
                         @" ""Existencia"", IFNULL((SELECT SUM(IFNULL(D.""U_RENMEZO_CANTIDADAB"",0)) FROM {0}""@RENMEZO_01TRASPASO"" T JOIN {0}" +
@@ -274,7 +274,7 @@ bool bOmitirValidacionExistencia, bool bUsarCampoIsCommitedEnComprometido)
                         @"GROUP BY A.""Code"", A.""Name"", C.""ItemCode"", C.""WhsCode"" " +
 
                         @"UNION SELECT 2 ""Orden"", (SELECT Z.""CompnyName"" FROM {0}""OADM"" Z) ""RazonSocial"", A.""WhsCode"" ""Codigo"", A.""WhsName"" ""Nombre"", IFNULL(C.""OnHand"", 0) " +
-                        (bDisminuirCantidadComprometidaExistencias ? @"- (SELECT IFNULL(SUM(D.""U_RENMEZO_CANTIDAD""),0) FROM {0}""@RENMEZO_01VENTADETALLE"" D JOIN {0}""@RENMEZO_01VENTA"" F ON(F.""Name"" = D.""U_RENMEZO_FOLIO"") WHERE F.U_RENMEZO_FECHA >= (GETDATE() - " +
+                        (bDisminuirCantidadComprometidaExistencias ? @"- (SELECT IFNULL(SUM(D.""U_RENMEZO_CANTIDAD""),0) FROM {0}""@RENMEZO_01VENTADETALLE"" D JOIN {0}""@RENMEZO_01VENTA"" F ON(F.""Name"" = D.""U_RENMEZO_FOLIO"") WHERE F.U_RENMEZO_FECHA >= ADD_DAYS(CURRENT_DATE, -" +
                         @"(SELECT Z.U_RENMEZO_VIGENCIAMOSTRA FROM ""@RENMEZO_01SUCURSAL"" Z WHERE Z.""Code"" = '{1}')) AND (F.""U_RENMEZO_TIPO"" = 'MO' OR (F.""U_RENMEZO_TIPO"" = 'CR' AND F.""U_RENMEZO_FACTURA"" = 'N')) " +
                         @"AND F.""U_RENMEZO_STATUS"" = 'A' AND F.""U_RENMEZO_PEDIDO"" = 'N' AND D.""U_RENMEZO_NUMEROARTICULO"" = C.""ItemCode"" AND D.""U_RENMEZO_ALMACEN"" = C.""WhsCode"") " : "" ) +
                         @" ""Existencia"", IFNULL((SELECT SUM(IFNULL(D.""U_RENMEZO_CANTIDADAB"",0)) FROM {0}""@RENMEZO_01TRASPASO"" T JOIN {0}" +
