@@ -92,13 +92,13 @@ namespace RENMEZO_SW_RetailOne.Tests
             BaseDatos.Ejecutar("UPDATE \"@RENMEZO_01SUCURSAL\" SET \"U_RENMEZO_USARGRUPOCLIEN\" = 'Y', \"U_RENMEZO_GRUPOCLIENTES\" = '124' WHERE \"Code\" = '905'");
             Assert.Equal("03144", Devolucion("30", "905").Texto("sError"));
 
-            BaseDatos.Ejecutar("UPDATE \"OITM\" SET \"ManSerNum\" = 'Y', \"ManBtchNum\" = 'Y' WHERE \"ItemCode\" = 'J24A'");
+            BaseDatos.Ejecutar("UPDATE \"OITM\" SET \"ManBtchNum\" = 'Y' WHERE \"ItemCode\" = 'J24A'");
             Assert.Equal("27947", Devolucion("30", "905").Texto("sError"));
             Assert.Equal("271038", Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"),
                 ("bHayPartidasNegativas", false)).Texto("sError"));
 
             // una venta a domicilio cerrada y sin folio de caja no se puede devolver
-            BaseDatos.Ejecutar("UPDATE \"OITM\" SET \"ManSerNum\" = 'N' WHERE \"ItemCode\" = 'J24A'",
+            BaseDatos.Ejecutar("UPDATE \"OITM\" SET \"ManBtchNum\" = 'N' WHERE \"ItemCode\" = 'J24A'",
                 "UPDATE \"@RENMEZO_01VENTA\" SET \"U_RENMEZO_TIPO\" = 'DO', \"U_RENMEZO_STATUS\" = 'C' WHERE \"Name\" = '" + sFolio + "'");
             Assert.Equal("27949", Devolucion("30", "905").Texto("sError"));
             Assert.Equal("27949", Servicio.Llamar("RegresarDevolucionCaducadaOtraSucursal", ("sFolio", sFolio), ("sTabla", "Detalle"),

@@ -23,7 +23,7 @@ namespace AltaTix
                 if (TipoBD == eTipoBD.SQLServer)
                 {
                     sSiguienteLinea = "SELECT 1 Orden, (SELECT Z.\"CompnyName\" FROM \"OADM\" Z) RazonSocial, A.\"Code\" Codigo, A.\"Name\" Nombre, SUM(ISNULL(C.\"OnHand\",0)) " +
-                        (bDisminuirCantidadComprometidaExistencias ? "- (SELECT ISNULL(SUM(D.\"U_RENMEZO_CANTIDAD\"),0) FROM \"@RENMEZO_01VENTADETALLE\" D JOIN \"@RENMEZO_01VENTA\" F ON(F.\"Name\" = D.\"U_RENMEZO_FOLIO\") WHERE F.U_RENMEZO_FECHA >= (GETDATE() - (SELECT Z.U_RENMEZO_VIGENCIAMOSTRA FROM \"@RENMEZO_01SUCURSAL\" Z WHERE Z.\"Code\" = A.\"Code\")) AND (F.\"U_RENMEZO_TIPO\" = 'MO' OR (F.\"U_RENMEZO_TIPO\" = 'CR' AND F.\"U_RENMEZO_FACTURA\" = 'N')) AND F.\"U_RENMEZO_STATUS\" = 'A' AND F.\"U_RENMEZO_PEDIDO\" = 'N' AND D.\"U_RENMEZO_NUMEROARTICULO\" = C.\"ItemCode\" AND D.\"U_RENMEZO_ALMACEN\" = C.\"WhsCode\") " : "") + " Existencia, ISNULL((" +
+                        (bDisminuirCantidadComprometidaExistencias ? "- (SELECT ISNULL(SUM(D.\"U_RENMEZO_CANTIDAD\"),0) FROM \"@RENMEZO_01VENTADETALLE\" D JOIN \"@RENMEZO_01VENTA\" F ON(F.\"Name\" = D.\"U_RENMEZO_FOLIO\") WHERE F.U_RENMEZO_FECHA >= (GETDATE() - (SELECT Z.U_RENMEZO_VIGENCIAMOSTRA FROM \"@RENMEZO_01SUCURSAL\" Z WHERE Z.\"Code\" = A.\"Code\")) AND (F.\"U_RENMEZO_TIPO\" = 'MO' OR (F.\"U_RENMEZO_TIPO\" = 'CR' AND F.\"U_RENMEZO_FACTURA\" = 'N')) AND F.\"U_RENMEZO_STATUS\" = 'A' AND F.\"U_RENMEZO_PEDIDO\" = 'N' AND D.\"U_RENMEZO_NUMEROARTICULO\" = C.\"ItemCode\" AND D.\"U_RENMEZO_ALMACEN\" IN (SELECT Y.\"U_RENMEZO_CODIGOALMACEN\" FROM \"@RENMEZO_01SUCURSALALMA\" Y WHERE Y.\"Code\" = A.\"Code\" AND Y.\"U_RENMEZO_ACTIVO\" = 'Y')) " : "") + " Existencia, ISNULL((" +
                         "SELECT SUM(ISNULL(D.\"U_RENMEZO_CANTIDADAB\",0)) FROM \"@RENMEZO_01TRASPASO\" T JOIN \"@RENMEZO_01TRASPASODET\" D ON (T.\"U_RENMEZO_FOLIO\" = D.\"U_RENMEZO_FOLIO\") WHERE T.\"U_RENMEZO_STATUS\" = 'A' AND T.\"U_RENMEZO_TIPO\" = 'S' AND D.\"U_RENMEZO_NUMEROARTICULO\" = C.\"ItemCode\" AND T.\"U_RENMEZO_DESTINO\" = '{0}'" +
                         " AND T.\"U_RENMEZO_SUCURSAL\" =  A.\"Code\" ),0) TransitoRecibir, ISNULL((SELECT SUM(ISNULL(G.\"U_RENMEZO_CANTIDADAB\",0)) FROM \"@RENMEZO_01TRASPASO\" F JOIN \"@RENMEZO_01TRASPASODET\" G ON (F.\"U_RENMEZO_FOLIO\" = G.\"U_RENMEZO_FOLIO\" AND F.\"U_RENMEZO_INSTANCIA\" = G.\"U_RENMEZO_INSTANCIA\") WHERE F.\"U_RENMEZO_STATUS\" = 'A' AND F.\"U_RENMEZO_TIPO\" = 'S' AND G.\"U_RENMEZO_NUMEROARTICULO\" = C.\"ItemCode\" " +
                         "AND F.\"U_RENMEZO_SUCURSAL\" = '{0}' AND F.\"U_RENMEZO_DESTINO\" = A.\"Code\" ),0) TransitoEntregar FROM \"@RENMEZO_01SUCURSAL\" A JOIN \"@RENMEZO_01SUCURSALALMA\" B ON (A.\"Code\" = B.\"Code\") JOIN \"OITW\" C ON (B.\"U_RENMEZO_CODIGOALMACEN\" = C.\"WhsCode\") WHERE C.\"ItemCode\" = '{1}' AND B.\"U_RENMEZO_ACTIVO\" = 'Y' " +
@@ -203,7 +203,7 @@ namespace AltaTix
             {
                 //Retornara la consulta
                 return "SELECT COUNT(A.\"U_RENMEZO_NUMEROARTICULO\") \"Contar\" FROM \"@RENMEZO_01VENTADETALLE\" A JOIN \"OITM\" B ON (A.\"U_RENMEZO_NUMEROARTICULO\" = B.\"ItemCode\") WHERE " +
-                    "A.\"U_RENMEZO_FOLIO\" = '{0}' AND B.\"ManSerNum\" = 'Y' AND B.\"ManBtchNum\" = 'Y' ";
+                    "A.\"U_RENMEZO_FOLIO\" = '{0}' AND (B.\"ManSerNum\" = 'Y' OR B.\"ManBtchNum\" = 'Y') ";
             }
 
             catch (Exception ex)
