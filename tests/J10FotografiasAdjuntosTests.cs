@@ -32,6 +32,10 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal("ficha J10", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(oDescarga.Texto("DescargarArchivoAdjuntosArticulosResult"))));
             Assert.Equal("false", oDescarga.Texto("bSeComprimio"));
             Assert.Equal("ficha.pdf", oDescarga.Texto("sNombreArchivo"));
+            // la caja puede mandar la bandera de una descarga anterior: un archivo chico regresa sin comprimir
+            oDescarga = Servicio.Llamar("DescargarArchivoAdjuntosArticulos", ("sSucursal", "910"), ("sRutaArchivo", Path.Combine(sCarpeta, "ficha.pdf")),
+                ("sNombreArchivoSinExtencion", "ficha"), ("bSeComprimio", true));
+            Assert.Equal(("false", "ficha J10"), (oDescarga.Texto("bSeComprimio"), System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(oDescarga.Texto("DescargarArchivoAdjuntosArticulosResult")))));
         }
 
         [Fact]

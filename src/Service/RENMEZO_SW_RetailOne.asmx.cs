@@ -340,6 +340,8 @@ namespace GardaLor
             string sruta = string.Empty;
             try
             {
+                bSeComprimio = false;
+                sNombreArchivoSinExtencion = Path.GetFileName(sNombreArchivoSinExtencion);
                 if (!File.Exists(sRutaArchivo))
                 {
                     sNombreArchivo = "";
