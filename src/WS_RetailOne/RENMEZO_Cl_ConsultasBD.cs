@@ -866,6 +866,20 @@ namespace AltaTix
                 return "";
             }
         }
+        public static string RegresarConsulta205()
+        {
+            String sSQL = "";
+            try
+            {
+                sSQL = "SELECT A.\"U_RENMEZO_CODIGODEVOLDET\" \"CodigoControl\" FROM \"@RENMEZO_01CODIGOCONTROL\" A WHERE A.\"Code\" = '1'";
+                return sSQL;
+            }
+            catch (Exception ex)
+            {
+                RENMEZO_SW_RetailOne.GuardarError(ex.ToString());
+                return "";
+            }
+        }
         public static string RegresarConsulta206()
         {
             String sSQL = "";

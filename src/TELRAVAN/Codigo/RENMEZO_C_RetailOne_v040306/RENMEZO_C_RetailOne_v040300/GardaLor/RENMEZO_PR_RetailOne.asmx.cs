@@ -106,6 +106,7 @@ namespace GardaLor
                         sCampoCodigoControl = "@RENMEZO_01DEVOLUCION";
                         break;
                     case eTablaCodigoControl.DevolucionDetalle:
+                        sConsulta = RENMEZO_Cl_ConsultasBD.RegresarConsulta205();
                         sCampoCodigoControl = "@RENMEZO_01DEVOLUCIONDET";
                         break;
                     case eTablaCodigoControl.DevolucionPago:
