@@ -678,8 +678,22 @@ namespace GardaLor
             {
                 if (bError)
                 {
-                    oTransaccion.Rollback();
-                    Conexion.Close();
+                    try
+                    {
+                        if (oTransaccion != null && oTransaccion.Connection != null)
+                        {
+                            oTransaccion.Rollback();
+                        }
+                    }
+                    catch (Exception exRollback)
+                    {
+                        GuardarError(exRollback.ToString());
+                    }
+
+                    if (Conexion != null)
+                    {
+                        Conexion.Close();
+                    }
                 }
 
                 oComandoSQL = null;
@@ -809,8 +823,22 @@ namespace GardaLor
             {
                 if (bError)
                 {
-                    oTransaccion.Rollback();
-                    Conexion.Close();
+                    try
+                    {
+                        if (oTransaccion != null && oTransaccion.Connection != null)
+                        {
+                            oTransaccion.Rollback();
+                        }
+                    }
+                    catch (Exception exRollback)
+                    {
+                        GuardarError(exRollback.ToString());
+                    }
+
+                    if (Conexion != null)
+                    {
+                        Conexion.Close();
+                    }
                 }
 
                 oComandoHANA = null;
