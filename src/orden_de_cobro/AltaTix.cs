@@ -77,7 +77,7 @@ namespace AltaTix
         {
             try
             {
-                return @"SELECT COUNT(A.""U_RENMEZO_NUMEROARTICULO"") ""Contar"" FROM ""@RENMEZO_01VENTADETALLE"" A JOIN ""OITM"" B ON (A.""U_RENMEZO_NUMEROARTICULO"" = B.""ItemCode"") WHERE A.""U_RENMEZO_FOLIO"" = '{0}' AND B.""ManSerNum"" = 'Y' AND B.""ManBtchNum"" = 'Y' ";
+                return @"SELECT COUNT(A.""U_RENMEZO_NUMEROARTICULO"") ""Contar"" FROM ""@RENMEZO_01VENTADETALLE"" A JOIN ""OITM"" B ON (A.""U_RENMEZO_NUMEROARTICULO"" = B.""ItemCode"") WHERE A.""U_RENMEZO_FOLIO"" = '{0}' AND (B.""ManSerNum"" = 'Y' OR B.""ManBtchNum"" = 'Y') ";
             }
             catch (Exception ex)
             {
