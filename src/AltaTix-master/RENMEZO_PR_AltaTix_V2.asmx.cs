@@ -494,7 +494,7 @@ namespace GardaLor
                 List<string> facturasAnticipo = new List<string>();
                 List<string> facturasClientes = new List<string>();
                 List<string> facturasAcreedor = new List<string>();
-                List<string> facturasDanios = new List<string>();
+                List<string> cobrosClientes = new List<string>();
 
 
                 //Recorro el dataset
@@ -514,12 +514,12 @@ namespace GardaLor
                     }
                     if (oDocumento["Tipo"].ToString() == "CC")//Cobro a cliente
                     {
-                        facturasDanios.Add(oDocumento["FolioDoc"].ToString().Replace("'", "''"));
+                        cobrosClientes.Add(oDocumento["FolioDoc"].ToString().Replace("'", "''"));
                     }
                 }
 
                 //Arma la consulta en MSSQL
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta293(), sSucursal?.Replace("'", "''"), "'" + string.Join("','", facturasClientes.ToArray()) + "'", "'" + string.Join("','", facturasAcreedor.ToArray()) + "'", "'" + string.Join("','", facturasAnticipo.ToArray()) + "'", "'" + string.Join("','", facturasDanios.ToArray()) + "'");
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta293(), sSucursal?.Replace("'", "''"), "'" + string.Join("','", facturasClientes.ToArray()) + "'", "'" + string.Join("','", facturasAcreedor.ToArray()) + "'", "'" + string.Join("','", facturasAnticipo.ToArray()) + "'", "'" + string.Join("','", cobrosClientes.ToArray()) + "'");
 
                 using (DataSet dsResultado = RegresarDatosConsulta(sConsulta, "DOCUMENTOSTIMBRADOSSAP", sSucursal, out sError))
                 {

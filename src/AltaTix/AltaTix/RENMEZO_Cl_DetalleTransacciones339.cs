@@ -26,7 +26,7 @@ namespace GardaLor
         {
             String sQuery;
             DataRow oRow;
-            string sSreiesLotes = "";
+            string sSucursalVenta = "";
             string sError1;
             string sRefactura = "";
             Int32 iVigencia = 1;
@@ -63,7 +63,7 @@ namespace GardaLor
                 dTotalADevolver = 0;
                 bEstaEntregada = false;
                 bool bEstaCaducada = false;
-                sSreiesLotes = sFolio.Substring(0, 3);
+                sSucursalVenta = sFolio.Substring(0, 3);
                 iVigencia = Int32.Parse(sVigenciaDevolucion);
 
                 String sSucursal = RegresarBranchSucursal( sSucursalDevolucion, out sError);
@@ -88,7 +88,7 @@ namespace GardaLor
                 }
 
                 sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta48(), sFolio);
-                using (DataSet oDatos = RegresarResultado(sQuery, "SreiesLotes", sSreiesLotes, out sError))
+                using (DataSet oDatos = RegresarResultado(sQuery, "SreiesLotes", sSucursalVenta, out sError))
                 {
                     if (oDatos.Tables["SreiesLotes"].Rows.Count > 0)
                     {
@@ -98,13 +98,13 @@ namespace GardaLor
                             sError = "27947";//El documente contiene partidas con series/lotes
                             string sEror = "Las partidas del documento tienen números de serie o lotes";
 
-                            GuardarError(sEror, sSreiesLotes);
+                            GuardarError(sEror, sSucursalVenta);
                             return null;
                         }
                     }
 
                     sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta50(), sFolio);
-                    using (DataSet oDatosE = RegresarResultado(sQuery, "SeFactura", sSreiesLotes, out sError))
+                    using (DataSet oDatosE = RegresarResultado(sQuery, "SeFactura", sSucursalVenta, out sError))
                     {
                         if (oDatosE.Tables["SeFactura"].Rows.Count > 0)
                         {
@@ -113,7 +113,7 @@ namespace GardaLor
                             {
                                 bFactura = true;
                                 using (DataSet odRefactura = RegresarResultado(string.Format
-                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), sFolio), "Refactura", sSreiesLotes, out sError))
+                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), sFolio), "Refactura", sSucursalVenta, out sError))
                                 {
                                     if (odRefactura.Tables["Refactura"].Rows.Count > 0)
                                         sRefactura = odRefactura.Tables["Refactura"].Rows[0]["FolioRefacturacion"].ToString();
@@ -123,7 +123,7 @@ namespace GardaLor
                             else
                             {
                                 using (DataSet odRefactura = RegresarResultado(string.Format
-                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), sFolio), "Refactura", sSreiesLotes, out sError))
+                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), sFolio), "Refactura", sSucursalVenta, out sError))
                                 {
                                     if (odRefactura.Tables["Refactura"].Rows.Count > 0)
                                     {
@@ -141,7 +141,7 @@ namespace GardaLor
                     if (bFactura)
                     {
                         sQuery = sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta51(), sRefactura != "" ? sRefactura : sFolio);
-                        using (DataSet oDatosC = RegresarResultado(sQuery, "DatosFactura", sSreiesLotes, out sError))
+                        using (DataSet oDatosC = RegresarResultado(sQuery, "DatosFactura", sSucursalVenta, out sError))
                         {
                             if (oDatosC.Tables["DatosFactura"].Rows.Count > 0)
                             {
@@ -149,8 +149,8 @@ namespace GardaLor
                             }
                         }
                     }
-                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta52(), sSreiesLotes);
-                    using (DataSet oDatosD = RegresarResultado(sQuery, "Sucursal", sSreiesLotes, out sError))
+                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta52(), sSucursalVenta);
+                    using (DataSet oDatosD = RegresarResultado(sQuery, "Sucursal", sSucursalVenta, out sError))
                     {
                         if (oDatosD.Tables["Sucursal"].Rows.Count > 0)
                         {
@@ -161,7 +161,7 @@ namespace GardaLor
                                 if (oRow["GrupoClientes"] is System.DBNull)
                                 {
                                     sError = "2948";//Grupo de clientes para la filial no identificado
-                                    GuardarError("Error al recuperar grupo de clientes", sSreiesLotes);
+                                    GuardarError("Error al recuperar grupo de clientes", sSucursalVenta);
                                     return null;
                                 }
                                 else
@@ -186,7 +186,7 @@ namespace GardaLor
                     }
                     //-----------Encabezado------------------------
                     sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta53(), sFolio);
-                    using (DataSet oDatosA = RegresarResultado(sQuery, "Venta", sSreiesLotes, out sError))
+                    using (DataSet oDatosA = RegresarResultado(sQuery, "Venta", sSucursalVenta, out sError))
                     {
                         if (oDatosA.Tables["Venta"].Rows.Count > 0)
                         {
@@ -207,7 +207,7 @@ namespace GardaLor
                                 if (oRow["FolioDestino"].ToString() != "")
                                 {
                                     sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta54(), oRow["FolioDestino"].ToString());
-                                    using (DataSet oDatosE1 = RegresarResultado(sQuery, "VentaDomicilio", sSreiesLotes, out sError))
+                                    using (DataSet oDatosE1 = RegresarResultado(sQuery, "VentaDomicilio", sSucursalVenta, out sError))
                                     {
                                         if (oDatosE1.Tables["VentaDomicilio"].Rows.Count > 0)
                                         {
@@ -216,7 +216,7 @@ namespace GardaLor
                                         else
                                         {
                                             sError = "27945"; //Error al recuperar folio de caja para venta a domicilio
-                                            GuardarError("Error al recuperar folio de caja para venta a domicilio", sSreiesLotes);
+                                            GuardarError("Error al recuperar folio de caja para venta a domicilio", sSucursalVenta);
                                             return null;
                                         }
                                     }
@@ -226,7 +226,7 @@ namespace GardaLor
                                     if (oRow["Estatus"].ToString() == "C")
                                     {
                                         sError = "27949";
-                                        GuardarError("El documento esta cerrado", sSreiesLotes);
+                                        GuardarError("El documento esta cerrado", sSucursalVenta);
                                         return null;
                                     }
                                 }
@@ -235,7 +235,7 @@ namespace GardaLor
                         else
                         {
                             sError = "017";
-                            GuardarError("No existen registros coincidentes", sSreiesLotes);
+                            GuardarError("No existen registros coincidentes", sSucursalVenta);
                             return null;
                         }
                         if (oRow["FacturaReserva"].ToString() == "Y")
@@ -248,7 +248,7 @@ namespace GardaLor
                         }
 
                         sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta56(), sFechaFiltro, sFolio);
-                        using (DataSet oDatosF = RegresarResultado(sQuery, "Venta", sSreiesLotes, out sError))
+                        using (DataSet oDatosF = RegresarResultado(sQuery, "Venta", sSucursalVenta, out sError))
                         {
                             if (oDatosF.Tables["Venta"].Rows.Count > 0)
                             {
@@ -261,7 +261,7 @@ namespace GardaLor
                                 if (bFiltroGrupo && iGrupo != Convert.ToInt32(oRow["Grupo"]))
                                 {
                                     sError = "03144";
-                                    GuardarError("Grupo de clientes no válido", sSreiesLotes);
+                                    GuardarError("Grupo de clientes no válido", sSucursalVenta);
                                     return null;
                                 }
                                 sAlianzaComercial = oRow["AlianzaComercial"].ToString();
@@ -298,7 +298,7 @@ namespace GardaLor
                                         if (bFacturaReserva || bFacturaAceptada)
                                         {
                                             //Buscar la factura
-                                            if (!ValidarEstadoFactura(sFolio, sSreiesLotes, ref bFacturaPagada, ref bFacturaAceptada, out sError1))
+                                            if (!ValidarEstadoFactura(sFolio, sSucursalVenta, ref bFacturaPagada, ref bFacturaAceptada, out sError1))
                                             {
                                                 sError = sError1;
                                                 return null;
@@ -310,7 +310,7 @@ namespace GardaLor
                                         }
                                         else
                                         {
-                                            if (!ValidarFacturaCreditoAbiertaLocal(sFolio, sSreiesLotes, out sError1))
+                                            if (!ValidarFacturaCreditoAbiertaLocal(sFolio, sSucursalVenta, out sError1))
                                             {
                                                 sError = sError1;
                                                 return null;
@@ -320,7 +320,7 @@ namespace GardaLor
                                         sTipoVenta = "Credito";
                                         //-----------Detalle------------------
                                         sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta57(), sFolio);
-                                        using (DataSet odDetalle = RegresarResultado(sQuery, "Detalle", sSreiesLotes, out sError))
+                                        using (DataSet odDetalle = RegresarResultado(sQuery, "Detalle", sSucursalVenta, out sError))
                                         {
                                             foreach (DataRow oRow1 in odDetalle.Tables["Detalle"].Rows)
                                             {
@@ -347,7 +347,7 @@ namespace GardaLor
                                 }
                                 //validar el entregado 
                                 sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta58(), sFolio);
-                                using (DataSet oDatosB = RegresarResultado(sQuery, "Cantidades", sSreiesLotes, out sError))
+                                using (DataSet oDatosB = RegresarResultado(sQuery, "Cantidades", sSucursalVenta, out sError))
                                 {
                                     if (oDatosB.Tables["Cantidades"].Rows.Count > 0)
                                     {
@@ -363,11 +363,11 @@ namespace GardaLor
                                     }
                                 }
                                 sQuery = RENMEZO_Cl_ConsultasBD.RegresarConsulta59();
-                                DataSet oDat = RegresarResultado(sQuery, "Certificado", sSreiesLotes, out sError);
+                                DataSet oDat = RegresarResultado(sQuery, "Certificado", sSucursalVenta, out sError);
                                 string sArticuloCR = oDat.Tables["Certificado"].Rows[0]["ArticuloCR"].ToString();
                                 //-----------Retorno------------------
                                 sQuery = RENMEZO_Cl_ConsultasBD.RegresarConsulta4700005(sFolio, sArticuloCR);
-                                using (DataSet oCompleto = this.RegresarResultado(sQuery, sTabla, sSreiesLotes, out sError))
+                                using (DataSet oCompleto = this.RegresarResultado(sQuery, sTabla, sSucursalVenta, out sError))
                                 {
                                     if (oCompleto == null)
                                     {
@@ -405,7 +405,7 @@ namespace GardaLor
             }
             catch (Exception oEx)
             {
-                GuardarError(oEx.ToString(), sSreiesLotes);
+                GuardarError(oEx.ToString(), sSucursalVenta);
                 sError = oEx.ToString();
                 bFacturaAceptada = false;
                 bFacturaReserva = false;
