@@ -1,0 +1,329 @@
+using System;
+using System.Web;
+using System.Web.Services;
+using System.Web.Services.Protocols;
+using System.Data.SqlClient;
+
+namespace AltaTix
+{
+    public static partial class RENMEZO_Cl_ConsultasBD
+    {
+        #region METODOS
+        public static string RegresarConsulta12()  
+        // estado de cuenta
+        {
+            try
+            {
+                // {0} Moneda del Cliete
+                // {1} Codigo del cliente
+                // {2} criterio de consulta 
+                // {6} metodopago 1--tdc-99 otros 
+
+                string Consulta = "";
+                if (TipoBD == eTipoBD.SQLServer)
+                {
+
+                    Consulta = "SELECT "+
+                        "ISNULL(V.\"Name\",'') FolioRetailOne, F.\"DocEntry\" DocEntry, F.\"DocNum\" DocNum, (RTRIM(CAST(F.\"FolioPref\" AS NCHAR(15))) + ' - ' + "+
+                        "CAST(F.\"FolioNum\" AS NCHAR(15))) FolioFactura,F.\"DocDate\" Fecha, F.\"DocTime\" Hora, C.\"DueDate\" FechaVencimiento, "+
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" ELSE C.\"InsTotalFC\" END Total, "+
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") END Saldo, "+
+                        "F.\"DocCur\" Moneda, CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" "+
+                        "END TipoCambio, ISNULL(C.\"InstlmntID\",1) Plazo ,ISNULL(F.\"Installmnt\",1) PlazosTotales, F.\"Comments\" Comentarios, "+
+                        "F.\"GroupNum\" CondicionPago, F.\"TaxDate\" FechaDocumento, F.\"CreateDate\" FechaCreacion, 'FA' TipoDocumento, "+
+                        " {3} " +
+                        " '' \"FormaPago\", "+
+                        " {6} \"MetodoPago\", "+
+                        "F.\"LicTradNum\" RFC, {7} "+
+                        "FROM \"OINV\" F JOIN \"INV6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 13) "+
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") "+
+                        "WHERE F.\"CardCode\" = '{1}' AND C.\"Status\" = 'O' AND F.\"DocSubType\" = '--' "+
+                        "AND (ISNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' AND ISNULL(V.\"U_RENMEZO_TIPO\",'') <> 'CA') {2} " +
+                        "AND ISNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) "+
+                        "AND ISNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'N' " +
+                        "UNION " +
+                        "SELECT ISNULL(V.\"Name\",'') FolioRetailOne, F.\"DocEntry\" DocEntry, F.\"DocNum\" DocNum, (RTRIM(CAST(F.\"FolioPref\" AS NCHAR(15))) + ' - ' + CAST(F.\"FolioNum\" AS NCHAR(15))) FolioFactura,F.\"DocDate\" Fecha, F.\"DocTime\" Hora, C.\"DueDate\" FechaVencimiento, CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" ELSE C.\"InsTotalFC\" END Total, CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") END Saldo, F.\"DocCur\" Moneda, CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END TipoCambio, ISNULL(C.\"InstlmntID\",1) Plazo ,ISNULL(F.\"Installmnt\",1) PlazosTotales, F.\"Comments\" Comentarios, F.\"GroupNum\" CondicionPago, F.\"TaxDate\" FechaDocumento, F.\"CreateDate\" FechaCreacion, 'FA' TipoDocumento, " +
+                         " {3} " +
+                         " '' \"FormaPago\", "+
+                         " {6} \"MetodoPago\", " +
+                        "F.\"LicTradNum\" RFC, {7} "+
+                        "FROM \"OINV\" F " +
+                        "JOIN \"INV6\" C " +
+                        "ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 13) " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V " +
+                        "ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") " +
+                        "WHERE F.\"CardCode\" = '{1}' " +
+                        "AND C.\"Status\" = 'O' " +
+                        "AND F.\"DocSubType\" = '--' " +
+                        "AND ISNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' " +
+                        "AND ISNULL(V.U_RENMEZO_TIPO,'') = 'CA' " +
+                        "AND ISNULL(V.U_RENMEZO_COBROPARCIAL, 'N') = 'Y' {2} " +
+                        "AND ISNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        "AND ISNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'N' " +
+                        "UNION " +
+                        "SELECT ISNULL(V.\"Name\",'') FolioRetailOne, F.\"DocEntry\" DocEntry, F.\"DocNum\" DocNum, (RTRIM(CAST(F.\"FolioPref\" AS NCHAR(15))) + ' - ' + CAST(F.\"FolioNum\" AS NCHAR(15))) FolioFactura,F.\"DocDate\" Fecha, F.\"DocTime\" Hora, C.\"DueDate\" FechaVencimiento, CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" * -1 ELSE C.\"InsTotalFC\" * -1 END Total, CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") * -1 ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") * -1 END Saldo, F.\"DocCur\" Moneda, CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END TipoCambio, C.\"InstlmntID\" Plazo ,F.\"Installmnt\" PlazosTotales, F.\"Comments\" Comentarios,NULL CondicionPago , NULL FechaDocumento, NULL FechaCreacion, 'NC' TipoDocumento, " +
+                        " '' \"FolioUUID\", "+
+                        " '' \"FormaPago\", "+
+                        " '' MetodoPago, " +
+                        "F.\"LicTradNum\" RFC, '' \"SerieF\" , '' \"FolioF\" " +
+                        "FROM \"ORIN\" F " +
+                        "JOIN \"RIN6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 14) " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V " +
+                        "ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") " +
+                        "WHERE F.\"CardCode\" = '{1}' AND C.\"Status\" = 'O' " +
+                        "AND F.\"DocSubType\" = '--' " +
+                        "AND ISNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' " +
+                        " {2} " +
+                        "AND ISNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        "UNION " +
+                        "SELECT ISNULL(V.\"Name\",'') FolioRetailOne, F.\"DocEntry\" DocEntry, F.\"DocNum\" DocNum, NULL FolioFactura, F.\"DocDate\" Fecha, F.\"DocTime\" Hora, F.\"DocDueDate\" FechaVencimiento, CASE WHEN F.\"DocCurr\" = '{0}' THEN F.\"OpenBal\" * -1 ELSE F.\"OpenBalFc\" * -1 END Total, CASE WHEN F.\"DocCurr\" = '{0}' THEN F.\"OpenBal\" * -1 ELSE F.\"OpenBalFc\" * -1 END Saldo, F.\"DocCurr\" Moneda,  CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END TipoCambio, NULL Plazo , NULL PlazosTotales,F.\"Comments\" Comentarios, NULL CondicionPago , NULL FechaDocumento, NULL FechaCreacion, 'PC' TipoDocumento, " +
+                        " '' \"FolioUUID\", "+
+                        " {5} , " +
+                        " '' MetodoPago, " +
+                        " A.\"LicTradNum\" RFC, '' \"SerieF\" , '' \"FolioF\" " +
+                        "FROM \"ORCT\" F " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (V.\"Name\" = F.\"U_RENMEZO_01FOLIORETAIL1\" AND V.\"U_RENMEZO_CLIENTE\" = F.\"CardCode\") " +
+                        "LEFT JOIN OCRD A ON (A.\"CardCode\" = F.\"CardCode\")" +
+                        "WHERE F.\"CardCode\" = '{1}' " +
+                        "AND F.\"PayNoDoc\" = 'Y' AND F.\"OpenBal\" > 0 " +
+                        "AND F.\"Canceled\" = 'N' " +
+                        "AND ISNULL(F.\"U_RENMEZO_01FOLIORETAIL1\",'') NOT LIKE '______AN%' " +
+                        " {2} " +
+                        "AND ISNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+
+                        " {4} " +
+
+                        " UNION " +
+                        " SELECT V.\"Name\" FolioRetailOne, " +            
+                        "    F.\"DocEntry\" DocEntry,  " +
+                        "  F.\"DocNum\" DocNum, " +
+                        " (RTRIM(CAST(F.\"FolioPref\" AS NCHAR(15))) + ' - ' + CAST(F.\"FolioNum\" AS NCHAR(15))) FolioFactura, " + 
+                        " F.\"DocDate\" Fecha, " +
+                        " F.\"DocTime\" Hora, " +
+                        " F.\"DocDueDate\" FechaVencimiento, " +        
+                        " CASE WHEN F.\"DocCur\" = '{0}' THEN F.\"DocTotal\" ELSE F.\"DocTotalFC\" END Total, " +        
+                        " CASE WHEN F.\"DocCur\" = '{0}' THEN (F.\"DocTotal\" - F.\"PaidToDate\") ELSE (F.\"DocTotalFC\"  - F.\"PaidSumFc\" ) END Saldo, " +        
+                        " F.\"DocCur\" Moneda, " +
+                        " CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END TipoCambio, " +        
+                        " NULL Plazo , " +       
+                        " NULL PlazosTotales, " +                
+                        "        F.\"Comments\" Comentarios, " +   
+                        "   F.\"GroupNum\" CondicionPago, " +   
+                        "   F.\"TaxDate\" FechaDocumento, " +    
+                        "    F.\"CreateDate\" FechaCreacion, " +      
+                        "      'FN' TipoDocumento, " + 
+                       " {3} " +
+                       " '' \"FormaPago\", "+
+                       " {6} \"MetodoPago\", " +
+                        " F.\"LicTradNum\" RFC, '' \"SerieF\" , '' \"FolioF\" " +
+                        " FROM " +
+                        " \"@RENMEZO_01VENTA\" V " +             
+                        "JOIN \"ODPI\" F ON (V.\"Name\" = F.\"NumAtCard\" AND V.\"U_RENMEZO_CLIENTE\" = F.\"CardCode\") " +   
+                        "JOIN \"DPI1\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 203)  " +
+                        " WHERE V.\"U_RENMEZO_TIPO\" = 'FA' " +    
+                        "    AND V.\"U_RENMEZO_CLIENTE\" = '{1}' " +    
+                        "    AND F.\"DocStatus\"  = 'O' " +     
+                        "    AND F.\"DocSubType\" = '--' " + 
+                        " AND V.\"U_RENMEZO_TIPO\" <> 'DO' " +
+                        " {2} " +
+                        "AND ISNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        " UNION " +
+                        "SELECT ISNULL(V.\"Name\",'') FolioRetailOne, F.\"DocEntry\" DocEntry, F.\"DocNum\" DocNum, (RTRIM(CAST(F.\"FolioPref\" AS NCHAR(15))) + ' - ' + CAST(F.\"FolioNum\" AS NCHAR(15))) FolioFactura,F.\"DocDate\" Fecha, F.\"DocTime\" Hora, C.\"DueDate\" FechaVencimiento, CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" ELSE C.\"InsTotalFC\" END Total, CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") END Saldo, F.\"DocCur\" Moneda, CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END TipoCambio, ISNULL(C.\"InstlmntID\",1) Plazo ,ISNULL(F.\"Installmnt\",1) PlazosTotales, F.\"Comments\" Comentarios, F.\"GroupNum\" CondicionPago, F.\"TaxDate\" FechaDocumento, F.\"CreateDate\" FechaCreacion, 'FA' TipoDocumento, " +
+                         " {3} " +
+                         " '' \"FormaPago\", "+
+                         " {6} \"MetodoPago\", " +
+                        "F.\"LicTradNum\" RFC, {7} "+
+                        "FROM \"OINV\" F JOIN \"INV6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 13) " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") " +
+                        "LEFT JOIN [@RENMEZO_01RUTADOCUMENTO] RD ON (V.Name = RD.U_RENMEZO_FOLIOVENTA) " +
+                        "LEFT JOIN [@RENMEZO_01RUTA] R ON (RD.U_RENMEZO_FOLIORUTA = R.Name) " +
+                        "WHERE F.\"CardCode\" = '{1}' AND C.\"Status\" = 'O' " +
+                        "AND F.\"DocSubType\" = '--' " +
+                        "AND ISNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' {2} " +
+                        "AND ISNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        "AND ISNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'Y' AND R.U_RENMEZO_ESTADO = 'FI' AND RD.U_RENMEZO_TIPOENTREGA = 'T'"+                        
+                        " ORDER BY \"Fecha\", \"Hora\", \"DocEntry\", \"Plazo\" ";
+
+                }
+                else
+                {
+                    Consulta = "SELECT IFNULL(V.\"Name\",'') \"FolioRetailOne\", F.\"DocEntry\" \"DocEntry\", F.\"DocNum\" \"DocNum\", " +
+                        "(CONCAT(CONCAT(CAST(F.\"FolioPref\" AS NCHAR(15)), ' - '), IFNULL(CAST(F.\"FolioNum\" AS NCHAR(15)),'') )) " +
+                        "\"FolioFactura\",F.\"DocDate\" \"Fecha\", F.\"DocTime\" \"Hora\", C.\"DueDate\" \"FechaVencimiento\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" ELSE C.\"InsTotalFC\" " +
+                        "END \"Total\", CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") " +
+                        "ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") END \"Saldo\", F.\"DocCur\" \"Moneda\", " +
+                        "CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 " +
+                        "ELSE F.\"DocRate\" END \"TipoCambio\", C.\"InstlmntID\" \"Plazo\", " +
+                        "F.\"Installmnt\" \"PlazosTotales\", F.\"Comments\" \"Comentarios\", F.\"GroupNum\" \"CondicionPago\", F.\"TaxDate\" \"FechaDocumento\", " +
+                        "F.\"CreateDate\" \"FechaCreacion\", 'FA' \"TipoDocumento\", " +
+                        " {3} " +
+                        "'' \"FormaPago\", "+
+                        " {6} \"MetodoPago\", " +
+                        "F.\"LicTradNum\" RFC, {7} "+
+                        "FROM \"OINV\" F JOIN \"INV6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 13) " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") " +
+                        "WHERE F.\"CardCode\" = '{1}' AND C.\"Status\" = 'O' " +
+                        "AND F.\"DocSubType\" = '--' " +
+                        "AND (IFNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' AND IFNULL(V.\"U_RENMEZO_TIPO\",'') <> 'CA') {2} " +
+                        "AND IFNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        "AND IFNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'N' " +
+
+                        "UNION " +
+                        "SELECT IFNULL(V.\"Name\",'') \"FolioRetailOne\", F.\"DocEntry\" \"DocEntry\", F.\"DocNum\" \"DocNum\", " +
+                        "(CONCAT(CONCAT(CAST(F.\"FolioPref\" AS NCHAR(15)), ' - '), IFNULL(CAST(F.\"FolioNum\" AS NCHAR(15)),'') )) " +
+                        "\"FolioFactura\",F.\"DocDate\" \"Fecha\", F.\"DocTime\" \"Hora\", C.\"DueDate\" \"FechaVencimiento\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" ELSE C.\"InsTotalFC\" END \"Total\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") END \"Saldo\", " +
+                        "F.\"DocCur\" \"Moneda\", CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END \"TipoCambio\", " +
+                        "C.\"InstlmntID\" \"Plazo\", F.\"Installmnt\" \"PlazosTotales\", F.\"Comments\" \"Comentarios\", F.\"GroupNum\" \"CondicionPago\", F.\"TaxDate\" \"FechaDocumento\", " +
+                        "F.\"CreateDate\" \"FechaCreacion\", 'FA' \"TipoDocumento\", " +
+                         " {3} " +
+                         "'' \"FormaPago\", "+
+                         " {6} \"MetodoPago\", " +
+                        "F.\"LicTradNum\" RFC, {7} "+
+                        "FROM \"OINV\" F JOIN \"INV6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 13) " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") " +
+                        "WHERE F.\"CardCode\" = '{1}' AND C.\"Status\" = 'O' " +
+                        "AND F.\"DocSubType\" = '--' " +
+                        "AND IFNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' " +
+                        "AND IFNULL(V.U_RENMEZO_TIPO,'') = 'CA' " +
+                        "AND IFNULL(V.U_RENMEZO_COBROPARCIAL, 'N') = 'Y' {2} " +
+                        "AND IFNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        "AND IFNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'N' " +
+
+                        "UNION " +
+                        "SELECT IFNULL(V.\"Name\",'') \"FolioRetailOne\", F.\"DocEntry\" \"DocEntry\", F.\"DocNum\" \"DocNum\", " +
+                        "(CONCAT(CONCAT(CAST(F.\"FolioPref\" AS NCHAR(15)), ' - '), IFNULL(CAST(F.\"FolioNum\" AS NCHAR(15)),'') )) " +
+                        "\"FolioFactura\",F.\"DocDate\" \"Fecha\", F.\"DocTime\" \"Hora\", C.\"DueDate\" \"FechaVencimiento\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" * -1 ELSE C.\"InsTotalFC\" * -1 END \"Total\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") * -1 ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") * -1 " +
+                        "END \"Saldo\", F.\"DocCur\" \"Moneda\", CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 " +
+                        "ELSE F.\"DocRate\" END \"TipoCambio\", C.\"InstlmntID\" \"Plazo\", F.\"Installmnt\" \"PlazosTotales\", F.\"Comments\" \"Comentarios\", " +
+                        "NULL \"CondicionPago\", NULL \"FechaDocumento\", NULL \"FechaCreacion\", 'NC' \"TipoDocumento\", " +
+                        "'' \"FolioUUID\", "+
+                        "'' \"FormaPago\", '' \"MetodoPago\", " +
+                        "F.\"LicTradNum\" RFC, NULL \"SerieF\" , NULL \"FolioF\" " +
+                        "FROM \"ORIN\" F JOIN \"RIN6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 14) " +
+                        "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") WHERE F.\"CardCode\" = '{1}' " +
+                        "AND C.\"Status\" = 'O' AND F.\"DocSubType\" = '--' " +
+                        "AND IFNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' " +
+                        " {2} " +
+                        "AND IFNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        "UNION " +
+                        "SELECT IFNULL(V.\"Name\",'') \"FolioRetailOne\", F.\"DocEntry\" \"DocEntry\", F.\"DocNum\" \"DocNum\", NULL \"FolioFactura\", " +
+                        "F.\"DocDate\" \"Fecha\", F.\"DocTime\" \"Hora\", F.\"DocDueDate\" \"FechaVencimiento\", " +
+                        "CASE WHEN F.\"DocCurr\" = '{0}' THEN F.\"OpenBal\" * -1 ELSE F.\"OpenBalFc\" * -1 END \"Total\", " +
+                        "CASE WHEN F.\"DocCurr\" = '{0}' THEN F.\"OpenBal\" * -1 ELSE F.\"OpenBalFc\" * -1 END \"Saldo\", " +
+                        "F.\"DocCurr\" \"Moneda\",  CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END \"TipoCambio\", " +
+                        "NULL \"Plazo\" , NULL \"PlazosTotales\",F.\"Comments\" \"Comentarios\", NULL \"CondicionPago\", NULL \"FechaDocumento\", " +
+                        "NULL \"FechaCreacion\", 'PC' \"TipoDocumento\", " +
+                        "'' \"FolioUUID\", "+
+                        " {5} , " +
+                        " '' MetodoPago, " +
+                        " A.\"LicTradNum\" RFC," +
+                        " NULL \"SerieF\" , NULL \"FolioF\" " +
+                        "FROM \"ORCT\" F LEFT JOIN \"@RENMEZO_01VENTA\" V ON (V.\"Name\" = F.\"U_RENMEZO_01FOLIORETAIL1\" AND V.\"U_RENMEZO_CLIENTE\" = F.\"CardCode\") " +
+                        "LEFT JOIN OCRD A ON (A.\"CardCode\" = F.\"CardCode\")" +
+                        "WHERE F.\"CardCode\" = '{1}' " +
+                        "AND F.\"PayNoDoc\" = 'Y' " +
+                        "AND F.\"OpenBal\" > 0 " +
+                        "AND F.\"Canceled\" = 'N' " +
+                        "AND IFNULL(F.\"U_RENMEZO_01FOLIORETAIL1\",'') NOT LIKE '______AN%' " +
+                        " {2} " +
+                        "AND IFNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        " {4} " +
+
+                        " UNION " +
+                        " SELECT V.\"Name\" \"FolioRetailOne\", " +
+                        "    F.\"DocEntry\" \"DocEntry\",  " +
+                        "  F.\"DocNum\" \"DocNum\", " +
+                        " (CONCAT(CONCAT(CAST(F.\"FolioPref\" AS NCHAR(15)), ' - '), IFNULL(CAST(F.\"FolioNum\" AS NCHAR(15)),'') )) " +
+                        "\"FolioFactura\",F.\"DocDate\" \"Fecha\", " +
+                        " F.\"DocTime\" \"Hora\", " +
+                        " F.\"DocDueDate\" \"FechaVencimiento\", " +
+                        " CASE WHEN F.\"DocCur\" = '{0}' THEN F.\"DocTotal\" ELSE F.\"DocTotalFC\" END \"Total\", " +
+                        " CASE WHEN F.\"DocCur\" = '{0}' THEN (F.\"DocTotal\" - F.\"PaidToDate\") ELSE (F.\"DocTotalFC\"  - F.\"PaidSumFc\" ) END \"Saldo\", " +
+                        " F.\"DocCur\" \"Moneda\", " +
+                        " CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END \"TipoCambio\", " +
+                        " NULL \"Plazo\" , " +
+                        " NULL \"PlazosTotales\", " +
+                        "        F.\"Comments\" \"Comentarios\", " +
+                        "   F.\"GroupNum\" \"CondicionPago\", " +
+                        "   F.\"TaxDate\" \"FechaDocumento\", " +
+                        "    F.\"CreateDate\" \"FechaCreacion\", " +
+                        "      'FN' \"TipoDocumento\", " +
+                        " {3} " +
+                        "'' \"FormaPago\", "+
+                        " {6} \"MetodoPago\", " +
+                        " F.\"LicTradNum\" RFC, NULL \"SerieF\" , NULL \"FolioF\" " +
+                        " FROM " +
+                        " \"@RENMEZO_01VENTA\" V " +
+                        "JOIN \"ODPI\" F ON (V.\"Name\" = F.\"NumAtCard\" AND V.\"U_RENMEZO_CLIENTE\" = F.\"CardCode\") " +
+                        "JOIN \"DPI1\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 203) " +
+                        " WHERE V.\"U_RENMEZO_TIPO\" = 'FA' " +
+                        "    AND V.\"U_RENMEZO_CLIENTE\" = '{1}' " +
+                        "    AND F.\"DocStatus\"  = 'O' " +
+                        "    AND F.\"DocSubType\" = '--' " +
+                        " AND V.\"U_RENMEZO_TIPO\" <> 'DO' " +
+                        " {2} " +
+                        " AND IFNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                        " UNION " +
+                        "SELECT IFNULL(V.\"Name\",'') \"FolioRetailOne\", F.\"DocEntry\" \"DocEntry\", F.\"DocNum\" \"DocNum\", " +
+                        "(CONCAT(CONCAT(CAST(F.\"FolioPref\" AS NCHAR(15)), ' - '), IFNULL(CAST(F.\"FolioNum\" AS NCHAR(15)),'') )) " +
+                        "\"FolioFactura\",F.\"DocDate\" \"Fecha\", F.\"DocTime\" \"Hora\", C.\"DueDate\" \"FechaVencimiento\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN C.\"InsTotal\" ELSE C.\"InsTotalFC\" END \"Total\", " +
+                        "CASE WHEN F.\"DocCur\" = '{0}' THEN (C.\"InsTotal\" - C.\"PaidToDate\") ELSE (C.\"InsTotalFC\" - C.\"PaidFC\") END \"Saldo\", " +
+                        "F.\"DocCur\" \"Moneda\", CASE WHEN F.\"DocRate\" IS NULL THEN 1 WHEN F.\"DocRate\" = 0 THEN 1 ELSE F.\"DocRate\" END \"TipoCambio\", " +
+                        "C.\"InstlmntID\" \"Plazo\", F.\"Installmnt\" \"PlazosTotales\", F.\"Comments\" \"Comentarios\", F.\"GroupNum\" \"CondicionPago\", F.\"TaxDate\" \"FechaDocumento\", " +
+                        "F.\"CreateDate\" \"FechaCreacion\", 'FA' \"TipoDocumento\", " +
+                         " {3} " +
+                         "'' \"FormaPago\", "+
+                         " {6} \"MetodoPago\", " +
+                         "F.\"LicTradNum\" RFC, {7} "+
+                         " FROM \"OINV\" F JOIN \"INV6\" C ON (F.\"DocEntry\" = C.\"DocEntry\" AND C.\"ObjType\" = 13) " +
+                         "LEFT JOIN \"@RENMEZO_01VENTA\" V ON (F.\"NumAtCard\" = V.\"Name\" AND F.\"CardCode\" = V.\"U_RENMEZO_CLIENTE\") " +
+                         "LEFT JOIN \"@RENMEZO_01RUTADOCUMENTO\" RD ON (V.\"Name\" = RD.U_RENMEZO_FOLIOVENTA) " +
+                         "LEFT JOIN \"@RENMEZO_01RUTA\" R ON (RD.U_RENMEZO_FOLIORUTA = R.\"Name\") " +
+                         "WHERE F.\"CardCode\" = '{1}' AND C.\"Status\" = 'O' " +
+                         "AND F.\"DocSubType\" = '--' " +
+                         "AND IFNULL(V.\"U_RENMEZO_TIPO\",'') <> 'DO' {2}" +
+                         " AND IFNULL(V.\"Name\",'') NOT IN (SELECT DISTINCT A.U_RENMEZO_FOLIO AS \"Folio\" FROM \"@RENMEZO_01CONTROLFOLIO\" A WHERE (A.U_RENMEZO_TIPO = 'CR' OR A.U_RENMEZO_TIPO = 'FR')) " +
+                         " AND  IFNULL(V.U_RENMEZO_PAGOCONTRAENT,'N') = 'Y' AND R.U_RENMEZO_ESTADO = 'FI' AND RD.U_RENMEZO_TIPOENTREGA = 'T'" +
+                         " ORDER BY \"Fecha\", \"Hora\", \"DocEntry\", \"Plazo\"";
+
+                }
+                return Consulta;
+            }
+            catch (Exception ex)
+            { RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); return ""; }
+        }
+
+        public static string RegresarConsulta4700012()
+        {
+            try
+            {
+
+                string Consulta = "SELECT C.U_RENMEZO_REGIONBOLIVIA \"RegionalizacionBolivia\", C.\"U_RENMEZO_DOCFISVENTAS\" \"DocumentoFiscalBoleta\" FROM \"@RENMEZO_01CONFIGURACION\" C ";
+                return Consulta;
+            }
+            catch (Exception ex)
+            { RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); return ""; }
+        }
+
+        public static string RegresarConsulta13()
+        // que moneda es la principal
+        {
+            try
+            {
+                string Consulta = "SELECT A.\"MainCurncy\" \"MonedaPrincipal\" FROM \"OADM\" A";
+
+
+                return Consulta;
+            }
+            catch (Exception ex)
+            { RENMEZO_SW_RetailOne.GuardarError(ex.ToString()); return ""; }
+        }
+        #endregion
+    }
+}
