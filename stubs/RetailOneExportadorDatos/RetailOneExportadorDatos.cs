@@ -1,5 +1,5 @@
 // Stand-in for RetailOneExportadorDatos.exe, the product's separate data exporter (not in this repository, can't be had).
-// The web service starts it from its own folder (Server.MapPath(null)) with 15 quoted arguments (jobs.md 1.6):
+// The web service starts it from its own folder (Server.MapPath(null)) with 15 quoted arguments:
 //   0 server, 1 database, 2 user, 3 password, 4 output file, 5 branch, 6 station/tables, 7 exe folder, 8 log folder,
 //   9 FTP folder, 10 log file, 11 event, 12 version, 13 recovery date, 14 SQL/HANA.
 // It exports no data: after a short pause it writes the output file the service named into the FTP folder it was given
