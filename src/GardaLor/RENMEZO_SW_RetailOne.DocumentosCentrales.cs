@@ -210,7 +210,7 @@ namespace GardaLor
                     campoPartida = "U_RENMEZO_01NUMPARTIDA";
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4100001(), campoFolio, (sFolioBase ?? string.Empty).Replace("'", "''"), campoPartida, (sPartidaBase ?? string.Empty).Replace("'", "''"));
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4100001(), campoFolio, EscaparValorConsulta(sFolioBase), campoPartida, EscaparValorConsulta(sPartidaBase));
 
                 using (DataTable dtResultado = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
@@ -388,13 +388,13 @@ namespace GardaLor
 
             try
             {
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta300003(), (sDocumento ?? string.Empty).Replace("'", "''"));
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta300003(), EscaparValorConsulta(sDocumento));
 
                 dtResultado = RegresarResultado(sConsulta, sSucursal, out sError);
 
                 if (dtResultado == null || dtResultado.Rows.Count == 0)
                 {
-                    dtResultado = RegresarResultado(string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta300004(), (sDocumento ?? string.Empty).Replace("'", "''")), sSucursal, out sError);
+                    dtResultado = RegresarResultado(string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta300004(), EscaparValorConsulta(sDocumento)), sSucursal, out sError);
                     if (!string.IsNullOrEmpty(sError))
                     {
                         throw new Exception(sError);
@@ -598,7 +598,7 @@ namespace GardaLor
 
             try
             {
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700011(), sCampoIdentificadorCliente, (sMonedaPrincipal ?? string.Empty).Replace("'", "''"), (sFolio ?? string.Empty).Replace("'", "''"));
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700011(), sCampoIdentificadorCliente, EscaparValorConsulta(sMonedaPrincipal), EscaparValorConsulta(sFolio));
 
                 using (DataSet dsDatos = RegresarResultado(sConsulta, sTabla, sSucursal, out sError))
                 {
@@ -825,7 +825,7 @@ namespace GardaLor
                     sCamposExtra[10] == "" ? "'' " : "A.\"" + sCamposExtra[10] + "\"", sCamposExtra[11] == "" ? "'' " : "A.\"" + sCamposExtra[11] + "\"",
                     sUDPs[0] == "" ? "'' " : "A.\"" + sUDPs[0] + "\"", sUDPs[1] == "" ? "'' " : "A.\"" + sUDPs[1] + "\"", 
                     sUDPs[2] == "" ? "'' " : "A.\"" + sUDPs[2] + "\"", sUDPs[3] == "" ? "'' " : "A.\"" + sUDPs[3] + "\"",
-                    sUDPs[4] == "" ? "'' " : "A.\"" + sUDPs[4] + "\"", (sFolio ?? string.Empty).Replace("'", "''"));
+                    sUDPs[4] == "" ? "'' " : "A.\"" + sUDPs[4] + "\"", EscaparValorConsulta(sFolio));
 
                 using (var dsDatos = RegresarResultado(sConsulta, sTabla, sSucursal, out sError))
                 {
@@ -848,7 +848,7 @@ namespace GardaLor
 
             try
             {
-                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700014(), string.IsNullOrEmpty(sDocEntry)? "NumAtCard" : "DocEntry", ((string.IsNullOrEmpty(sDocEntry) ? sFolioR1 : sDocEntry) ?? string.Empty).Replace("'", "''"));
+                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700014(), string.IsNullOrEmpty(sDocEntry)? "NumAtCard" : "DocEntry", EscaparValorConsulta(string.IsNullOrEmpty(sDocEntry) ? sFolioR1 : sDocEntry));
 
                 using (var dt = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
