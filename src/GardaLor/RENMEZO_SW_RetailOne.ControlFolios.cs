@@ -555,7 +555,7 @@ namespace GardaLor
             try
             {
                 //Arma la consulta en MSSQL
-                string sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta294(), sCampo, sTabla, sFolios);
+                string sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta294(), sCampo?.Replace("\"", "\"\""), sTabla?.Replace("\"", "\"\""), sFolios);
 
                 using (DataSet dsResultado = RegresarDatosConsulta(sConsulta, "OBTENERDATOSTIMBRADO", sSucursal, out sError))
                 {

@@ -68,7 +68,7 @@ namespace GardaLor
 
                 String sSucursal = RegresarBranchSucursal( sSucursalDevolucion, out sError);
 
-                sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta339(), sFolio);
+                sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta339(), EscaparValorConsulta(sFolio));
                 using (DataSet oDatos2 = RegresarResultado(sQuery, "Branch", sSucursalDevolucion, out sError))
                 {
                     if (oDatos2 == null)
@@ -87,7 +87,7 @@ namespace GardaLor
                     }
                 }
 
-                sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta48(), sFolio);
+                sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta48(), EscaparValorConsulta(sFolio));
                 using (DataSet oDatos = RegresarResultado(sQuery, "SreiesLotes", sSucursalVenta, out sError))
                 {
                     if (oDatos.Tables["SreiesLotes"].Rows.Count > 0)
@@ -103,7 +103,7 @@ namespace GardaLor
                         }
                     }
 
-                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta50(), sFolio);
+                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta50(), EscaparValorConsulta(sFolio));
                     using (DataSet oDatosE = RegresarResultado(sQuery, "SeFactura", sSucursalVenta, out sError))
                     {
                         if (oDatosE.Tables["SeFactura"].Rows.Count > 0)
@@ -113,7 +113,7 @@ namespace GardaLor
                             {
                                 bFactura = true;
                                 using (DataSet odRefactura = RegresarResultado(string.Format
-                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), sFolio), "Refactura", sSucursalVenta, out sError))
+                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), EscaparValorConsulta(sFolio)), "Refactura", sSucursalVenta, out sError))
                                 {
                                     if (odRefactura.Tables["Refactura"].Rows.Count > 0)
                                         sRefactura = odRefactura.Tables["Refactura"].Rows[0]["FolioRefacturacion"].ToString();
@@ -123,7 +123,7 @@ namespace GardaLor
                             else
                             {
                                 using (DataSet odRefactura = RegresarResultado(string.Format
-                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), sFolio), "Refactura", sSucursalVenta, out sError))
+                                    (RENMEZO_Cl_ConsultasBD.RegresarConsulta336(), EscaparValorConsulta(sFolio)), "Refactura", sSucursalVenta, out sError))
                                 {
                                     if (odRefactura.Tables["Refactura"].Rows.Count > 0)
                                     {
@@ -140,7 +140,7 @@ namespace GardaLor
                     }
                     if (bFactura)
                     {
-                        sQuery = sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta51(), sRefactura != "" ? sRefactura : sFolio);
+                        sQuery = sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta51(), sRefactura != "" ? sRefactura : EscaparValorConsulta(sFolio));
                         using (DataSet oDatosC = RegresarResultado(sQuery, "DatosFactura", sSucursalVenta, out sError))
                         {
                             if (oDatosC.Tables["DatosFactura"].Rows.Count > 0)
@@ -149,7 +149,7 @@ namespace GardaLor
                             }
                         }
                     }
-                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta52(), sSucursalVenta);
+                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta52(), EscaparValorConsulta(sSucursalVenta));
                     using (DataSet oDatosD = RegresarResultado(sQuery, "Sucursal", sSucursalVenta, out sError))
                     {
                         if (oDatosD.Tables["Sucursal"].Rows.Count > 0)
@@ -185,7 +185,7 @@ namespace GardaLor
                         sFechaFiltro = DateTime.Now.AddDays(-(iFecha1 - 1)).Date.ToString("yyyyMMdd");
                     }
                     //-----------Encabezado------------------------
-                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta53(), sFolio);
+                    sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta53(), EscaparValorConsulta(sFolio));
                     using (DataSet oDatosA = RegresarResultado(sQuery, "Venta", sSucursalVenta, out sError))
                     {
                         if (oDatosA.Tables["Venta"].Rows.Count > 0)
@@ -247,7 +247,7 @@ namespace GardaLor
                             bFacturaReserva = false;
                         }
 
-                        sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta56(), sFechaFiltro, sFolio);
+                        sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta56(), sFechaFiltro, EscaparValorConsulta(sFolio));
                         using (DataSet oDatosF = RegresarResultado(sQuery, "Venta", sSucursalVenta, out sError))
                         {
                             if (oDatosF.Tables["Venta"].Rows.Count > 0)
@@ -319,7 +319,7 @@ namespace GardaLor
                                         }
                                         sTipoVenta = "Credito";
                                         //-----------Detalle------------------
-                                        sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta57(), sFolio);
+                                        sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta57(), EscaparValorConsulta(sFolio));
                                         using (DataSet odDetalle = RegresarResultado(sQuery, "Detalle", sSucursalVenta, out sError))
                                         {
                                             foreach (DataRow oRow1 in odDetalle.Tables["Detalle"].Rows)
@@ -346,7 +346,7 @@ namespace GardaLor
                                         break;
                                 }
                                 //validar el entregado 
-                                sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta58(), sFolio);
+                                sQuery = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta58(), EscaparValorConsulta(sFolio));
                                 using (DataSet oDatosB = RegresarResultado(sQuery, "Cantidades", sSucursalVenta, out sError))
                                 {
                                     if (oDatosB.Tables["Cantidades"].Rows.Count > 0)

@@ -116,10 +116,10 @@ namespace GardaLor
             {
                 sError = string.Empty;
                 DataSet oDatos = new DataSet();
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900063(), sPendientes, sEnProceso, sEmpacado, sPorEnviar, sEnviado, sFiltroNota, sSucursal, "U_RENMEZO_SUCURSALANTER");
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900063(), EscaparValorConsulta(sPendientes), EscaparValorConsulta(sEnProceso), EscaparValorConsulta(sEmpacado), EscaparValorConsulta(sPorEnviar), EscaparValorConsulta(sEnviado), sFiltroNota, EscaparValorConsulta(sSucursal), "U_RENMEZO_SUCURSALANTER");
                 sConsulta += " UNION ";
                 sConsulta += string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900063(),
-                                sPendientes, sEnProceso, sEmpacado, sPorEnviar, sEnviado, sFiltroNota, sSucursal, "U_RENMEZO_SUCURSALDESTIN");
+                                EscaparValorConsulta(sPendientes), EscaparValorConsulta(sEnProceso), EscaparValorConsulta(sEmpacado), EscaparValorConsulta(sPorEnviar), EscaparValorConsulta(sEnviado), sFiltroNota, EscaparValorConsulta(sSucursal), "U_RENMEZO_SUCURSALDESTIN");
                 sConsulta += " ORDER BY \"Prioridad\" DESC, \"EntregaTienda\" DESC, \"Fecha\" ASC, \"HoraEntrega\" ASC, E.\"Code\" ASC ";
 
                 using (DataTable dt = RegresarResultado(sConsulta, sSucursal, out sError))
@@ -159,7 +159,7 @@ namespace GardaLor
             {
                 sError = string.Empty;
                 DataSet oDatos = new DataSet();
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900064(), sCampoPrecio, sCampoMoneda, sFiltroDetalle, sSucursal);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900064(), sCampoPrecio, sCampoMoneda?.Replace("\"", "\"\""), sFiltroDetalle, EscaparValorConsulta(sSucursal));
                 
                 using (DataTable dt = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
