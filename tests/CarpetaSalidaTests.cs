@@ -48,6 +48,14 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.True(File.Exists(sHistorico) && !File.Exists(sRuta));
             File.Delete(sHistorico);
             Assert.Equal("27927\uF053 " + sArchivo, Servicio.Llamar("MoverArchivoHistoricos", ("sSucursal", "908"), ("sRutaArchivo", sRuta), ("sNombreArchivo", sArchivo)).Texto("sError"));
+
+            // un archivo fuera de la carpeta de salida no se entrega ni se mueve
+            string sFuera = "/var/lib/retailone/" + sArchivo;
+            File.WriteAllText(sFuera, "<Datos>J08</Datos>");
+            Assert.Equal("Ruta de archivo no válida", Servicio.Llamar("ObtenerArchivoSucursal", ("sSucursal", "908"), ("sRutaArchivo", sFuera)).Texto("sError"));
+            Assert.Equal("Ruta de archivo no válida", Servicio.Llamar("MoverArchivoHistoricos", ("sSucursal", "908"), ("sRutaArchivo", sFuera), ("sNombreArchivo", sArchivo)).Texto("sError"));
+            Assert.True(File.Exists(sFuera) && !File.Exists(sHistorico));
+            File.Delete(sFuera);
         }
 
         [Fact]

@@ -64,13 +64,14 @@ namespace RENMEZO_SW_RetailOne.Tests
         [Fact]
         public void FotografiaSeEntregaYSeElimina()
         {
-            Directory.CreateDirectory(sCarpeta);
-            string sRuta = Path.Combine(sCarpeta, "J10A.jpg");
+            // la fotografía espera a la sucursal en la carpeta de salida de la consola
+            string sRuta = Path.Combine("/var/lib/retailone/ConsolaCentral/Salida/910", DateTime.Today.ToString("yyyyMMdd") + "_00001", "RENMEZO_IM_SER_910_J10A.jpg");
+            Directory.CreateDirectory(Path.GetDirectoryName(sRuta));
             File.WriteAllBytes(sRuta, new byte[] { 0xFF, 0xD8, 0x10 });
 
             var oFoto = Servicio.Llamar("ObtenerArchivoFotografia", ("sSucursal", "910"), ("sRutaArchivo", sRuta));
             Assert.Equal(new byte[] { 0xFF, 0xD8, 0x10 }, Convert.FromBase64String(oFoto.Texto("ObtenerArchivoFotografiaResult")));
-            Assert.Equal("J10A.jpg", oFoto.Texto("sNombreArchivo"));
+            Assert.Equal("RENMEZO_IM_SER_910_J10A.jpg", oFoto.Texto("sNombreArchivo"));
 
             Assert.Equal("", Servicio.Llamar("EliminarArchivoFotografia", ("sSucursal", "910"), ("sRutaArchivo", sRuta)).Texto("sError"));
             Assert.False(File.Exists(sRuta));
@@ -82,6 +83,15 @@ namespace RENMEZO_SW_RetailOne.Tests
             Assert.Equal("27929\uF053 ", oSinFoto.Texto("sError"));
             Assert.Equal("27929\uF053 ", Servicio.Llamar("DescargarArchivoAdjuntosArticulos", ("sSucursal", "910"), ("sRutaArchivo", sRuta),
                 ("sNombreArchivoSinExtencion", "J10A"), ("bSeComprimio", false)).Texto("sError"));
+
+            // un archivo fuera de la carpeta de salida no se entrega ni se borra
+            Directory.CreateDirectory(sCarpeta);
+            string sFuera = Path.Combine(sCarpeta, "J10A.jpg");
+            File.WriteAllBytes(sFuera, new byte[] { 0xFF, 0xD8, 0x10 });
+            Assert.Equal("Ruta de archivo no válida", Servicio.Llamar("ObtenerArchivoFotografia", ("sSucursal", "910"), ("sRutaArchivo", sFuera)).Texto("sError"));
+            Assert.Equal("Ruta de archivo no válida", Servicio.Llamar("EliminarArchivoFotografia", ("sSucursal", "910"), ("sRutaArchivo", sFuera)).Texto("sError"));
+            Assert.True(File.Exists(sFuera));
+            File.Delete(sFuera);
         }
     }
 }

@@ -26,6 +26,13 @@ namespace GardaLor
                     sError = "27929\uF053 " + sNombreArchivo;
                     return null;
                 }
+                if (!EstaDentroDeCarpeta(sRutaArchivo, ObtenerDirectorio(sSucursal, "ArchivosSalidaSW", true, out sError)))
+                {
+                    sNombreArchivo = "";
+                    sError = "Ruta de archivo no válida";
+                    GuardarError(sError, sSucursal);
+                    return null;
+                }
 
                 //Obtiene el nombre del archivo
                 fiArchivo = new FileInfo(sRutaArchivo);

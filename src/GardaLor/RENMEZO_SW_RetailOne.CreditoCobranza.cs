@@ -1003,6 +1003,14 @@ namespace GardaLor
                     return;
                 }
 
+                if (!EstaDentroDeCarpeta(sRutaArchivo, ObtenerDirectorio(sSucursal, "ArchivosSalidaSW", true, out sError))
+                    || !EstaDentroDeCarpeta(sTemp + "\\" + System.DateTime.Today.ToString("yyyyMMdd") + "\\" + sNombreArchivo, sTemp + "\\" + System.DateTime.Today.ToString("yyyyMMdd")))
+                {
+                    sError = "Ruta de archivo no válida";
+                    GuardarError(sError, sSucursal);
+                    return;
+                }
+
                 if (!System.IO.Directory.Exists(sTemp + "\\" + System.DateTime.Today.ToString("yyyyMMdd")))
                 {
                     System.IO.Directory.CreateDirectory(sTemp + "\\" + System.DateTime.Today.ToString("yyyyMMdd"));
@@ -1042,6 +1050,12 @@ namespace GardaLor
                     sError = "27927";
                     return;
                 }
+                if (!EstaDentroDeCarpeta(sRutaArchivo, ObtenerDirectorio(sSucursal, "ArchivosSalidaSW", true, out sError)))
+                {
+                    sError = "Ruta de archivo no válida";
+                    GuardarError(sError, sSucursal);
+                    return;
+                }
                 System.IO.File.Delete(sRutaArchivo);
             }
             catch (Exception ex)
@@ -1071,6 +1085,12 @@ namespace GardaLor
 
                 oArchivoTemporal = new System.IO.FileInfo(sRutaArchivo);
                 sNombreArchivo = oArchivoTemporal.Name;
+                if (!EstaDentroDeCarpeta(sRutaArchivo, ObtenerDirectorio(sSucursal, "ArchivosSalidaSW", true, out sError)))
+                {
+                    sError = "Ruta de archivo no válida";
+                    GuardarError(sError, sSucursal);
+                    return "";
+                }
 
                 string xmlContent = System.IO.File.ReadAllText(sRutaArchivo);
 
