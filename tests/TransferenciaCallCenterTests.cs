@@ -92,6 +92,25 @@ namespace RENMEZO_SW_RetailOne.Tests
         }
 
         [Fact]
+        public void DatosDeLaVentaConSusCamposExtra()
+        {
+            PrepararNota();
+            // campo extra activo para las notas a domicilio (DA = 1), con su columna en la tabla de campos extra de la venta
+            BaseDatos.Ejecutar(
+                "ALTER TABLE \"@RENMEZO_01VENTACAMEXT\" ADD COLUMN IF NOT EXISTS U_J34REFERENCIA NVARCHAR(100)",
+                "DELETE FROM \"@RENMEZO_01CAMPOEXTRADEF\" WHERE \"Code\" = '934'",
+                "DELETE FROM \"@RENMEZO_01CAMEXTACTIVA\" WHERE \"Code\" = '934'",
+                "DELETE FROM \"@RENMEZO_01VENTACAMEXT\" WHERE \"Name\" = '" + sNota + "'",
+                "INSERT INTO \"@RENMEZO_01CAMPOEXTRADEF\" (\"Code\", \"Name\", U_RENMEZO_ACTIVO, U_RENMEZO_NOMBRE) VALUES ('934', '934', 'Y', 'J34REFERENCIA')",
+                "INSERT INTO \"@RENMEZO_01CAMEXTACTIVA\" (\"Code\", \"Name\", U_RENMEZO_ACTIVO, U_RENMEZO_CODIGOCAMPO, U_RENMEZO_PADRECRIACT) VALUES ('934', '934', 'Y', 934, 1)",
+                "INSERT INTO \"@RENMEZO_01VENTACAMEXT\" (\"Code\", \"Name\", U_J34REFERENCIA) VALUES ('J34CE', '" + sNota + "', 'Portón azul')");
+
+            var oDatos = Servicio.Llamar("ObtenerDatosVenta", ("sSucursal", "934"), ("sFolio", sNota));
+            Assert.Equal(sNota, oDatos.Descendants("Encabezado").Single().Element("Folio")?.Value);
+            Assert.Equal("Portón azul", oDatos.Descendants("CamposExtras").Single().Element("U_J34REFERENCIA")?.Value);
+        }
+
+        [Fact]
         public void AnticiposDeLaNotaYFoliosDeDestino()
         {
             PrepararNota();

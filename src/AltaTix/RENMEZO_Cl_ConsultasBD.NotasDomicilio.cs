@@ -730,13 +730,26 @@ namespace AltaTix
                         sTipo = "";
                         break;
                 }
-                sQuery = "SELECT  'U_' +X + ', '" +
-                "FROM ( " +
-                "SELECT\t\tA.U_RENMEZO_NOMBRE X FROM\t\t\"@RENMEZO_01CAMPOEXTRADEF\" A JOIN\t\t\"@RENMEZO_01CAMEXTACTIVA\" B " +
-                "ON (A.Code = B.U_RENMEZO_CODIGOCAMPO AND B.U_RENMEZO_PADRECRIACT = " + sTipo + " AND B.U_RENMEZO_ACTIVO='Y') " +
-                "WHERE\t\tA.U_RENMEZO_ACTIVO='Y' " +
-                "GROUP BY\tA.U_RENMEZO_NOMBRE " +
-                ") AS X FOR XML PATH(''),TYPE ";
+                if (TipoBD == eTipoBD.Hana)
+                {
+                    sQuery = "SELECT  STRING_AGG('U_' || T.X || ', ', '') " +
+                    "FROM ( " +
+                    "SELECT\t\tA.U_RENMEZO_NOMBRE X FROM\t\t\"@RENMEZO_01CAMPOEXTRADEF\" A JOIN\t\t\"@RENMEZO_01CAMEXTACTIVA\" B " +
+                    "ON (A.\"Code\" = B.U_RENMEZO_CODIGOCAMPO AND B.U_RENMEZO_PADRECRIACT = " + sTipo + " AND B.U_RENMEZO_ACTIVO='Y') " +
+                    "WHERE\t\tA.U_RENMEZO_ACTIVO='Y' " +
+                    "GROUP BY\tA.U_RENMEZO_NOMBRE " +
+                    ") T ";
+                }
+                else
+                {
+                    sQuery = "SELECT  'U_' +X + ', '" +
+                    "FROM ( " +
+                    "SELECT\t\tA.U_RENMEZO_NOMBRE X FROM\t\t\"@RENMEZO_01CAMPOEXTRADEF\" A JOIN\t\t\"@RENMEZO_01CAMEXTACTIVA\" B " +
+                    "ON (A.Code = B.U_RENMEZO_CODIGOCAMPO AND B.U_RENMEZO_PADRECRIACT = " + sTipo + " AND B.U_RENMEZO_ACTIVO='Y') " +
+                    "WHERE\t\tA.U_RENMEZO_ACTIVO='Y' " +
+                    "GROUP BY\tA.U_RENMEZO_NOMBRE " +
+                    ") AS X FOR XML PATH(''),TYPE ";
+                }
 
             }
             catch (Exception ex)
