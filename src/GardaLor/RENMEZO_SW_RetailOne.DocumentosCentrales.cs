@@ -598,7 +598,7 @@ namespace GardaLor
 
             try
             {
-                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700011(), sCampoIdentificadorCliente, EscaparValorConsulta(sMonedaPrincipal), EscaparValorConsulta(sFolio));
+                sConsulta = String.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700011(), sCampoIdentificadorCliente?.Replace("\"", "\"\""), EscaparValorConsulta(sMonedaPrincipal), EscaparValorConsulta(sFolio));
 
                 using (DataSet dsDatos = RegresarResultado(sConsulta, sTabla, sSucursal, out sError))
                 {
@@ -811,7 +811,7 @@ namespace GardaLor
                     }
                 }
 
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700013(oTipo), sCampoIdentificadorCliente, sMonedaPrincipal, 
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4700013(oTipo), sCampoIdentificadorCliente?.Replace("\"", "\"\""), EscaparValorConsulta(sMonedaPrincipal), 
                     sCampoDifProntoPago == "" ? "'' " : "A.\"" + sCampoDifProntoPago + "\"", sIdCampoDifProntoPago == "" ? "'' " : "A.\"" + sIdCampoDifProntoPago + "\"", 
                     sMontoPagoAnticipo == "" ? "'' " : "A.\"" + sMontoPagoAnticipo + "\"", sDocEntryPedido == "" ? "'' " : "A.\"" + sDocEntryPedido + "\"", 
                     sFolioPedido == "" ? "'' " : "A.\"" + sFolioPedido + "\"", sDocEntryPedidoApartado == "" ? "'' " : "A.\"" + sDocEntryPedidoApartado + "\"", 

@@ -218,7 +218,7 @@ namespace GardaLor
 
                 #region Datos de la venta
                 //Datos del encabezado de la factura
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900065(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900065(), EscaparValorConsulta(sFolio));
                 oDatos = RegresarResultado(sConsulta, "Encabezado", sSucursal, out sError);
                 if (oDatos.Tables["Encabezado"].Rows.Count == 0)
                 {
@@ -228,7 +228,7 @@ namespace GardaLor
                 }
 
                 //Total del documento
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900070(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900070(), EscaparValorConsulta(sFolio));
                 if (!RegresarResultado(sConsulta, "TotalDocumento", sSucursal, ref oDatos, out sError))
                 {
                     return null;
@@ -265,7 +265,7 @@ namespace GardaLor
                 }
 
                 //Datos del documento
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900071(), sCampoFolioFactura, sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900071(), sCampoFolioFactura, EscaparValorConsulta(sFolio));
                 if (!RegresarResultado(sConsulta, "DatosFactura", sSucursal, ref oDatos, out sError))
                 {
                     return null;
@@ -275,28 +275,28 @@ namespace GardaLor
 
 
                 //Detalles
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900066(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900066(), EscaparValorConsulta(sFolio));
                 if (!RegresarResultado(sConsulta, "Detalle", sSucursal, ref oDatos, out sError))
                 {
                     return null;
                 }
                 
                 //Modificadores
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900067(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900067(), EscaparValorConsulta(sFolio));
                 if (!RegresarResultado(sConsulta, "Modificadores", sSucursal, ref oDatos, out sError))
                 {
                     return null;
                 }
 
                 //Código de barras de los Kits
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900068(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900068(), EscaparValorConsulta(sFolio));
                 if (!RegresarResultado(sConsulta, "Kits", sSucursal, ref oDatos, out sError))
                 {
                     return null;
                 }
 
                 //Código de barras de los Combos
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900069(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900069(), EscaparValorConsulta(sFolio));
                 if (!RegresarResultado(sConsulta, "Combos", sSucursal, ref oDatos, out sError))
                 {
                     return null;
@@ -349,7 +349,7 @@ namespace GardaLor
             try
             {
                 sError = string.Empty;
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900072(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3900072(), EscaparValorConsulta(sFolio));
                 using (DataTable dt = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
                     if (dt != null && dt.Rows.Count > 0)
@@ -397,7 +397,7 @@ namespace GardaLor
                 }
 
                 //Verificar si los folios fueron procesados totalmente por otra sucursal
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000005(), sFolios, sSucursal);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000005(), sFolios, EscaparValorConsulta(sSucursal));
                 //Resultado de la consulta anterior
                 using (DataTable dt = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
@@ -439,17 +439,17 @@ namespace GardaLor
             try
             {
                 sError = string.Empty;
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700002(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700002(), EscaparValorConsulta(sFolio));
                 using (DataTable dt = RegresarResultado(sConsulta, sSucursal, out sError))
                 {
                     if (Convert.ToInt32(dt.Rows[0]["Folio"]) > 0)
                     {
                         //Obtener el proveedor para el anticipo
-                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700003(), sFolio);
+                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700003(), EscaparValorConsulta(sFolio));
                         using (DataTable dtProveedorAnticipo = RegresarResultado(sConsulta, sSucursal, out sError))
                         {
                             //Obtener los datos de la sucursal de destino
-                            sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700004(), sSucursalDestino);
+                            sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700004(), EscaparValorConsulta(sSucursalDestino));
                             DataTable dtDatosSucursale = RegresarResultado(sConsulta, sSucursal, out sError);
 
                             //Verificar si el proveedor es igual al de la sucursal de destino
@@ -488,7 +488,7 @@ namespace GardaLor
             try
             {
                 sError = string.Empty;
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700005(), sFolio);
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta3700005(), EscaparValorConsulta(sFolio));
                 using (DataSet oDatos = RegresarResultado(sConsulta, "Sucursal", sSucursal, out sError))
                 {
                     if (oDatos == null)
@@ -589,7 +589,7 @@ namespace GardaLor
 
 
                     //Actualizar sucursal origen de la nota
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000009(), sFolio);
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000009(), EscaparValorConsulta(sFolio));
                     using (DataTable dt = RegresarResultadoTransaccion(sConsulta, ref oComandoSQL, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
                     {
                         if (dt == null || dt.Rows.Count == 0)
@@ -602,7 +602,7 @@ namespace GardaLor
                             sUltimaTransferenciaAux = dt.Rows[0]["Sucursal"].ToString();
                         }
 
-                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate4000006(), sFolio, sUltimaTransferenciaAux, sSucursalDestino);
+                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate4000006(), EscaparValorConsulta(sFolio), sUltimaTransferenciaAux, EscaparValorConsulta(sSucursalDestino));
                         oComandoSQL.CommandText = sConsulta;
 
                         if (!EjecutarComando(ref oComandoSQL, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
@@ -643,7 +643,7 @@ namespace GardaLor
                     //Abonos
                     for (int i = 0; i < 2; i++)
                     {
-                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000008(), sFolioDoc, sFolio, (i == 0 ? "U_RENMEZO_SUCURSALANTER" : "U_RENMEZO_SUCURSALDESTIN"), (i == 0 ? "R" : "T"));
+                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000008(), sFolioDoc, EscaparValorConsulta(sFolio), (i == 0 ? "U_RENMEZO_SUCURSALANTER" : "U_RENMEZO_SUCURSALDESTIN"), (i == 0 ? "R" : "T"));
                         sSentencias.Add(sConsulta);
                         sFolioDoc = (Convert.ToInt32(sFolioDoc) + 1).ToString();
                     }
@@ -733,7 +733,7 @@ namespace GardaLor
                     oComandoHANA.Transaction = oTransaccion;
 
                     //Actualizar sucursal origen de la nota
-                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000009(), sFolio);
+                    sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000009(), EscaparValorConsulta(sFolio));
                     using (DataTable dt = RegresarResultadoTransaccionHANA(sConsulta, ref oComandoHANA, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
                     {
                         if (dt == null || dt.Rows.Count == 0)
@@ -746,7 +746,7 @@ namespace GardaLor
                             sUltimaTransferenciaAux = dt.Rows[0]["Sucursal"].ToString();
                         }
 
-                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate4000006(), sFolio, sUltimaTransferenciaAux, sSucursalDestino);
+                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate4000006(), EscaparValorConsulta(sFolio), sUltimaTransferenciaAux, EscaparValorConsulta(sSucursalDestino));
                         oComandoHANA.CommandText = sConsulta;
 
                         if (!EjecutarComandoHANA(ref oComandoHANA, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
@@ -787,7 +787,7 @@ namespace GardaLor
                     //Abonos
                     for (int i = 0; i < 2; i++)
                     {
-                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000008(), sFolioDoc, sFolio, (i == 0 ? "U_RENMEZO_SUCURSALANTER" : "U_RENMEZO_SUCURSALDESTIN"), (i == 0 ? "R" : "T"));
+                        sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta4000008(), sFolioDoc, EscaparValorConsulta(sFolio), (i == 0 ? "U_RENMEZO_SUCURSALANTER" : "U_RENMEZO_SUCURSALDESTIN"), (i == 0 ? "R" : "T"));
                         GuardarError(sConsulta);
                         sSentencias.Add(sConsulta);
                         sFolioDoc = (Convert.ToInt32(sFolioDoc) + 1).ToString();
@@ -969,7 +969,7 @@ namespace GardaLor
             try
             {
                 //Verificar si ya se ejecutaron las sentencias antes
-                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000011(), oDatosTransferencia.Rows[0]["Folio"].ToString());
+                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000011(), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()));
                 GuardarError(sConsulta);
                 if (Convert.ToInt32(RegresarResultadoTransaccion(sConsulta, ref oComandoSQL, MethodBase.GetCurrentMethod().Name, sSucursal, out sError).Rows[0]["Folio"]) == 1) //Ya se ejecutaron las sentencias antes
                 {
@@ -977,7 +977,7 @@ namespace GardaLor
                 }
 
                 //Escribir el numero de folio de la transferencia en el jWT de la factura de venta
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate40000012(), oDatosTransferencia.Rows[0]["FolioDocumento"].ToString(), oDatosTransferencia.Rows[0]["Folio"].ToString());
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate40000012(), EscaparValorConsulta(oDatosTransferencia.Rows[0]["FolioDocumento"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()));
                 oComandoSQL.CommandText = sConsulta;
                 if (!EjecutarComando(ref oComandoSQL, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
                 {
@@ -985,11 +985,11 @@ namespace GardaLor
                 }
 
                 //Insertar los datos de la transferencia en la tabla U_RENMEZO_TRANSFERENCIAN
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000010(), oDatosTransferencia.Rows[0]["Folio"].ToString(), oDatosTransferencia.Rows[0]["Folio"].ToString(), oDatosTransferencia.Rows[0]["FolioDocumento"].ToString(),
-                    ((DateTime)oDatosTransferencia.Rows[0]["Fecha"]).ToString("yyyyMMdd"), oDatosTransferencia.Rows[0]["Hora"].ToString(), oDatosTransferencia.Rows[0]["HoraCadena"].ToString(),
-                    oDatosTransferencia.Rows[0]["SucursalDestino"].ToString(), oDatosTransferencia.Rows[0]["SucursalOrigen"].ToString(),
-                    oDatosTransferencia.Rows[0]["Usuario"].ToString(), oDatosTransferencia.Rows[0]["Estacion"].ToString(),
-                    oDatosTransferencia.Rows[0]["TransferenciaCompleta"].ToString(), oDatosTransferencia.Rows[0]["UltimaTransferencia"].ToString());
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000010(), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["FolioDocumento"].ToString()),
+                    ((DateTime)oDatosTransferencia.Rows[0]["Fecha"]).ToString("yyyyMMdd"), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Hora"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["HoraCadena"].ToString()),
+                    EscaparValorConsulta(oDatosTransferencia.Rows[0]["SucursalDestino"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["SucursalOrigen"].ToString()),
+                    EscaparValorConsulta(oDatosTransferencia.Rows[0]["Usuario"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Estacion"].ToString()),
+                    EscaparValorConsulta(oDatosTransferencia.Rows[0]["TransferenciaCompleta"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["UltimaTransferencia"].ToString()));
                 
                 oComandoSQL.CommandText = sConsulta;
                 if (!EjecutarComando(ref oComandoSQL, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
@@ -1021,7 +1021,7 @@ namespace GardaLor
             try
             {
                 //Verificar si ya se ejecutaron las sentencias antes
-                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000011(), oDatosTransferencia.Rows[0]["Folio"].ToString());
+                string sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000011(), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()));
                 
                 if (Convert.ToInt32(RegresarResultadoTransaccionHANA(sConsulta, ref oComandoHANA, MethodBase.GetCurrentMethod().Name, sSucursal, out sError).Rows[0]["Folio"]) == 1) //Ya se ejecutaron las sentencias antes
                 {
@@ -1029,7 +1029,7 @@ namespace GardaLor
                 }
 
                 //Escribir el numero de folio de la transferencia en el jWT de la factura de venta
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate40000012(), oDatosTransferencia.Rows[0]["FolioDocumento"].ToString(), oDatosTransferencia.Rows[0]["Folio"].ToString());
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarSentenciaUpdate40000012(), EscaparValorConsulta(oDatosTransferencia.Rows[0]["FolioDocumento"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()));
                 oComandoHANA.CommandText = sConsulta;
                 if (!EjecutarComandoHANA(ref oComandoHANA, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
                 {
@@ -1037,11 +1037,11 @@ namespace GardaLor
                 }
 
                 //Insertar los datos de la transferencia en la tabla U_RENMEZO_TRANSFERENCIAN
-                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000010(), oDatosTransferencia.Rows[0]["Folio"].ToString(), oDatosTransferencia.Rows[0]["Folio"].ToString(), oDatosTransferencia.Rows[0]["FolioDocumento"].ToString(),
-                    ((DateTime)oDatosTransferencia.Rows[0]["Fecha"]).ToString("yyyyMMdd"), oDatosTransferencia.Rows[0]["Hora"].ToString(), oDatosTransferencia.Rows[0]["HoraCadena"].ToString(),
-                    oDatosTransferencia.Rows[0]["SucursalDestino"].ToString(), oDatosTransferencia.Rows[0]["SucursalOrigen"].ToString(),
-                    oDatosTransferencia.Rows[0]["Usuario"].ToString(), oDatosTransferencia.Rows[0]["Estacion"].ToString(),
-                    oDatosTransferencia.Rows[0]["TransferenciaCompleta"].ToString(), oDatosTransferencia.Rows[0]["UltimaTransferencia"].ToString());
+                sConsulta = string.Format(RENMEZO_Cl_ConsultasBD.RegresarConsulta40000010(), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Folio"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["FolioDocumento"].ToString()),
+                    ((DateTime)oDatosTransferencia.Rows[0]["Fecha"]).ToString("yyyyMMdd"), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Hora"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["HoraCadena"].ToString()),
+                    EscaparValorConsulta(oDatosTransferencia.Rows[0]["SucursalDestino"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["SucursalOrigen"].ToString()),
+                    EscaparValorConsulta(oDatosTransferencia.Rows[0]["Usuario"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["Estacion"].ToString()),
+                    EscaparValorConsulta(oDatosTransferencia.Rows[0]["TransferenciaCompleta"].ToString()), EscaparValorConsulta(oDatosTransferencia.Rows[0]["UltimaTransferencia"].ToString()));
 
                 oComandoHANA.CommandText = sConsulta;
                 if (!EjecutarComandoHANA(ref oComandoHANA, MethodBase.GetCurrentMethod().Name, sSucursal, out sError))
